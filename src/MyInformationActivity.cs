@@ -1,0 +1,215 @@
+using Android.App;
+using Android.Widget;
+using Android.OS;
+using Android.Content.PM;
+using Android.Content;
+using EventApp.HelperClasses;
+using static EventApp.CustomAndHud.CustomAndHudDialog;
+using EventApp.CustomAndHud;
+using System;
+using Android.Graphics;
+using System.Collections.Generic;
+using Android.Net;
+using System.Threading;
+using Java.Net;
+using Newtonsoft.Json;
+using EventApp.Models;
+
+namespace EventApp
+{
+    /// <summary>
+    /// Screen listing the user's personal details, read from the local database and refreshed from
+    /// the server after Utils.menuRefreshTime minutes.
+    /// </summary>
+    [Activity(Label = "", ScreenOrientation = ScreenOrientation.Portrait,Exported=false, Theme = "@style/Theme.MyMaterialAppTheme")]
+    public class MyInformationActivity : BaseActivity
+    {
+        TextView lblMainHeaderTitle;
+        private TextView txtBackArrow;
+        private TextView emptyList;
+        private ListView MyInfoListView;
+        private RelativeLayout RelativeTopNav;
+        List<Models.MyInformation> ListViewMyInfo;
+        MyInformationAdapter adapter;
+        List<Models.MyInformation> myInformation;
+        List<MyInformationBaseClass> tableItems = new List<MyInformationBaseClass>();
+        DateTime SqlLastTime;
+        string AuthToken;
+        string GlobleEventId = string.Empty;
+
+        protected override async void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            try
+            {
+                SlidingMenu.Mode = SlidingMenuSharp.MenuMode.Left;
+                SlidingMenu.TouchModeAbove = SlidingMenuSharp.TouchMode.Fullscreen;
+                SetContentView(Resource.Layout.activity_my_information);
+                Util.StatusBarColor(this);
+                // The loading dialog is shown only after these awaits, and any exception in this
+                // block is swallowed without a message.
+                var appId = await AndroidSecureStorage.GetInstance().GetCurrentAppId();
+                AuthToken = await AndroidSecureStorage.GetInstance().GetString(  HelperClasses.AndroidSecureStorage.GetFormattedAppString(appId, "AuthToken"));
+                GlobleEventId = await AndroidSecureStorage.GetInstance().GetString(HelperClasses.AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId"));
+
+                txtBackArrow = FindViewById<TextView>(Resource.Id.txtHeaderIcon);
+                lblMainHeaderTitle = FindViewById<TextView>(Resource.Id.txt1);
+                MyInfoListView = FindViewById<ListView>(Resource.Id.listView_Fav);
+                emptyList = FindViewById<TextView>(Resource.Id.emptyList);
+                emptyList.SetTypeface(FontFactory.GetFontMedium(this), TypefaceStyle.Normal);
+                RelativeTopNav = FindViewById<RelativeLayout>(Resource.Id.relativeTopNav);
+
+
+
+                lblMainHeaderTitle.SetTypeface(FontFactory.GetFontBold(this), TypefaceStyle.Normal);
+                txtBackArrow.SetTypeface(FontFactory.GetFontAwesome(this), TypefaceStyle.Normal);
+                txtBackArrow.SetTextColor(Color.ParseColor(Utils.topNavForegroundColor));
+                txtBackArrow.Text = "\uF0C9";
+                RelativeTopNav.SetBackgroundColor(Color.ParseColor(Utils.topNavBackgroundColor));
+                lblMainHeaderTitle.SetTextColor(Color.ParseColor(Utils.topNavForegroundColor));
+
+                emptyList = FindViewById<TextView>(Resource.Id.emptyList);
+                emptyList.SetTypeface(FontFactory.GetFontMedium(this), TypefaceStyle.Normal);
+
+                txtBackArrow.Click += (sender, e) =>
+                {
+                    Toggle();
+                }
+                    ;
+                // Closed by Shared.Dismiss at the end of SetValuesFromDatabase.
+                CustomAndHudDialog.Shared.Show(this, Resources.GetString(Resource.String.loading));
+
+                SetValuesFromDatabase();
+            }
+            catch (Exception )
+            {
+                
+            }
+            
+        }
+        protected override void OnResume()
+        {
+            base.OnResume();
+            // OnCreate is async void, so this can start before GlobleEventId is set;
+            // Convert.ToInt32 of an empty string throws on the new thread.
+            RefereshIfGreaterThan15();
+        }
+
+        /// <summary>
+        /// Runs on a plain thread so the database and network calls stay off the UI thread.
+        /// </summary>
+        private void RefereshIfGreaterThan15()
+        {
+            Thread newThread = new Thread(async () =>
+            {
+                List<EventApp.Models.Utility> dbUt = SQLClient.getInstance().GetUtility(Convert.ToInt32(GlobleEventId));
+                if (dbUt.Count > 0)
+                {
+                    // With no stored row, SqlLastTime stays at DateTime.MinValue, so the age check
+                    // always passes and a fetch follows.
+                    SqlLastTime = Convert.ToDateTime(dbUt[0].MyInformationDateTime);
+                }
+                // Local time here, unlike the UTC timestamp used for the ticket screen.
+                if ((DateTime.Now - SqlLastTime).TotalMinutes > Utils.menuRefreshTime)
+                {
+                    var activitiy = ((ConnectivityManager)GetSystemService(ConnectivityService)).ActiveNetworkInfo;
+
+                    if (activitiy != null && activitiy.IsConnected)
+                    {
+                        // The call is expected to fill the database; the list is then rebuilt from
+                        // there, not from its return value.
+                        await APIClient.getInstance().GetMyInformation(AuthToken, Convert.ToInt32(GlobleEventId));
+                        SetValuesFromDatabase();
+                        
+                    }
+                }
+
+            });
+            newThread.Start();
+        }
+
+        /// <summary>
+        /// Rebuilds the list from the database; with an empty database and a connection it starts a
+        /// fetch and shows the list straight away.
+        /// </summary>
+        public async void SetValuesFromDatabase()
+        {
+            try
+            {
+                // Cleared first so a reload does not append duplicate rows.
+                tableItems.Clear();
+                myInformation = SQLClient.getInstance().GetMyInformation(Convert.ToInt32(Utils.GetMyParticipantId()));
+                if (myInformation != null && myInformation.Count > 0)
+                {
+                    foreach (var item in myInformation)
+                    {
+                        tableItems.Add(new MyInformationBaseClass()
+                        {
+                            Id = item.Id,
+                            participantId = item.participantId,
+                            KeyValue = item.KeyValue,
+                            KeyInformation = item.KeyInformation
+                        });
+                    }
+                }
+                else
+                {
+                    var activitiy = ((ConnectivityManager)GetSystemService(ConnectivityService)).ActiveNetworkInfo;
+
+                    if (activitiy != null && activitiy.IsConnected)
+                    {
+                        // Rows added by this thread land in tableItems after the adapter is built,
+                        // so they are not shown until the next reload.
+                        Thread th = new Thread(async () =>
+                        {
+                        await APIClient.getInstance().GetMyInformation(AuthToken, Convert.ToInt32(GlobleEventId));
+                            myInformation = SQLClient.getInstance().GetMyInformation(Convert.ToInt32(Utils.GetMyParticipantId()));
+                            if (myInformation != null && myInformation.Count > 0)
+                            {
+                                foreach (var item in myInformation)
+                                {
+                                    tableItems.Add(new MyInformationBaseClass()
+                                    {
+                                        Id = item.Id,
+                                        participantId = item.participantId,
+                                        KeyValue = item.KeyValue,
+                                        KeyInformation = item.KeyInformation
+                                    });
+                                }
+                            }
+                        });
+                        th.Start();
+
+                    }
+                    else
+                    {
+                        Toast.MakeText(this, this.Resources.GetString(Resource.String.internetcheck), ToastLength.Short).Show();
+                    }
+                }
+
+
+                // A new adapter is set on every call instead of updating the old one.
+                adapter = new MyInformationAdapter(this, tableItems);
+                MyInfoListView.Adapter = adapter;
+                if (adapter.IsEmpty)
+                {
+                    MyInfoListView.Visibility = ViewStates.Gone;
+                    emptyList.Visibility = ViewStates.Visible;
+                }
+                else
+                {
+                    MyInfoListView.Visibility = ViewStates.Visible;
+                    emptyList.Visibility = ViewStates.Gone;
+                }
+
+                // Dismissed on both the empty and filled paths.
+                Shared.Dismiss();
+                RegisterForContextMenu(MyInfoListView);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+    }
+}
