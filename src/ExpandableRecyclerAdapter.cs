@@ -457,7 +457,7 @@ namespace EventApp
                         IUserStateManagement stateManager = new StateManager(new StateManagerParams(
 
                                                                      new UserStateLocalDB(),
-                                                                     "https://userstate.example/",
+                                                                     EventApp.Core.HelperClasses.APICalls.APIClient.UserStateUrl,
                                                                      "YOUR_USER_STATE_ACCESS_KEY"));
 
                         stateManager.PostStateEntityToServer(authToken, Convert.ToInt32(GlobalEventId));

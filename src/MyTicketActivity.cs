@@ -15,25 +15,14 @@ using Android.Graphics.Drawables;
 using Java.Util;
 using Android.Net;
 using System.Threading.Tasks;
-using EventApp.Core.WebService.Model;
-using Refractored.Controls;
 using Square.Picasso;
-using FFImageLoading.Views;
-using SlidingMenuSharp.App;
-using FFImageLoading;
 using System.Net.Http.Headers;
 using System.Net.Http;
 using AndroidX.SwipeRefreshLayout.Widget;
-using Android.Net.Wifi.P2p;
 using System.IO;
 using EventApp.Core.HelperClasses;
-using Plugin.Permissions;
-using MeetApp.ChatLib.Helpers;
-using MeetApp.ChatLib;
+using EventApp.Core.HelperClasses.APICalls;
 using Java.IO;
-using static EventApp.AndroidCoachMarks.CoachMarkHelper;
-using Fragment = AndroidX.Fragment.App.Fragment;
-using FFImageLoading.Helpers;
 using Object = Java.Lang.Object;
 
 namespace EventApp

@@ -675,7 +675,7 @@ namespace EventApp
                                     if (t.Result == "success")
                                     {
                                         CustomAndHudDialog.Shared.Dismiss();
-                                        await new UserStateManagement.Standard.Helpers.StateManager(new UserStateManagement.Standard.Model.StateManagerParams(new UserStateLocalDB(), "https://userstate.example/", "YOUR_STATE_API_KEY")).GetStateEntityFromServer(AuthToken, Convert.ToInt32(GlobleEventId));
+                                        await new UserStateManagement.Standard.Helpers.StateManager(new UserStateManagement.Standard.Model.StateManagerParams(new UserStateLocalDB(), APIClient.UserStateUrl, "YOUR_STATE_API_KEY")).GetStateEntityFromServer(AuthToken, Convert.ToInt32(GlobleEventId));
                                         SetValuesFromDatabase();
                                         AddReminderToMyProgram();
                                         IncrementMyProgramCount();

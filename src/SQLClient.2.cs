@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using SQLite;
 using EventApp.Models;
 using System.Linq;
-using SQLiteNetExtensions.Extensions;
-using Android.Graphics;
 
 namespace EventApp
 {

@@ -3,12 +3,57 @@ using System.Collections.Generic;
 using System.Linq;
 using SQLite;
 using EventApp.Models;
-using SQLiteNetExtensions.Extensions;
+using System.IO;
+using EventApp.Core.Model;
 
 namespace EventApp
 {
     public partial class SQLClient
     {        
+        static SQLClient instance;
+        static readonly object instanceLock = new object();
+
+        /// <summary>
+        /// The one connection every member shares and locks on.
+        /// </summary>
+        readonly SQLiteConnection conn;
+
+        public static SQLClient getInstance()
+        {
+            lock (instanceLock)
+            {
+                if (instance == null)
+                {
+                    instance = new SQLClient();
+                }
+                return instance;
+            }
+        }
+
+        private SQLClient()
+        {
+            conn = new SQLiteConnection(Path.Combine(Android.App.Application.Context.FilesDir.AbsolutePath, "EventApp.db3"));
+            conn.CreateTable<Programs>();
+            conn.CreateTable<ProgramTrack>();
+            conn.CreateTable<ProgramTags>();
+            conn.CreateTable<ApplicationInstanceTags>();
+            conn.CreateTable<ProgramCustomCategories>();
+            conn.CreateTable<ProgramMedia>();
+            conn.CreateTable<CustomCategories>();
+            conn.CreateTable<CustomCategoryMedias>();
+            conn.CreateTable<LinkedPrograms>();
+            conn.CreateTable<PinnedFolder>();
+            conn.CreateTable<Dialogue>();
+            conn.CreateTable<Utility>();
+            conn.CreateTable<ParticipantInfo>();
+            conn.CreateTable<Participants>();
+            conn.CreateTable<MenuEvents>();
+            conn.CreateTable<MyInformation>();
+            conn.CreateTable<LiveStreaming>();
+            conn.CreateTable<Brand>();
+            conn.CreateTable<MyTicket>();
+        }
+
         public List<Programs> GetProgramsWithoutTrack(int eventId)
         {
             // Every query in this class holds the lock on conn, so reads and writes through this
@@ -138,9 +183,9 @@ namespace EventApp
         {
             lock (conn)
             {
-                // Only entries that parse as integers are kept, after trimming, so the IN list
-                // holds nothing but numbers. For example, "3, x,7" becomes "3,7".
-                var tagIds = string.Join(",", (tags ?? "").Split(',').Select(t => t.Trim()).Where(t => int.TryParse(t, out _)));
+                // Quotes and spaces are stripped and only entries that parse as integers are kept,
+                // so the IN list holds nothing but numbers. For example, "'3', x,'7'" becomes "3,7".
+                var tagIds = string.Join(",", (tags ?? "").Split(',').Select(t => t.Trim().Trim('\'')).Where(t => int.TryParse(t, out _)));
 
                 // DISTINCT stops a session that carries several of the requested tags from
                 // appearing once per tag.
@@ -222,6 +267,280 @@ namespace EventApp
             {
                 return conn.Table<ProgramMedia>().Where(x => x.ProgramId == programId && x.ProgramMediaId == programMediaId && x.evenId == eventId).FirstOrDefault();
 
+            }
+        }
+
+        public ParticipantInfo GetParticipantInformation()
+        {
+            lock (conn)
+            {
+                // Callers read ParticipantGroups straight away, so a blank participant (id 0, no
+                // groups) stands in until one is stored.
+                return conn.Table<ParticipantInfo>().FirstOrDefault() ?? new ParticipantInfo { ParticipantGroups = "" };
+            }
+        }
+        public int SaveParticipantInformation(ParticipantInfo participantInfo)
+        {
+            lock (conn)
+            {
+                // Only the signed-in participant is kept.
+                conn.DeleteAll<ParticipantInfo>();
+                return conn.Insert(participantInfo);
+            }
+        }
+        public List<Utility> GetUtility(int eventId)
+        {
+            lock (conn)
+            {
+                return conn.Table<Utility>().Where(x => x.eventId == eventId).ToList();
+            }
+        }
+        public int UpdateProgramDatetime(int eventId, DateTime time)
+        {
+            return SetUtilityDatetime(eventId, x => x.ProgramDatetime = time);
+        }
+        public int UpdateCustomCategoryDatetime(int eventId, DateTime time)
+        {
+            return SetUtilityDatetime(eventId, x => x.customCategoryDatetime = time);
+        }
+        public int UpdateMyInformationDatetime(int eventId, DateTime time)
+        {
+            return SetUtilityDatetime(eventId, x => x.MyInformationDateTime = time);
+        }
+        public int UpdateMyTicketDatetime(int eventId, DateTime time)
+        {
+            return SetUtilityDatetime(eventId, x => x.MyTicketDatetime = time);
+        }
+        int SetUtilityDatetime(int eventId, Action<Utility> setTime)
+        {
+            lock (conn)
+            {
+                // Unlike UpdateDialogueDatetime, this creates the event's Utility row when missing.
+                var utility = conn.Table<Utility>().Where(x => x.eventId == eventId).FirstOrDefault() ?? new Utility { eventId = eventId };
+                setTime(utility);
+                return conn.InsertOrReplace(utility);
+            }
+        }
+        public List<Programs> GetMyProgramList(int eventId)
+        {
+            lock (conn)
+            {
+                return conn.Query<Programs>("SELECT * FROM Programs WHERE eventId = ? AND MyProgram <> 0 ORDER BY dateTime, Track COLLATE NOCASE, Title COLLATE NOCASE;", eventId);
+            }
+        }
+        public List<Programs> GetMyProgramListbyParticipantGroup(int eventId, string participantGroups)
+        {
+            lock (conn)
+            {
+                return GetProgramListWithParticipantGroups(eventId, participantGroups).Where(x => x.MyProgram != 0).ToList();
+            }
+        }
+        /// <summary>
+        /// Sets the favourite flag of a session: 1 adds it to the participant's own sessions, 0
+        /// removes it. Returns the number of sessions changed.
+        /// </summary>
+        public int IsMyProgram(int programId, int myProgram, int eventId)
+        {
+            lock (conn)
+            {
+                return conn.Execute("UPDATE Programs SET MyProgram = ? WHERE programItemId = ? AND eventId = ?;", myProgram, programId, eventId);
+            }
+        }
+        public MenuEvents GetItemFromMenuEventList(int eventId)
+        {
+            lock (conn)
+            {
+                return conn.Table<MenuEvents>().Where(x => x.eventId == eventId).FirstOrDefault();
+            }
+        }
+        public List<ApplicationInstanceTags> GetAllTagsForEvent(int eventId)
+        {
+            lock (conn)
+            {
+                return conn.Query<ApplicationInstanceTags>("SELECT * FROM ApplicationInstanceTags WHERE ApplicationInstanceId = ? ORDER BY TagName COLLATE NOCASE;", eventId);
+            }
+        }
+        public List<ProgramTrack> GetProgramTracksForEvent(int eventId)
+        {
+            lock (conn)
+            {
+                return conn.Query<ProgramTrack>("SELECT * FROM ProgramTrack WHERE eventId = ? ORDER BY Track COLLATE NOCASE;", eventId);
+            }
+        }
+        public List<PinnedFolder> GetAllPinnedFolders()
+        {
+            lock (conn)
+            {
+                return conn.Table<PinnedFolder>().ToList();
+            }
+        }
+        public List<Participants> GetParticipants(int eventId, bool orderByLastName)
+        {
+            lock (conn)
+            {
+                var order = orderByLastName ? "LastName COLLATE NOCASE, FirstName COLLATE NOCASE" : "FirstName COLLATE NOCASE, LastName COLLATE NOCASE";
+                return conn.Query<Participants>("SELECT * FROM Participants WHERE eventId = ? ORDER BY " + order + ";", eventId);
+            }
+        }
+        public Participants GetItemFromParticipantList(int participantId, int eventId)
+        {
+            lock (conn)
+            {
+                return conn.Table<Participants>().Where(x => x.ParticipantId == participantId && x.eventId == eventId).FirstOrDefault();
+            }
+        }
+        public List<MyInformation> GetMyInformation(int participantId)
+        {
+            lock (conn)
+            {
+                return conn.Table<MyInformation>().Where(x => x.participantId == participantId).ToList();
+            }
+        }
+        public MyTicket GetMyTicket(int eventId)
+        {
+            lock (conn)
+            {
+                return conn.Table<MyTicket>().Where(x => x.EventId == eventId).FirstOrDefault();
+            }
+        }
+        public int SaveMyTicket(MyTicket myTicket, int eventId)
+        {
+            lock (conn)
+            {
+                myTicket.EventId = eventId;
+                return conn.InsertOrReplace(myTicket);
+            }
+        }
+        public LiveStreaming GetLiveStreamingInfoForEvent(int eventId)
+        {
+            lock (conn)
+            {
+                return conn.Table<LiveStreaming>().Where(x => x.eventId == eventId).FirstOrDefault();
+            }
+        }
+        /// <summary>
+        /// Removes everything stored for the event. The signed-in participant stays.
+        /// </summary>
+        public void deleteEvent(int eventId)
+        {
+            lock (conn)
+            {
+                conn.RunInTransaction(() =>
+                {
+                    foreach (var table in new[] { "Programs", "ProgramTrack", "ProgramTags", "ProgramCustomCategories", "CustomCategories", "CustomCategoryMedias",
+                        "LinkedPrograms", "PinnedFolder", "Dialogue", "Utility", "Participants", "MenuEvents", "MyInformation", "LiveStreaming", "Brand" })
+                    {
+                        conn.Execute("DELETE FROM " + table + " WHERE eventId = ?;", eventId);
+                    }
+                    conn.Execute("DELETE FROM ProgramMedia WHERE evenId = ?;", eventId);
+                    conn.Execute("DELETE FROM ApplicationInstanceTags WHERE ApplicationInstanceId = ?;", eventId);
+                    conn.Execute("DELETE FROM MyTicket WHERE EventId = ?;", eventId);
+                });
+            }
+        }
+        public int deleteAllBrand()
+        {
+            lock (conn)
+            {
+                return conn.DeleteAll<Brand>();
+            }
+        }
+        public int UpdateBrandDatetime(DateTime time)
+        {
+            lock (conn)
+            {
+                // Sets the time on every stored brand row; with none stored nothing changes.
+                return conn.Execute("UPDATE Brand SET BrandDatetime = ?;", time);
+            }
+        }
+
+        // Each save below replaces all rows of one event with the given items.
+        public void SavePrograms(List<Programs> items, int eventId)
+        {
+            lock (conn)
+            {
+                // The favourite flag is local state, so stored favourites carry over to the new rows.
+                var myPrograms = conn.Table<Programs>().Where(x => x.eventId == eventId && x.MyProgram != 0).ToList().Select(x => x.Id).ToList();
+                ReplaceEventRows(items, eventId, "eventId", x =>
+                {
+                    x.eventId = eventId;
+                    if (x.Id == 0)
+                    {
+                        x.Id = x.programItemId;
+                    }
+                    if (myPrograms.Contains(x.Id))
+                    {
+                        x.MyProgram = 1;
+                    }
+                });
+            }
+        }
+        public void SaveProgramTrack(List<ProgramTrack> items, int eventId)
+        {
+            ReplaceEventRows(items, eventId, "eventId", x => x.eventId = eventId);
+        }
+        public void SaveProgramTags(List<ProgramTags> items, int eventId)
+        {
+            ReplaceEventRows(items, eventId, "eventId", x => x.eventId = eventId);
+        }
+        public void SaveApplicationInstanceTags(List<ApplicationInstanceTags> items, int eventId)
+        {
+            ReplaceEventRows(items, eventId, "ApplicationInstanceId", x => x.ApplicationInstanceId = eventId);
+        }
+        public void SaveProgramCustomCategories(List<ProgramCustomCategories> items, int eventId)
+        {
+            ReplaceEventRows(items, eventId, "eventId", x => x.eventId = eventId);
+        }
+        public void SaveProgramMedia(List<ProgramMedia> items, int eventId)
+        {
+            ReplaceEventRows(items, eventId, "evenId", x => x.evenId = eventId);
+        }
+        public void SaveCustomCategories(List<CustomCategories> items, int eventId)
+        {
+            ReplaceEventRows(items, eventId, "eventId", x => x.eventId = eventId);
+        }
+        public void SaveCustomCategoryMedias(List<CustomCategoryMedias> items, int eventId)
+        {
+            ReplaceEventRows(items, eventId, "eventId", x => x.eventId = eventId);
+        }
+        public void SaveLinkedPrograms(List<LinkedPrograms> items, int eventId)
+        {
+            ReplaceEventRows(items, eventId, "eventId", x => x.eventId = eventId);
+        }
+        public void SavePinnedFolder(List<PinnedFolder> items, int eventId)
+        {
+            ReplaceEventRows(items, eventId, "eventId", x => x.eventId = eventId);
+        }
+        public void SaveParticipants(List<Participants> items, int eventId)
+        {
+            ReplaceEventRows(items, eventId, "eventId", x => x.eventId = eventId);
+        }
+        public void SaveMyInformation(List<MyInformation> items, int eventId)
+        {
+            ReplaceEventRows(items, eventId, "eventId", x => x.eventId = eventId);
+        }
+        public void SaveLiveStreaming(List<LiveStreaming> items, int eventId)
+        {
+            ReplaceEventRows(items, eventId, "eventId", x => x.eventId = eventId);
+        }
+        public void SaveMenuEvents(List<MenuEvents> items, int eventId)
+        {
+            ReplaceEventRows(items, eventId, "eventId", x => x.eventId = eventId);
+        }
+        void ReplaceEventRows<T>(List<T> items, int eventId, string eventColumn, Action<T> setEvent)
+        {
+            lock (conn)
+            {
+                conn.RunInTransaction(() =>
+                {
+                    conn.Execute("DELETE FROM " + conn.GetMapping<T>().TableName + " WHERE " + eventColumn + " = ?;", eventId);
+                    if (items != null)
+                    {
+                        items.ForEach(setEvent);
+                        // Rows with a key replace a stored row with the same key.
+                        conn.InsertAll(items, "OR REPLACE", false);
+                    }
+                });
             }
         }
     }

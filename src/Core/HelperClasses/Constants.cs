@@ -1,17 +1,9 @@
 using System;
-using SQLite;
-using EventApp.Core.Model;
 using System.Collections.Generic;
-using EventApp.Core.Model.DB.Tables;
-using EventAppModel;
-using MeetApp.Constants;
-using EventApp.Core.Resx;
-using System.Linq;
 
 
 using System.Globalization;
 
-using MeetApp.DB.Tables;
 
 namespace EventApp.Core.HelperClasses
 {

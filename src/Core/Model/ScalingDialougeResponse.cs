@@ -1,0 +1,6 @@
+namespace EventApp.Core.Model
+{
+    public class ScalingDialougeResponse
+    {
+    }
+}

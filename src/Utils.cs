@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using Android.App;
+
+namespace EventApp
+{
+    /// <summary>The event's theme, refresh intervals and the flags the screens share.</summary>
+    public static class Utils
+    {
+        public static string topNavBackgroundColor = "#1F3A60";
+        public static string topNavForegroundColor = "#FFFFFF";
+        public static string startBackgroundColor = "#1F3A60";
+        public static string startForegroundColor = "#FFFFFF";
+        public static string startBackgroundImageUri = "";
+        public static string authenticationMode = "Normal";
+
+        /// <summary>Minutes before a screen fetches its data from the server again.</summary>
+        public static int refreshTime = 15;
+        public static int menuRefreshTime = 15;
+
+        public static List<int> updatedInformationItemIDs = new List<int>();
+        public static bool isinpicturemode;
+        public static bool EnableMyProgram = true;
+        public static bool EnableAddProgramToCalendar = true;
+        public static bool ShowProgramsInLocalTimeZone;
+        public static bool FromFireBaseDeepLink;
+
+        static readonly HttpClient httpClient = new HttpClient();
+
+        /// <summary>Downloads an image into the files dir as name.png and gives its path.</summary>
+        public static void GetImageFormUrl(string url, string name, out string path)
+        {
+            path = Path.Combine(Application.Context.FilesDir.AbsolutePath, name + ".png");
+            var bytes = httpClient.GetByteArrayAsync(url).ConfigureAwait(false).GetAwaiter().GetResult();
+            File.WriteAllBytes(path, bytes);
+        }
+
+        public static string CapitalFirstLetter(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+            return char.ToUpper(text[0]) + text.Substring(1);
+        }
+    }
+}

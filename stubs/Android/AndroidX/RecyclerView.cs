@@ -1,0 +1,116 @@
+// Stand-in for AndroidX RecyclerView: binds every row through the app's adapter when the adapter is set
+// or notifies a change; layout managers and item decorations are kept.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Graphics;
+using Android.Util;
+using Android.Views;
+
+namespace AndroidX.RecyclerView.Widget
+{
+    public class RecyclerView : ViewGroup
+    {
+        public RecyclerView(Context context) : base(context) { }
+        public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        Adapter adapter;
+        public LayoutManager CurrentLayoutManager { get; private set; }
+        public readonly List<ItemDecoration> Decorations = new List<ItemDecoration>();
+        public bool HasFixedSize { get; set; }
+        public bool NestedScrollingEnabled { get; set; }
+        public int FirstVisiblePosition { get; private set; }
+
+        public void SetLayoutManager(LayoutManager manager) => CurrentLayoutManager = manager;
+        public LayoutManager GetLayoutManager() => CurrentLayoutManager;
+        public void SetAdapter(Adapter a)
+        {
+            if (adapter != null) adapter.Attached.Remove(this);
+            adapter = a;
+            a?.Attached.Add(this);
+            Rebind();
+        }
+        public Adapter GetAdapter() => adapter;
+        public void AddItemDecoration(ItemDecoration decoration) => Decorations.Add(decoration);
+        public void ScrollToPosition(int position) => FirstVisiblePosition = Math.Max(0, Math.Min(position, Math.Max(0, ChildCount - 1)));
+        public void SmoothScrollToPosition(int position) => ScrollToPosition(position);
+        public int GetChildAdapterPosition(View child) => IndexOfChild(child);
+
+        internal void Rebind()
+        {
+            RemoveAllViews();
+            if (adapter == null) return;
+            for (int position = 0; position < adapter.ItemCount; position++)
+            {
+                var holder = adapter.OnCreateViewHolder(this, adapter.GetItemViewType(position));
+                holder.position = position;
+                adapter.OnBindViewHolder(holder, position);
+                AddView(holder.ItemView);
+            }
+        }
+
+        public override string Describe()
+        {
+            var lines = Decorations.Select(d => d.Describe(this)).Where(l => l != null).ToList();
+            return lines.Count == 0 ? null : string.Join(" ", lines);
+        }
+
+        public abstract class Adapter : Java.Lang.Object
+        {
+            internal readonly List<RecyclerView> Attached = new List<RecyclerView>();
+            public abstract int ItemCount { get; }
+            public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
+            public abstract void OnBindViewHolder(ViewHolder holder, int position);
+            public virtual int GetItemViewType(int position) => 0;
+            public virtual long GetItemId(int position) => position;
+            public bool HasStableIds { get; set; }
+            void Changed() { foreach (var r in Attached.ToList()) r.Rebind(); }
+            public void NotifyDataSetChanged() => Changed();
+            public void NotifyItemChanged(int position) => Changed();
+            public void NotifyItemInserted(int position) => Changed();
+            public void NotifyItemRemoved(int position) => Changed();
+            public void NotifyItemRangeInserted(int start, int count) => Changed();
+            public void NotifyItemRangeRemoved(int start, int count) => Changed();
+            public void NotifyItemRangeChanged(int start, int count) => Changed();
+        }
+
+        public abstract class ViewHolder : Java.Lang.Object
+        {
+            internal int position = -1;
+            protected ViewHolder(View itemView) { ItemView = itemView; }
+            public View ItemView { get; }
+            public int AdapterPosition => ItemView.Parent is RecyclerView r ? r.IndexOfChild(ItemView) : position;
+            public int LayoutPosition => AdapterPosition;
+            public int BindingAdapterPosition => AdapterPosition;
+            public int ItemViewType { get; internal set; }
+        }
+
+        public abstract class LayoutManager : Java.Lang.Object { }
+
+        public class State : Java.Lang.Object { }
+
+        public abstract class ItemDecoration : Java.Lang.Object
+        {
+            public virtual void OnDrawOver(Canvas c, RecyclerView parent, State state) { }
+            public virtual void OnDraw(Canvas c, RecyclerView parent, State state) { }
+            /// <summary>What the decoration adds to the screen print of the list.</summary>
+            public virtual string Describe(RecyclerView parent) => null;
+        }
+    }
+
+    public class LinearLayoutManager : RecyclerView.LayoutManager
+    {
+        public const int Vertical = 1, Horizontal = 0;
+        public LinearLayoutManager(Context context) { }
+        public LinearLayoutManager(Context context, int orientation, bool reverseLayout) { Orientation = orientation; }
+        public int Orientation { get; set; } = Vertical;
+    }
+
+    public class GridLayoutManager : LinearLayoutManager
+    {
+        public GridLayoutManager(Context context, int spanCount) : base(context) { SpanCount = spanCount; }
+        public GridLayoutManager(Context context, int spanCount, int orientation, bool reverseLayout) : base(context, orientation, reverseLayout) { SpanCount = spanCount; }
+        public int SpanCount { get; set; }
+    }
+}

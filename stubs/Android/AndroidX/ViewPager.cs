@@ -1,0 +1,102 @@
+// Stand-in for AndroidX ViewPager with PagerAdapter and FragmentStatePagerAdapter/FragmentPagerAdapter:
+// the current page's fragment view is the pager's one child; the console's "page ID N" swipes to page N.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Util;
+using Android.Views;
+using AndroidX.Fragment.App;
+
+namespace AndroidX.ViewPager.Widget
+{
+    public class ViewPager : ViewGroup
+    {
+        public interface IOnPageChangeListener
+        {
+            void OnPageScrollStateChanged(int state);
+            void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels);
+            void OnPageSelected(int position);
+        }
+        public class PageSelectedEventArgs : EventArgs { public PageSelectedEventArgs(int p) { Position = p; } public int Position { get; } }
+
+        public ViewPager(Context context) : base(context) { }
+        public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        readonly List<IOnPageChangeListener> listeners = new List<IOnPageChangeListener>();
+        public event EventHandler<PageSelectedEventArgs> PageSelected;
+        PagerAdapter adapter;
+        int current;
+        public int OffscreenPageLimit { get; set; } = 1;
+
+        public PagerAdapter Adapter
+        {
+            get => adapter;
+            set { adapter = value; if (value != null) value.Pager = this; current = 0; ShowPage(); }
+        }
+        public int CurrentItem { get => current; set => SetCurrentItem(value, false); }
+
+        public void SetCurrentItem(int item, bool smoothScroll)
+        {
+            if (adapter == null) { current = item; return; }
+            item = Math.Max(0, Math.Min(item, adapter.Count - 1));
+            var changed = item != current || ChildCount == 0;
+            current = item;
+            ShowPage();
+            if (!changed) return;
+            foreach (var l in listeners.ToArray()) l.OnPageSelected(item);
+            PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
+        }
+        public void AddOnPageChangeListener(IOnPageChangeListener l) => listeners.Add(l);
+        public void SetOnPageChangeListener(IOnPageChangeListener l) { listeners.Clear(); listeners.Add(l); }
+        public void SetPageTransformer(bool reverse, Java.Lang.Object transformer) { }
+
+        internal void ShowPage()
+        {
+            foreach (var child in new List<View>(Children)) RemoveView(child);
+            if (adapter == null || adapter.Count == 0) return;
+            var page = adapter.InstantiateItem(this, current);
+            if (page is View v) { if (v.Parent == null) AddView(v); }
+        }
+
+        public override string Describe() => adapter == null ? null : "page " + (current + 1) + " of " + adapter.Count;
+    }
+
+    public abstract class PagerAdapter : Java.Lang.Object
+    {
+        internal ViewPager Pager;
+        public abstract int Count { get; }
+        public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => null;
+        public virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object obj) { }
+        public virtual bool IsViewFromObject(View view, Java.Lang.Object obj) => view == obj;
+        public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
+        public virtual int GetItemPosition(Java.Lang.Object obj) => -1;
+        public void NotifyDataSetChanged() => Pager?.ShowPage();
+    }
+}
+
+namespace AndroidX.Fragment.App
+{
+    public abstract class FragmentStatePagerAdapter : AndroidX.ViewPager.Widget.PagerAdapter
+    {
+        public const int BehaviorResumeOnlyCurrentFragment = 1;
+        readonly FragmentManager manager;
+        Fragment shown;
+        protected FragmentStatePagerAdapter(FragmentManager fm) { manager = fm; }
+        protected FragmentStatePagerAdapter(FragmentManager fm, int behavior) { manager = fm; }
+        public abstract Fragment GetItem(int position);
+
+        public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+        {
+            if (shown != null) manager.Remove(shown);
+            shown = GetItem(position);
+            manager.Added.Add((shown, container.Id));
+            return shown.Attach(AndroidHost.Host.Current, container);
+        }
+    }
+
+    public abstract class FragmentPagerAdapter : FragmentStatePagerAdapter
+    {
+        protected FragmentPagerAdapter(FragmentManager fm) : base(fm) { }
+        protected FragmentPagerAdapter(FragmentManager fm, int behavior) : base(fm) { }
+    }
+}

@@ -1,0 +1,133 @@
+// Stand-in for Android.Content.Res: Resources (strings, colours, arrays from the app's values/*.xml),
+// Configuration, AssetManager, and the id table of the app's generated Resource class.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using Android.Graphics;
+using Android.Util;
+
+namespace Android.Content.Res
+{
+    public enum Orientation { Undefined = 0, Portrait = 1, Landscape = 2 }
+
+    public class Configuration : Java.Lang.Object
+    {
+        public Orientation Orientation { get; set; } = Orientation.Portrait;
+        public float FontScale { get; set; } = 1f;
+        public int ScreenLayout { get; set; } = 2;
+        public int ScreenWidthDp { get; set; } = 411;
+        public int ScreenHeightDp { get; set; } = 820;
+        public int SmallestScreenWidthDp { get; set; } = 411;
+        public Java.Util.Locale Locale { get; set; } = Java.Util.Locale.Default;
+    }
+
+    public class Resources : Java.Lang.Object
+    {
+        public static readonly Resources Instance = new Resources();
+        public static Resources System => Instance;
+        public Configuration Configuration { get; } = new Configuration();
+        public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics();
+
+        public class Theme : Java.Lang.Object { }
+
+        public string GetString(int id) => AndroidHost.ResourceTable.Value("string", id) ?? throw new NotFoundException("string " + id);
+        public string GetString(int id, params object[] args) => string.Format(Java.Lang.StringFormat.ToNet(GetString(id)), args);
+        public string GetText(int id) => GetString(id);
+        public string[] GetStringArray(int id) => AndroidHost.ResourceTable.Array(id);
+        public Color GetColor(int id) => Color.ParseColor(AndroidHost.ResourceTable.Value("color", id) ?? throw new NotFoundException("color " + id));
+        public Color GetColor(int id, Theme theme) => GetColor(id);
+        public Android.Graphics.Drawables.Drawable GetDrawable(int id) => new Android.Graphics.Drawables.Drawable { Source = AndroidHost.ResourceTable.Name(id) };
+        public Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) => GetDrawable(id);
+        public float GetDimension(int id) => float.Parse((AndroidHost.ResourceTable.Value("dimen", id) ?? "0").TrimEnd('d', 'p', 's', 'x'), global::System.Globalization.CultureInfo.InvariantCulture) * DisplayMetrics.Density;
+        public int GetIdentifier(string name, string type, string package) => AndroidHost.ResourceTable.Id(type, name);
+
+        public class NotFoundException : Exception { public NotFoundException(string m) : base(m) { } }
+    }
+
+    public class AssetManager : Java.Lang.Object
+    {
+        public static readonly AssetManager Instance = new AssetManager();
+    }
+}
+
+namespace AndroidHost
+{
+    /// <summary>The app's resources: ids from its generated Resource class, values from Resources/values.</summary>
+    public static class ResourceTable
+    {
+        static Dictionary<int, (string kind, string name)> byId;
+        static Dictionary<(string, string), int> byName;
+        static Dictionary<(string, string), XElement> values;
+
+        public static string Folder => Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        static void Load()
+        {
+            if (byId != null) return;
+            byId = new Dictionary<int, (string, string)>();
+            byName = new Dictionary<(string, string), int>();
+            var resource = Host.AppAssembly?.GetType("EventApp.Resource");
+            if (resource != null)
+                foreach (var nested in resource.GetNestedTypes())
+                    foreach (var f in nested.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.IsLiteral))
+                    {
+                        var kind = nested.Name.ToLowerInvariant();
+                        var id = (int)f.GetRawConstantValue();
+                        byId[id] = (kind, f.Name);
+                        byName[(kind, f.Name)] = id;
+                    }
+            values = new Dictionary<(string, string), XElement>();
+            var dir = Path.Combine(Folder, "values");
+            if (Directory.Exists(dir))
+                foreach (var file in Directory.GetFiles(dir, "*.xml"))
+                    foreach (var e in XDocument.Load(file).Root.Elements())
+                    {
+                        var kind = e.Name.LocalName switch { "string-array" => "array", "integer-array" => "array", "dimen" => "dimension", var k => k };
+                        var name = (string)e.Attribute("name");
+                        if (name != null) values[(kind, name.Replace('.', '_'))] = e;
+                    }
+        }
+
+        public static string Name(int id) { Load(); return byId.TryGetValue(id, out var n) ? n.name : null; }
+        public static string Kind(int id) { Load(); return byId.TryGetValue(id, out var n) ? n.kind : null; }
+        public static int Id(string kind, string name)
+        {
+            Load();
+            kind = kind switch { "anim" => "animation", "dimen" => "dimension", "attr" => "attribute", _ => kind };
+            return byName.TryGetValue((kind, name.Replace('.', '_')), out var id) ? id : 0;
+        }
+
+        public static string Value(string kind, int id)
+        {
+            Load();
+            var name = Name(id);
+            if (name == null) return null;
+            if (kind == "dimen") kind = "dimension";
+            return values.TryGetValue((kind, name), out var e) ? Resolve(e.Value) : null;
+        }
+
+        public static string[] Array(int id)
+        {
+            Load();
+            var name = Name(id);
+            return name != null && values.TryGetValue(("array", name), out var e) ? e.Elements("item").Select(i => Resolve(i.Value)).ToArray() : new string[0];
+        }
+
+        /// <summary>Resolves "@string/x", "@color/x" references; unescapes Android string escapes.</summary>
+        public static string Resolve(string text)
+        {
+            if (text == null) return null;
+            if (text.StartsWith("@") && text.Contains("/"))
+            {
+                Load();
+                var kind = text.Substring(1, text.IndexOf('/') - 1).TrimStart('+');
+                var name = text.Substring(text.IndexOf('/') + 1);
+                return values.TryGetValue((kind == "dimen" ? "dimension" : kind, name), out var e) ? Resolve(e.Value) : name;
+            }
+            return text.Replace("\\'", "'").Replace("\\\"", "\"").Replace("\\n", "\n");
+        }
+    }
+}

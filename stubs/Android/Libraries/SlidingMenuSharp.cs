@@ -1,0 +1,30 @@
+// Stand-in for the SlidingMenuSharp library: the sliding side menu of an activity (open or closed).
+using Android.Content;
+
+namespace SlidingMenuSharp
+{
+    public enum MenuMode { Left = 0, Right = 1, LeftRight = 2 }
+    public enum TouchMode { Margin = 0, Fullscreen = 1, None = 2 }
+
+    public class SlidingMenu : Java.Lang.Object
+    {
+        public MenuMode Mode { get; set; }
+        public TouchMode TouchModeAbove { get; set; }
+        public bool IsMenuShowing { get; private set; }
+        public void Toggle() => IsMenuShowing = !IsMenuShowing;
+        public void ShowMenu() => IsMenuShowing = true;
+        public void ShowContent() => IsMenuShowing = false;
+    }
+}
+
+namespace SlidingMenuSharp.App
+{
+    public class SlidingFragmentActivity : AndroidX.AppCompat.App.AppCompatActivity
+    {
+        public SlidingMenu SlidingMenu { get; } = new SlidingMenu();
+        public void Toggle() => SlidingMenu.Toggle();
+        public void ShowMenu() => SlidingMenu.ShowMenu();
+        public void ShowContent() => SlidingMenu.ShowContent();
+        public void SetBehindContentView(int layout) { }
+    }
+}

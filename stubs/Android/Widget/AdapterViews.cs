@@ -1,0 +1,146 @@
+// Stand-in for Android.Widget adapter views: ListView, GridView, Spinner, BaseAdapter and ArrayAdapter.
+// Every row is created through the adapter's GetView; the console's "item N" / "select ID N" act on them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Widget
+{
+    public interface IListAdapter { int Count { get; } long GetItemId(int position); View GetView(int position, View convertView, ViewGroup parent); }
+    public interface ISpinnerAdapter : IListAdapter { }
+
+    public abstract class BaseAdapter : Java.Lang.Object, ISpinnerAdapter
+    {
+        internal readonly List<AdapterView> Attached = new List<AdapterView>();
+        public abstract int Count { get; }
+        public abstract long GetItemId(int position);
+        public abstract View GetView(int position, View convertView, ViewGroup parent);
+        public virtual Java.Lang.Object GetItem(int position) => null;
+        public virtual bool IsEmpty => Count == 0;
+        public void NotifyDataSetChanged() { foreach (var a in Attached.ToList()) a.Rebind(); }
+    }
+
+    public abstract class BaseAdapter<T> : BaseAdapter
+    {
+        public abstract T this[int position] { get; }
+    }
+
+    public class ArrayAdapter<T> : BaseAdapter<T>
+    {
+        readonly Context context;
+        readonly List<T> items;
+        public ArrayAdapter(Context context, int resource, IList<T> objects) { this.context = context; items = objects.ToList(); }
+        public ArrayAdapter(Context context, int resource, T[] objects) : this(context, resource, (IList<T>)objects) { }
+        public override T this[int position] => items[position];
+        public override int Count => items.Count;
+        public override long GetItemId(int position) => position;
+        public void SetDropDownViewResource(int resource) { }
+        public override View GetView(int position, View convertView, ViewGroup parent) => new TextView(context) { Text = items[position]?.ToString() };
+    }
+
+    public class ArrayAdapter : ArrayAdapter<object>
+    {
+        public ArrayAdapter(Context context, int resource, IList<object> objects) : base(context, resource, objects) { }
+    }
+
+    public abstract class AdapterView : ViewGroup
+    {
+        public class ItemClickEventArgs : EventArgs
+        {
+            public ItemClickEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
+            public AdapterView Parent { get; }
+            public View View { get; }
+            public int Position { get; }
+            public long Id { get; }
+        }
+        public class ItemSelectedEventArgs : ItemClickEventArgs
+        {
+            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { }
+        }
+
+        protected AdapterView(Context context) : base(context) { }
+        protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public event EventHandler<ItemClickEventArgs> ItemClick;
+        protected IListAdapter adapter;
+
+        internal virtual void Rebind()
+        {
+            RemoveAllViews();
+            if (adapter == null) return;
+            for (int i = 0; i < adapter.Count; i++) AddView(adapter.GetView(i, null, this));
+        }
+
+        protected void SetListAdapter(IListAdapter a)
+        {
+            (adapter as BaseAdapter)?.Attached.Remove(this);
+            adapter = a;
+            (a as BaseAdapter)?.Attached.Add(this);
+            Rebind();
+        }
+
+        public int Count => adapter?.Count ?? 0;
+
+        /// <summary>A tap on row position.</summary>
+        public bool PerformItemClick(int position)
+        {
+            if (adapter == null || position < 0 || position >= adapter.Count) return false;
+            ItemClick?.Invoke(this, new ItemClickEventArgs(this, GetChildAt(position), position, adapter.GetItemId(position)));
+            return true;
+        }
+    }
+
+    public class ListView : AdapterView
+    {
+        public ListView(Context context) : base(context) { }
+        public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public IListAdapter Adapter { get => adapter; set => SetListAdapter(value); }
+        public int DividerHeight { get; set; }
+        public bool ScrollingCacheEnabled { get; set; }
+        public void SetSelection(int position) { }
+    }
+
+    public class GridView : AdapterView
+    {
+        public GridView(Context context) : base(context) { }
+        public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public IListAdapter Adapter { get => adapter; set => SetListAdapter(value); }
+        public int NumColumns { get; set; } = 1;
+        public void SetNumColumns(int n) => NumColumns = n;
+    }
+
+    public enum SpinnerMode { Dialog = 0, Dropdown = 1 }
+
+    public class Spinner : AdapterView
+    {
+        public Spinner(Context context) : base(context) { }
+        public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public Spinner(Context context, SpinnerMode mode) : base(context) { }
+        public event EventHandler<ItemSelectedEventArgs> ItemSelected;
+        int selected = -1;
+        public ISpinnerAdapter Adapter { get => adapter as ISpinnerAdapter; set { SetListAdapter(value); if (selected < 0 && Count > 0) Select(0); } }
+        public int SelectedItemPosition => selected;
+        public long SelectedItemId => selected < 0 || adapter == null ? long.MinValue : adapter.GetItemId(selected);
+        public void SetSelection(int position) => Select(position);
+        public void SetSelection(int position, bool animate) => Select(position);
+
+        /// <summary>Selects a row; like Android, the listener hears of it when the selection changes.</summary>
+        public void Select(int position)
+        {
+            if (adapter == null || position < 0 || position >= adapter.Count || position == selected) return;
+            selected = position;
+            var view = GetChildAt(position);
+            AndroidHost.UiThread.Instance.Post(_ => ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, adapter.GetItemId(position))), null);
+        }
+
+        public override bool PrintsChildren => false;
+
+        public override string Describe()
+        {
+            var row = GetChildAt(selected) as TextView;
+            return "selected " + selected + (row != null ? " \"" + row.Text + "\"" : "") + " of " + Count;
+        }
+    }
+}
