@@ -6,22 +6,22 @@ using Android.Views;
 
 namespace AndroidX.Core.App
 {
-    public class ComponentActivity : Android.App.Activity { }
+    public partial class ComponentActivity : Android.App.Activity { }
 }
 
 namespace AndroidX.Activity
 {
-    public class ComponentActivity : AndroidX.Core.App.ComponentActivity { }
+    public partial class ComponentActivity : AndroidX.Core.App.ComponentActivity { }
 }
 
 namespace AndroidX.AppCompat.App
 {
-    public class AppCompatActivity : AndroidX.Fragment.App.FragmentActivity { }
+    public partial class AppCompatActivity : AndroidX.Fragment.App.FragmentActivity { }
 }
 
 namespace AndroidX.SwipeRefreshLayout.Widget
 {
-    public class SwipeRefreshLayout : ViewGroup
+    public partial class SwipeRefreshLayout : ViewGroup
     {
         public SwipeRefreshLayout(Context context) : base(context) { }
         public SwipeRefreshLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }

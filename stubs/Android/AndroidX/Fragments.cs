@@ -10,7 +10,7 @@ using Android.Views;
 
 namespace AndroidX.Fragment.App
 {
-    public class Fragment : Java.Lang.Object
+    public partial class Fragment : Java.Lang.Object
     {
         public Android.App.Activity Activity { get; internal set; }
         public Context Context => Activity;
@@ -80,7 +80,7 @@ namespace AndroidX.Fragment.App
         }
     }
 
-    public class FragmentManager : Java.Lang.Object
+    public partial class FragmentManager : Java.Lang.Object
     {
         readonly Android.App.Activity activity;
         internal readonly List<(Fragment fragment, int container)> Added = new List<(Fragment, int)>();
@@ -118,7 +118,7 @@ namespace AndroidX.Fragment.App
         }
     }
 
-    public class FragmentTransaction : Java.Lang.Object
+    public partial class FragmentTransaction : Java.Lang.Object
     {
         public const int TransitFragmentFade = 4099;
         public const int TransitFragmentOpen = 4097;
@@ -142,13 +142,13 @@ namespace AndroidX.Fragment.App
         void Run() { foreach (var s in steps) s(); }
     }
 
-    public class FragmentActivity : AndroidX.Activity.ComponentActivity
+    public partial class FragmentActivity : AndroidX.Activity.ComponentActivity
     {
         FragmentManager manager;
         public FragmentManager SupportFragmentManager => manager ??= new FragmentManager(this);
     }
 
-    public class DialogFragment : Fragment
+    public partial class DialogFragment : Fragment
     {
         public const int StyleNormal = 0, StyleNoTitle = 1, StyleNoFrame = 2;
         public Dialog Dialog { get; private set; }
@@ -202,5 +202,5 @@ namespace AndroidX.Fragment.App
 
 namespace AndroidX.AppCompat.App
 {
-    public class AppCompatDialogFragment : AndroidX.Fragment.App.DialogFragment { }
+    public partial class AppCompatDialogFragment : AndroidX.Fragment.App.DialogFragment { }
 }

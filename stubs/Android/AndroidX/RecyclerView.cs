@@ -10,7 +10,7 @@ using Android.Views;
 
 namespace AndroidX.RecyclerView.Widget
 {
-    public class RecyclerView : ViewGroup
+    public partial class RecyclerView : ViewGroup
     {
         public RecyclerView(Context context) : base(context) { }
         public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -56,7 +56,7 @@ namespace AndroidX.RecyclerView.Widget
             return lines.Count == 0 ? null : string.Join(" ", lines);
         }
 
-        public abstract class Adapter : Java.Lang.Object
+        public abstract partial class Adapter : Java.Lang.Object
         {
             internal readonly List<RecyclerView> Attached = new List<RecyclerView>();
             public abstract int ItemCount { get; }
@@ -75,7 +75,7 @@ namespace AndroidX.RecyclerView.Widget
             public void NotifyItemRangeChanged(int start, int count) => Changed();
         }
 
-        public abstract class ViewHolder : Java.Lang.Object
+        public abstract partial class ViewHolder : Java.Lang.Object
         {
             internal int position = -1;
             protected ViewHolder(View itemView) { ItemView = itemView; }
@@ -86,11 +86,11 @@ namespace AndroidX.RecyclerView.Widget
             public int ItemViewType { get; internal set; }
         }
 
-        public abstract class LayoutManager : Java.Lang.Object { }
+        public abstract partial class LayoutManager : Java.Lang.Object { }
 
-        public class State : Java.Lang.Object { }
+        public partial class State : Java.Lang.Object { }
 
-        public abstract class ItemDecoration : Java.Lang.Object
+        public abstract partial class ItemDecoration : Java.Lang.Object
         {
             public virtual void OnDrawOver(Canvas c, RecyclerView parent, State state) { }
             public virtual void OnDraw(Canvas c, RecyclerView parent, State state) { }
@@ -99,7 +99,7 @@ namespace AndroidX.RecyclerView.Widget
         }
     }
 
-    public class LinearLayoutManager : RecyclerView.LayoutManager
+    public partial class LinearLayoutManager : RecyclerView.LayoutManager
     {
         public const int Vertical = 1, Horizontal = 0;
         public LinearLayoutManager(Context context) { }
@@ -107,7 +107,7 @@ namespace AndroidX.RecyclerView.Widget
         public int Orientation { get; set; } = Vertical;
     }
 
-    public class GridLayoutManager : LinearLayoutManager
+    public partial class GridLayoutManager : LinearLayoutManager
     {
         public GridLayoutManager(Context context, int spanCount) : base(context) { SpanCount = spanCount; }
         public GridLayoutManager(Context context, int spanCount, int orientation, bool reverseLayout) : base(context, orientation, reverseLayout) { SpanCount = spanCount; }

@@ -9,7 +9,7 @@ using AndroidX.Fragment.App;
 
 namespace AndroidX.ViewPager.Widget
 {
-    public class ViewPager : ViewGroup
+    public partial class ViewPager : ViewGroup
     {
         public interface IOnPageChangeListener
         {
@@ -17,7 +17,7 @@ namespace AndroidX.ViewPager.Widget
             void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels);
             void OnPageSelected(int position);
         }
-        public class PageSelectedEventArgs : EventArgs { public PageSelectedEventArgs(int p) { Position = p; } public int Position { get; } }
+        public partial class PageSelectedEventArgs : EventArgs { public PageSelectedEventArgs(int p) { Position = p; } public int Position { get; } }
 
         public ViewPager(Context context) : base(context) { }
         public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -61,7 +61,7 @@ namespace AndroidX.ViewPager.Widget
         public override string Describe() => adapter == null ? null : "page " + (current + 1) + " of " + adapter.Count;
     }
 
-    public abstract class PagerAdapter : Java.Lang.Object
+    public abstract partial class PagerAdapter : Java.Lang.Object
     {
         internal ViewPager Pager;
         public abstract int Count { get; }
@@ -76,7 +76,7 @@ namespace AndroidX.ViewPager.Widget
 
 namespace AndroidX.Fragment.App
 {
-    public abstract class FragmentStatePagerAdapter : AndroidX.ViewPager.Widget.PagerAdapter
+    public abstract partial class FragmentStatePagerAdapter : AndroidX.ViewPager.Widget.PagerAdapter
     {
         public const int BehaviorResumeOnlyCurrentFragment = 1;
         readonly FragmentManager manager;
@@ -94,7 +94,7 @@ namespace AndroidX.Fragment.App
         }
     }
 
-    public abstract class FragmentPagerAdapter : FragmentStatePagerAdapter
+    public abstract partial class FragmentPagerAdapter : FragmentStatePagerAdapter
     {
         protected FragmentPagerAdapter(FragmentManager fm) : base(fm) { }
         protected FragmentPagerAdapter(FragmentManager fm, int behavior) : base(fm) { }

@@ -9,7 +9,7 @@ namespace Android.App
 {
     public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
 
-    public class Activity : Android.Views.ContextThemeWrapper
+    public partial class Activity : Android.Views.ContextThemeWrapper
     {
         public Intent Intent { get; set; }
         internal Activity Caller;
@@ -94,12 +94,17 @@ namespace Android.App
         public virtual void RequestPermissions(string[] permissions, int requestCode)
         {
             var results = Array.ConvertAll(permissions, p => AndroidHost.Host.GrantPermissions ? Permission.Granted : Permission.Denied);
+            foreach (var p in permissions)
+            {
+                if (AndroidHost.Host.GrantPermissions) { AndroidHost.Host.Permitted.Add(p); AndroidHost.Host.Denied.Remove(p); }
+                else AndroidHost.Host.Denied.Add(p);
+            }
             AndroidHost.UiThread.Instance.Post(_ => PermissionsResult(requestCode, permissions, results), null);
         }
-        public virtual Permission CheckSelfPermission(string permission) => AndroidHost.Host.Permitted.Contains(permission) ? Permission.Granted : Permission.Denied;
+        public virtual Permission CheckSelfPermission(string permission) => CheckCallingOrSelfPermission(permission);
     }
 
-    public class Application : ContextWrapper
+    public partial class Application : ContextWrapper
     {
         public static Context Context { get; set; }
         public Application() { }
@@ -108,7 +113,7 @@ namespace Android.App
     }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ActivityAttribute : Attribute
+    public sealed partial class ActivityAttribute : Attribute
     {
         public string Label { get; set; }
         public string Theme { get; set; }
@@ -124,7 +129,7 @@ namespace Android.App
     }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ApplicationAttribute : Attribute
+    public sealed partial class ApplicationAttribute : Attribute
     {
         public string Label { get; set; }
         public string Theme { get; set; }
@@ -136,9 +141,9 @@ namespace Android.Runtime
 {
     public enum JniHandleOwnership { DoNotTransfer, TransferLocalRef }
     [AttributeUsage(AttributeTargets.All)]
-    public sealed class RegisterAttribute : Attribute { public RegisterAttribute(string name) { } }
+    public sealed partial class RegisterAttribute : Attribute { public RegisterAttribute(string name) { } }
     [AttributeUsage(AttributeTargets.All)]
-    public sealed class PreserveAttribute : Attribute { public bool AllMembers { get; set; } }
+    public sealed partial class PreserveAttribute : Attribute { public bool AllMembers { get; set; } }
 }
 
 namespace Android.Content.PM
@@ -151,5 +156,5 @@ namespace Android.Content.PM
 
 namespace Android.Content.PM
 {
-    public class PackageManager : Java.Lang.Object { }
+    public partial class PackageManager : Java.Lang.Object { }
 }

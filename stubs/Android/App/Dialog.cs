@@ -6,7 +6,7 @@ using Android.Views;
 
 namespace Android.App
 {
-    public class Dialog : Java.Lang.Object, IDialogInterface
+    public partial class Dialog : Java.Lang.Object, IDialogInterface
     {
         public Dialog(Context context) { Context = context; Window = new Window(context as Activity ?? new Activity()); }
         public Dialog(Context context, int theme) : this(context) { }
@@ -45,7 +45,7 @@ namespace Android.App
         public virtual string Describe() => TitleText;
     }
 
-    public class AlertDialog : Dialog
+    public partial class AlertDialog : Dialog
     {
         public const int ThemeHoloLight = 3;
         public string Message { get; set; }
@@ -74,7 +74,7 @@ namespace Android.App
             return s;
         }
 
-        public class Builder : Java.Lang.Object
+        public partial class Builder : Java.Lang.Object
         {
             readonly AlertDialog dialog;
             public Builder(Context context) { dialog = new AlertDialog(context); }
@@ -100,7 +100,7 @@ namespace Android.App
 namespace Android.Content
 {
     public interface IDialogInterface { void Dismiss(); void Cancel(); }
-    public class DialogClickEventArgs : EventArgs
+    public partial class DialogClickEventArgs : EventArgs
     {
         public DialogClickEventArgs(int which) { Which = which; }
         public int Which { get; }

@@ -43,13 +43,13 @@ namespace Android.Content
         public virtual void UnregisterReceiver(BroadcastReceiver receiver) => AndroidHost.Host.Receivers.RemoveAll(r => r.Item1 == receiver);
     }
 
-    public class ContextWrapper : Context { }
-    public class ContextThemeWrapper : ContextWrapper { }
+    public partial class ContextWrapper : Context { }
+    public partial class ContextThemeWrapper : ContextWrapper { }
 }
 
 namespace Android.Views
 {
-    public class ContextThemeWrapper : Android.Content.ContextThemeWrapper
+    public partial class ContextThemeWrapper : Android.Content.ContextThemeWrapper
     {
         public ContextThemeWrapper() { }
         public ContextThemeWrapper(Android.Content.Context context, int theme) { }

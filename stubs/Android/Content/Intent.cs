@@ -9,7 +9,7 @@ namespace Android.Content
     [Flags]
     public enum ActivityFlags { NewTask = 0x10000000, ClearTop = 0x4000000, ClearTask = 0x8000, SingleTop = 0x20000000, NoHistory = 0x40000000, ReorderToFront = 0x20000, GrantReadUriPermission = 1 }
 
-    public class Intent : Java.Lang.Object
+    public partial class Intent : Java.Lang.Object
     {
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionSend = "android.intent.action.SEND";
@@ -81,13 +81,13 @@ namespace Android.Content
         }
     }
 
-    public class ComponentName : Java.Lang.Object
+    public partial class ComponentName : Java.Lang.Object
     {
         public ComponentName(string name) { ClassName = name; }
         public string ClassName { get; }
     }
 
-    public class IntentFilter : Java.Lang.Object
+    public partial class IntentFilter : Java.Lang.Object
     {
         public readonly List<string> Actions = new List<string>();
         public IntentFilter() { }
@@ -95,20 +95,20 @@ namespace Android.Content
         public void AddAction(string action) => Actions.Add(action);
     }
 
-    public abstract class BroadcastReceiver : Java.Lang.Object
+    public abstract partial class BroadcastReceiver : Java.Lang.Object
     {
         public abstract void OnReceive(Context context, Intent intent);
     }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class BroadcastReceiverAttribute : Attribute
+    public sealed partial class BroadcastReceiverAttribute : Attribute
     {
         public bool Enabled { get; set; }
         public bool Exported { get; set; }
         public string Label { get; set; }
     }
 
-    public class ContentResolver : Java.Lang.Object
+    public partial class ContentResolver : Java.Lang.Object
     {
         public static readonly ContentResolver Instance = new ContentResolver();
     }
@@ -118,7 +118,7 @@ namespace Android.OS
 {
     public interface IParcelable { }
 
-    public class Bundle : Java.Lang.Object
+    public partial class Bundle : Java.Lang.Object
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public Bundle() { }

@@ -13,7 +13,7 @@ namespace Android.Content.Res
 {
     public enum Orientation { Undefined = 0, Portrait = 1, Landscape = 2 }
 
-    public class Configuration : Java.Lang.Object
+    public partial class Configuration : Java.Lang.Object
     {
         public Orientation Orientation { get; set; } = Orientation.Portrait;
         public float FontScale { get; set; } = 1f;
@@ -24,14 +24,14 @@ namespace Android.Content.Res
         public Java.Util.Locale Locale { get; set; } = Java.Util.Locale.Default;
     }
 
-    public class Resources : Java.Lang.Object
+    public partial class Resources : Java.Lang.Object
     {
         public static readonly Resources Instance = new Resources();
         public static Resources System => Instance;
         public Configuration Configuration { get; } = new Configuration();
         public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics();
 
-        public class Theme : Java.Lang.Object { }
+        public partial class Theme : Java.Lang.Object { }
 
         public string GetString(int id) => AndroidHost.ResourceTable.Value("string", id) ?? throw new NotFoundException("string " + id);
         public string GetString(int id, params object[] args) => string.Format(Java.Lang.StringFormat.ToNet(GetString(id)), args);
@@ -44,10 +44,10 @@ namespace Android.Content.Res
         public float GetDimension(int id) => float.Parse((AndroidHost.ResourceTable.Value("dimen", id) ?? "0").TrimEnd('d', 'p', 's', 'x'), global::System.Globalization.CultureInfo.InvariantCulture) * DisplayMetrics.Density;
         public int GetIdentifier(string name, string type, string package) => AndroidHost.ResourceTable.Id(type, name);
 
-        public class NotFoundException : Exception { public NotFoundException(string m) : base(m) { } }
+        public partial class NotFoundException : Exception { public NotFoundException(string m) : base(m) { } }
     }
 
-    public class AssetManager : Java.Lang.Object
+    public partial class AssetManager : Java.Lang.Object
     {
         public static readonly AssetManager Instance = new AssetManager();
     }

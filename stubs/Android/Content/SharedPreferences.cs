@@ -28,7 +28,7 @@ namespace Android.Content
 
 namespace AndroidHost
 {
-    public sealed class SharedPreferences : Android.Content.ISharedPreferences, Android.Content.ISharedPreferencesEditor
+    public sealed partial class SharedPreferences : Android.Content.ISharedPreferences, Android.Content.ISharedPreferencesEditor
     {
         static readonly object gate = new object();
         static readonly Dictionary<string, SharedPreferences> open = new Dictionary<string, SharedPreferences>();

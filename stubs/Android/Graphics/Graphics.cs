@@ -55,7 +55,7 @@ namespace Android.Graphics
 
     public enum TypefaceStyle { Normal = 0, Bold = 1, Italic = 2, BoldItalic = 3 }
 
-    public class Typeface : Java.Lang.Object
+    public partial class Typeface : Java.Lang.Object
     {
         public string Name { get; }
         public TypefaceStyle Style { get; }
@@ -70,10 +70,10 @@ namespace Android.Graphics
     }
 
     /// <summary>A decoded image: the file it came from and its size; nothing is decoded.</summary>
-    public class Bitmap : Java.Lang.Object
+    public partial class Bitmap : Java.Lang.Object
     {
         public enum CompressFormat { Png, Jpeg, Webp }
-        public class Config : Java.Lang.Object { public static readonly Config Argb8888 = new Config(); }
+        public partial class Config : Java.Lang.Object { public static readonly Config Argb8888 = new Config(); }
         public string Source { get; set; }
         public int Width { get; set; }
         public int Height { get; set; }
@@ -94,7 +94,7 @@ namespace Android.Graphics
 
     public static class BitmapFactory
     {
-        public class Options : Java.Lang.Object { public bool InJustDecodeBounds { get; set; } public int InSampleSize { get; set; } public int OutWidth { get; set; } public int OutHeight { get; set; } }
+        public partial class Options : Java.Lang.Object { public bool InJustDecodeBounds { get; set; } public int InSampleSize { get; set; } public int OutWidth { get; set; } public int OutHeight { get; set; } }
         public static Bitmap DecodeFile(string path) => File.Exists(path) ? new Bitmap { Source = path, Width = 1, Height = 1 } : null;
         public static Bitmap DecodeFile(string path, Options o) => DecodeFile(path);
         public static Bitmap DecodeResource(Android.Content.Res.Resources r, int id) => new Bitmap { Source = AndroidHost.ResourceTable.Name(id) };
@@ -102,7 +102,7 @@ namespace Android.Graphics
         public static Bitmap DecodeByteArray(byte[] data, int offset, int length) => new Bitmap { Source = "bytes" };
     }
 
-    public class Paint : Java.Lang.Object
+    public partial class Paint : Java.Lang.Object
     {
         public enum Style { Fill, Stroke, FillAndStroke }
         public Color Color { get; set; }
@@ -111,7 +111,7 @@ namespace Android.Graphics
         public Paint(int flags) { }
     }
 
-    public class Canvas : Java.Lang.Object
+    public partial class Canvas : Java.Lang.Object
     {
         public Canvas() { }
         public Canvas(Bitmap b) { }
@@ -120,14 +120,14 @@ namespace Android.Graphics
     }
 
     public enum PorterDuffMode { SrcIn, SrcAtop, Multiply }
-    public class PorterDuff { public enum Mode { SrcIn, SrcAtop, Multiply, Src } }
-    public class Rect : Java.Lang.Object { public int Left, Top, Right, Bottom; public Rect() { } public Rect(int l, int t, int r, int b) { Left = l; Top = t; Right = r; Bottom = b; } public int Width() => Right - Left; public int Height() => Bottom - Top; }
-    public class Point : Java.Lang.Object { public int X; public int Y; public Point() { } public Point(int x, int y) { X = x; Y = y; } }
+    public partial class PorterDuff { public enum Mode { SrcIn, SrcAtop, Multiply, Src } }
+    public partial class Rect : Java.Lang.Object { public int Left, Top, Right, Bottom; public Rect() { } public Rect(int l, int t, int r, int b) { Left = l; Top = t; Right = r; Bottom = b; } public int Width() => Right - Left; public int Height() => Bottom - Top; }
+    public partial class Point : Java.Lang.Object { public int X; public int Y; public Point() { } public Point(int x, int y) { X = x; Y = y; } }
 }
 
 namespace Android.Graphics.Drawables
 {
-    public class Drawable : Java.Lang.Object
+    public partial class Drawable : Java.Lang.Object
     {
         public string Source { get; set; }
         public int Alpha { get; set; } = 255;
@@ -136,12 +136,12 @@ namespace Android.Graphics.Drawables
         public Drawable Mutate() => this;
         public override string ToString() => Source;
     }
-    public class ColorDrawable : Drawable
+    public partial class ColorDrawable : Drawable
     {
         public ColorDrawable(Color color) { Color = color; Source = color.ToString(); }
         public Color Color { get; set; }
     }
-    public class BitmapDrawable : Drawable
+    public partial class BitmapDrawable : Drawable
     {
         public BitmapDrawable(Android.Content.Res.Resources r, Bitmap b) { Bitmap = b; Source = b?.Source; }
         public Bitmap Bitmap { get; }

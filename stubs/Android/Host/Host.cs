@@ -135,7 +135,7 @@ namespace AndroidHost
         {
             OnUi(() => { foreach (var a in BackStack.ToList()) a.Destroy(); });
             BackStack.Clear(); Dialogs.Clear(); Toasts.Clear(); HandedIntents.Clear(); Broadcasts.Clear(); Crashes.Clear();
-            Online = true; GrantPermissions = true;
+            Online = true; GrantPermissions = true; Permitted.Clear(); Denied.Clear();
         }
     }
 }

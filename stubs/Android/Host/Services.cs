@@ -10,6 +10,8 @@ namespace AndroidHost
         public static readonly List<(BroadcastReceiver, IntentFilter, Context)> Receivers = new List<(BroadcastReceiver, IntentFilter, Context)>();
         /// <summary>Permissions already granted on the device.</summary>
         public static readonly HashSet<string> Permitted = new HashSet<string>();
+        /// <summary>Permissions whose request was denied.</summary>
+        public static readonly HashSet<string> Denied = new HashSet<string>();
 
         internal static object GetService(string name, Context context) => name switch
         {

@@ -5,7 +5,7 @@ using System.Threading;
 
 namespace AndroidHost
 {
-    public sealed class UiThread : SynchronizationContext
+    public sealed partial class UiThread : SynchronizationContext
     {
         public static readonly UiThread Instance = new UiThread();
         readonly BlockingCollection<(SendOrPostCallback, object)> queue = new BlockingCollection<(SendOrPostCallback, object)>();

@@ -1,7 +1,7 @@
 // Stand-in for Java.IO.File over the local file system.
 namespace Java.IO
 {
-    public class File : Java.Lang.Object
+    public partial class File : Java.Lang.Object
     {
         readonly string path;
         public File(string path) { this.path = path; }

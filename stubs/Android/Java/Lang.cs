@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 
 namespace Java.Lang
 {
-    public class Object : IDisposable, IJavaObject
+    public partial class Object : IDisposable, IJavaObject
     {
         public IntPtr Handle => IntPtr.Zero;
         public virtual void Dispose() { }
@@ -33,7 +33,7 @@ namespace Java.Lang
     }
 
     public interface IRunnable { void Run(); }
-    public class Runnable : Object, IRunnable
+    public partial class Runnable : Object, IRunnable
     {
         readonly Action action;
         public Runnable(Action action) { this.action = action; }
@@ -41,7 +41,7 @@ namespace Java.Lang
     }
 
     public interface ICharSequence { }
-    public class String : Object, ICharSequence
+    public partial class String : Object, ICharSequence
     {
         readonly string value;
         public String(string s) { value = s; }
@@ -53,8 +53,8 @@ namespace Java.Lang
         public static long CurrentTimeMillis() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
     }
 
-    public class Exception : System.Exception { public Exception() { } public Exception(string m) : base(m) { } }
-    public class Thread : Object { public static void Sleep(long ms) => System.Threading.Thread.Sleep((int)ms); }
+    public partial class Exception : System.Exception { public Exception() { } public Exception(string m) : base(m) { } }
+    public partial class Thread : Object { public static void Sleep(long ms) => System.Threading.Thread.Sleep((int)ms); }
 
     public static class StringFormat
     {
@@ -70,7 +70,7 @@ namespace Java.Lang
 
 namespace Java.Util
 {
-    public class Locale : Java.Lang.Object
+    public partial class Locale : Java.Lang.Object
     {
         public static Locale Default => new Locale(System.Globalization.CultureInfo.CurrentCulture.Name);
         public static Locale English => new Locale("en");

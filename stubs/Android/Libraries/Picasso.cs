@@ -8,9 +8,9 @@ namespace Square.Picasso
 {
     public interface ICallback { void OnSuccess(); void OnError(Java.Lang.Exception e); }
 
-    public class Picasso : Java.Lang.Object
+    public partial class Picasso : Java.Lang.Object
     {
-        public class Builder : Java.Lang.Object
+        public partial class Builder : Java.Lang.Object
         {
             public Builder(Context context) { }
             public Builder Downloader(Java.Lang.Object downloader) => this;
@@ -25,7 +25,7 @@ namespace Square.Picasso
         public void Invalidate(string path) { }
     }
 
-    public class RequestCreator : Java.Lang.Object
+    public partial class RequestCreator : Java.Lang.Object
     {
         readonly string source;
         string placeholder, error;

@@ -6,7 +6,7 @@ namespace SlidingMenuSharp
     public enum MenuMode { Left = 0, Right = 1, LeftRight = 2 }
     public enum TouchMode { Margin = 0, Fullscreen = 1, None = 2 }
 
-    public class SlidingMenu : Java.Lang.Object
+    public partial class SlidingMenu : Java.Lang.Object
     {
         public MenuMode Mode { get; set; }
         public TouchMode TouchModeAbove { get; set; }
@@ -19,7 +19,7 @@ namespace SlidingMenuSharp
 
 namespace SlidingMenuSharp.App
 {
-    public class SlidingFragmentActivity : AndroidX.AppCompat.App.AppCompatActivity
+    public partial class SlidingFragmentActivity : AndroidX.AppCompat.App.AppCompatActivity
     {
         public SlidingMenu SlidingMenu { get; } = new SlidingMenu();
         public void Toggle() => SlidingMenu.Toggle();

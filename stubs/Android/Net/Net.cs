@@ -1,18 +1,18 @@
 // Stand-in for Android.Net: ConnectivityManager (online unless the device console switches it off) and Uri.
 namespace Android.Net
 {
-    public class ConnectivityManager : Java.Lang.Object
+    public partial class ConnectivityManager : Java.Lang.Object
     {
         public NetworkInfo ActiveNetworkInfo => AndroidHost.Host.Online ? new NetworkInfo() : null;
     }
 
-    public class NetworkInfo : Java.Lang.Object
+    public partial class NetworkInfo : Java.Lang.Object
     {
         public bool IsConnected => AndroidHost.Host.Online;
         public bool IsConnectedOrConnecting => IsConnected;
     }
 
-    public class Uri : Java.Lang.Object
+    public partial class Uri : Java.Lang.Object
     {
         readonly string value;
         Uri(string value) { this.value = value; }

@@ -12,7 +12,7 @@ using Android.Widget;
 
 namespace Android.Views
 {
-    public class LayoutInflater : Java.Lang.Object
+    public partial class LayoutInflater : Java.Lang.Object
     {
         static readonly XNamespace android = "http://schemas.android.com/apk/res/android";
         static readonly string[] shortNamespaces = { "Android.Widget", "Android.Views", "Android.Webkit" };

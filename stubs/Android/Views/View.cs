@@ -18,11 +18,11 @@ namespace Android.Views
     public interface IViewParent { }
     public interface IMenuItem { int ItemId { get; } }
 
-    public class View : Java.Lang.Object
+    public partial class View : Java.Lang.Object
     {
         public interface IOnClickListener { void OnClick(View v); }
         public interface IOnTouchListener { bool OnTouch(View v, MotionEvent e); }
-        public class MeasureSpec { public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => size; }
+        public partial class MeasureSpec { public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => size; }
 
         public View(Context context) { Context = context; }
         public View(Context context, IAttributeSet attrs) : this(context) { }
@@ -114,12 +114,12 @@ namespace Android.Views
     public enum LayerType { None, Software, Hardware }
     public enum MeasureSpecMode { Unspecified = 0, Exactly = 1073741824, AtMost = -2147483648 }
 
-    public class LongClickEventArgs : EventArgs { public LongClickEventArgs(bool handled) { Handled = handled; } public bool Handled { get; set; } }
-    public class TouchEventArgs : EventArgs { public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; } public bool Handled { get; set; } public MotionEvent Event { get; } }
-    public class FocusChangeEventArgs : EventArgs { public bool HasFocus { get; set; } }
+    public partial class LongClickEventArgs : EventArgs { public LongClickEventArgs(bool handled) { Handled = handled; } public bool Handled { get; set; } }
+    public partial class TouchEventArgs : EventArgs { public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; } public bool Handled { get; set; } public MotionEvent Event { get; } }
+    public partial class FocusChangeEventArgs : EventArgs { public bool HasFocus { get; set; } }
 
     public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
-    public class MotionEvent : Java.Lang.Object
+    public partial class MotionEvent : Java.Lang.Object
     {
         public MotionEvent(MotionEventActions action, float x, float y) { Action = action; ActionMasked = action; RawX = X = x; RawY = Y = y; }
         public MotionEventActions Action { get; }
@@ -132,7 +132,7 @@ namespace Android.Views
         public float GetY() => Y;
     }
 
-    public class ViewPropertyAnimator : Java.Lang.Object
+    public partial class ViewPropertyAnimator : Java.Lang.Object
     {
         readonly View view;
         public ViewPropertyAnimator(View v) { view = v; }
@@ -146,9 +146,9 @@ namespace Android.Views
         public void Start() { }
     }
 
-    public class ViewGroup : View, IViewParent
+    public partial class ViewGroup : View, IViewParent
     {
-        public class LayoutParams : Java.Lang.Object
+        public partial class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1, FillParent = -1, WrapContent = -2;
             public LayoutParams(int width, int height) { Width = width; Height = height; }
@@ -156,7 +156,7 @@ namespace Android.Views
             public int Width { get; set; }
             public int Height { get; set; }
         }
-        public class MarginLayoutParams : LayoutParams
+        public partial class MarginLayoutParams : LayoutParams
         {
             public MarginLayoutParams(int w, int h) : base(w, h) { }
             public MarginLayoutParams(LayoutParams source) : base(source) { }
@@ -204,7 +204,7 @@ namespace Android.Views
         }
     }
 
-    public class Window : Java.Lang.Object
+    public partial class Window : Java.Lang.Object
     {
         readonly Android.App.Activity activity;
         public Window(Android.App.Activity activity) { this.activity = activity; }
@@ -226,7 +226,7 @@ namespace Android.Views
     }
     public enum SoftInput { AdjustResize = 16, AdjustPan = 32, StateHidden = 2, StateAlwaysHidden = 3 }
     public enum WindowFeatures { NoTitle = 1 }
-    public class WindowManagerLayoutParams : ViewGroup.LayoutParams
+    public partial class WindowManagerLayoutParams : ViewGroup.LayoutParams
     {
         public WindowManagerLayoutParams() : base(-1, -1) { }
         public GravityFlags Gravity { get; set; }
@@ -237,14 +237,14 @@ namespace Android.Views
 
 namespace Android.Views.Animations
 {
-    public class Animation : Java.Lang.Object { public long Duration { get; set; } }
+    public partial class Animation : Java.Lang.Object { public long Duration { get; set; } }
     public static class AnimationUtils { public static Animation LoadAnimation(Android.Content.Context c, int id) => new Animation(); }
 }
 
 namespace Android.Util
 {
     public interface IAttributeSet { }
-    public class DisplayMetrics : Java.Lang.Object
+    public partial class DisplayMetrics : Java.Lang.Object
     {
         public float Density { get; set; } = 2.625f;
         public float ScaledDensity { get; set; } = 2.625f;

@@ -12,7 +12,7 @@ namespace Android.Widget
     public interface IListAdapter { int Count { get; } long GetItemId(int position); View GetView(int position, View convertView, ViewGroup parent); }
     public interface ISpinnerAdapter : IListAdapter { }
 
-    public abstract class BaseAdapter : Java.Lang.Object, ISpinnerAdapter
+    public abstract partial class BaseAdapter : Java.Lang.Object, ISpinnerAdapter
     {
         internal readonly List<AdapterView> Attached = new List<AdapterView>();
         public abstract int Count { get; }
@@ -23,12 +23,12 @@ namespace Android.Widget
         public void NotifyDataSetChanged() { foreach (var a in Attached.ToList()) a.Rebind(); }
     }
 
-    public abstract class BaseAdapter<T> : BaseAdapter
+    public abstract partial class BaseAdapter<T> : BaseAdapter
     {
         public abstract T this[int position] { get; }
     }
 
-    public class ArrayAdapter<T> : BaseAdapter<T>
+    public partial class ArrayAdapter<T> : BaseAdapter<T>
     {
         readonly Context context;
         readonly List<T> items;
@@ -41,14 +41,14 @@ namespace Android.Widget
         public override View GetView(int position, View convertView, ViewGroup parent) => new TextView(context) { Text = items[position]?.ToString() };
     }
 
-    public class ArrayAdapter : ArrayAdapter<object>
+    public partial class ArrayAdapter : ArrayAdapter<object>
     {
         public ArrayAdapter(Context context, int resource, IList<object> objects) : base(context, resource, objects) { }
     }
 
-    public abstract class AdapterView : ViewGroup
+    public abstract partial class AdapterView : ViewGroup
     {
-        public class ItemClickEventArgs : EventArgs
+        public partial class ItemClickEventArgs : EventArgs
         {
             public ItemClickEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
             public AdapterView Parent { get; }
@@ -56,7 +56,7 @@ namespace Android.Widget
             public int Position { get; }
             public long Id { get; }
         }
-        public class ItemSelectedEventArgs : ItemClickEventArgs
+        public partial class ItemSelectedEventArgs : ItemClickEventArgs
         {
             public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { }
         }
@@ -92,7 +92,7 @@ namespace Android.Widget
         }
     }
 
-    public class ListView : AdapterView
+    public partial class ListView : AdapterView
     {
         public ListView(Context context) : base(context) { }
         public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -102,7 +102,7 @@ namespace Android.Widget
         public void SetSelection(int position) { }
     }
 
-    public class GridView : AdapterView
+    public partial class GridView : AdapterView
     {
         public GridView(Context context) : base(context) { }
         public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -113,7 +113,7 @@ namespace Android.Widget
 
     public enum SpinnerMode { Dialog = 0, Dropdown = 1 }
 
-    public class Spinner : AdapterView
+    public partial class Spinner : AdapterView
     {
         public Spinner(Context context) : base(context) { }
         public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }

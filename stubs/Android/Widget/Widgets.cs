@@ -10,7 +10,7 @@ namespace Android.Widget
 {
     public enum ToastLength { Short = 0, Long = 1 }
 
-    public class Toast : Java.Lang.Object
+    public partial class Toast : Java.Lang.Object
     {
         public string Text { get; private set; }
         public static Toast MakeText(Context context, string text, ToastLength length) => new Toast { Text = text };
@@ -20,7 +20,7 @@ namespace Android.Widget
         public void SetGravity(GravityFlags g, int x, int y) { }
     }
 
-    public class TextView : View
+    public partial class TextView : View
     {
         public TextView(Context context) : base(context) { }
         public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -66,13 +66,13 @@ namespace Android.Widget
         public override string Describe() => "\"" + Text.Replace("\n", "\\n") + "\"" + (Typeface != null ? " font=" + Typeface : "");
     }
 
-    public class Button : TextView
+    public partial class Button : TextView
     {
         public Button(Context context) : base(context) { }
         public Button(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
-    public class CompoundButton : Button
+    public partial class CompoundButton : Button
     {
         public CompoundButton(Context context) : base(context) { }
         public CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -86,16 +86,16 @@ namespace Android.Widget
         public void Toggle() => Checked = !Checked;
         public override bool PerformClick() { Toggle(); base.PerformClick(); return true; }
         public override string Describe() => (Checked ? "[x] " : "[ ] ") + base.Describe();
-        public class CheckedChangeEventArgs : EventArgs { public CheckedChangeEventArgs(bool c) { IsChecked = c; } public bool IsChecked { get; } }
+        public partial class CheckedChangeEventArgs : EventArgs { public CheckedChangeEventArgs(bool c) { IsChecked = c; } public bool IsChecked { get; } }
     }
 
-    public class CheckBox : CompoundButton
+    public partial class CheckBox : CompoundButton
     {
         public CheckBox(Context context) : base(context) { }
         public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
-    public class EditText : TextView
+    public partial class EditText : TextView
     {
         public EditText(Context context) : base(context) { }
         public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -104,7 +104,7 @@ namespace Android.Widget
         public override string Describe() => "edit " + base.Describe() + (Hint != null && Text == "" ? " hint=\"" + Hint + "\"" : "");
     }
 
-    public class ImageView : View
+    public partial class ImageView : View
     {
         public ImageView(Context context) : base(context) { }
         public ImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -125,13 +125,13 @@ namespace Android.Widget
     }
     public enum ScaleType { FitXy, CenterCrop, FitCenter, Center, CenterInside, Matrix, FitStart, FitEnd }
 
-    public class ImageButton : ImageView
+    public partial class ImageButton : ImageView
     {
         public ImageButton(Context context) : base(context) { }
         public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
-    public class ProgressBar : View
+    public partial class ProgressBar : View
     {
         public ProgressBar(Context context) : base(context) { }
         public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -140,7 +140,7 @@ namespace Android.Widget
         public bool Indeterminate { get; set; } = true;
     }
 
-    public class FrameLayout : ViewGroup
+    public partial class FrameLayout : ViewGroup
     {
         public FrameLayout(Context context) : base(context) { }
         public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -148,7 +148,7 @@ namespace Android.Widget
         public new class LayoutParams : MarginLayoutParams { public LayoutParams(int w, int h) : base(w, h) { } public LayoutParams(int w, int h, GravityFlags g) : base(w, h) { Gravity = g; } public GravityFlags Gravity { get; set; } }
     }
 
-    public class LinearLayout : ViewGroup
+    public partial class LinearLayout : ViewGroup
     {
         public LinearLayout(Context context) : base(context) { }
         public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -167,7 +167,7 @@ namespace Android.Widget
     }
     public enum Orientation { Horizontal = 0, Vertical = 1 }
 
-    public class RelativeLayout : ViewGroup
+    public partial class RelativeLayout : ViewGroup
     {
         public RelativeLayout(Context context) : base(context) { }
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -183,7 +183,7 @@ namespace Android.Widget
     }
     public enum LayoutRules { CenterInParent = 13, AlignParentBottom = 12, AlignParentTop = 10, AlignParentRight = 11, AlignParentLeft = 9, Below = 3, Above = 2, RightOf = 1, LeftOf = 0, CenterVertical = 15, CenterHorizontal = 14, AlignParentEnd = 21, AlignParentStart = 20 }
 
-    public class ScrollView : FrameLayout
+    public partial class ScrollView : FrameLayout
     {
         public ScrollView(Context context) : base(context) { }
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -191,7 +191,7 @@ namespace Android.Widget
         public void SmoothScrollTo(int x, int y) { }
         public bool FullScroll(FocusSearchDirection d) => true;
     }
-    public class HorizontalScrollView : FrameLayout
+    public partial class HorizontalScrollView : FrameLayout
     {
         public HorizontalScrollView(Context context) : base(context) { }
         public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -201,7 +201,7 @@ namespace Android.Widget
 
 namespace Android.Content.Res
 {
-    public class ColorStateList : Java.Lang.Object
+    public partial class ColorStateList : Java.Lang.Object
     {
         public ColorStateList(int[][] states, int[] colors) { DefaultColor = new Android.Graphics.Color(colors.Length > 0 ? colors[colors.Length - 1] : 0); }
         public Android.Graphics.Color DefaultColor { get; private set; }
@@ -211,7 +211,7 @@ namespace Android.Content.Res
 
 namespace Android.Text
 {
-    public class TextChangedEventArgs : EventArgs
+    public partial class TextChangedEventArgs : EventArgs
     {
         public TextChangedEventArgs(string text) { Text = text; }
         public System.Collections.Generic.IEnumerable<char> Text { get; }
@@ -227,7 +227,7 @@ namespace Android.Text
 namespace Android.Text.Method
 {
     public interface IMovementMethod { }
-    public class LinkMovementMethod : Java.Lang.Object, IMovementMethod
+    public partial class LinkMovementMethod : Java.Lang.Object, IMovementMethod
     {
         public static IMovementMethod Instance { get; } = new LinkMovementMethod();
     }

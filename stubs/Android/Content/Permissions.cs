@@ -1,0 +1,48 @@
+// Stand-in for Android permissions: Manifest.Permission names, ActivityCompat/ContextCompat, and the
+// device setting that grants or denies requests (console: grant / deny).
+using Android.App;
+using Android.Content.PM;
+
+namespace Android
+{
+    public static partial class Manifest
+    {
+        public static partial class Permission
+        {
+            public const string Camera = "android.permission.CAMERA";
+            public const string WriteCalendar = "android.permission.WRITE_CALENDAR";
+            public const string ReadCalendar = "android.permission.READ_CALENDAR";
+            public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
+            public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
+            public const string RecordAudio = "android.permission.RECORD_AUDIO";
+            public const string WriteContacts = "android.permission.WRITE_CONTACTS";
+        }
+    }
+}
+
+namespace Android.Content
+{
+    public partial class Context
+    {
+        public virtual Permission CheckCallingOrSelfPermission(string permission) => AndroidHost.Host.Permitted.Contains(permission) ? Permission.Granted : Permission.Denied;
+    }
+}
+
+namespace AndroidX.Core.App
+{
+    public static partial class ActivityCompat
+    {
+        public static void RequestPermissions(Android.App.Activity activity, string[] permissions, int requestCode) => activity.RequestPermissions(permissions, requestCode);
+        /// <summary>True once a request for the permission has been denied.</summary>
+        public static bool ShouldShowRequestPermissionRationale(Android.App.Activity activity, string permission) => AndroidHost.Host.Denied.Contains(permission);
+    }
+}
+
+namespace AndroidX.Core.Content
+{
+    public static partial class ContextCompat
+    {
+        public static Permission CheckSelfPermission(Android.Content.Context context, string permission) => context.CheckCallingOrSelfPermission(permission);
+        public static Android.Graphics.Color GetColor(Android.Content.Context context, int id) => context.Resources.GetColor(id);
+    }
+}
