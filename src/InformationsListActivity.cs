@@ -4,13 +4,10 @@ using Android.Content;
 using Android.Graphics;
 using Android.Views;
 using Android.Widget;
-using AndroidX.AppCompat.Widget;
 using AndroidX.RecyclerView.Widget;
-using EventApp.Core.Classes;
 using EventApp.Core.HelperClasses;
 using EventApp.Core.HelperClasses.APICalls;
 using EventApp.Core.Model;
-using EventApp.Model;
 
 namespace EventApp
 {
@@ -83,7 +80,7 @@ namespace EventApp
         {
             // Row type comes only from programType: Header rows use the header layout and every
             // other type uses the program card.
-            if (programItems[position].programType == ProgramModelResource.ProgramTypeEnum.Header)
+            if (programItems[position].programType == RecyclerWithExpandableView.Model.ProgramItemVM.ProgramType.ProgramHeader)
             {
                 return HEADER_VIEW;
             }
@@ -119,7 +116,7 @@ namespace EventApp
         public int getHeaderLayout(int headerPosition)
         {
 
-            if (programItems[headerPosition].programType == ProgramModelResource.ProgramTypeEnum.Header)
+            if (programItems[headerPosition].programType == RecyclerWithExpandableView.Model.ProgramItemVM.ProgramType.ProgramHeader)
             {
                 return Resource.Layout.HeaderView;
             }
@@ -142,7 +139,7 @@ namespace EventApp
         public bool isHeader(int itemPosition)
         {
 
-            if (programItems[itemPosition].programType == ProgramModelResource.ProgramTypeEnum.Header)
+            if (programItems[itemPosition].programType == RecyclerWithExpandableView.Model.ProgramItemVM.ProgramType.ProgramHeader)
                 return true;
             else
                 return false;

@@ -17,16 +17,13 @@ using AndroidX.ConstraintLayout.Widget;
 using AndroidX.Core.Content;
 using Android.Content.Res;
 using EventApp.HelperClasses;
-using MeetApp.Forms.Pages;
-using MeetApp.Forms.PageModels;
+using RenleDex.Forms.Pages;
+using RenleDex.Forms.PageModels;
 using AndroidX.ViewPager.Widget;
 using AndroidX.AppCompat.App;
-using Plugin.Permissions;
 using static Xamarin.Essentials.Platform;
 using AndroidX.Core.App;
-using EventApp.Helpers;
 using System.Collections.Generic;
-using static Android.Provider.MediaStore;
 
 namespace EventApp
 {

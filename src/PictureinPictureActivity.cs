@@ -18,7 +18,6 @@ using AndroidX.Core.App;
 using Android.Media;
 using AndroidX.ConstraintLayout.Widget;
 using Android.Views;
-using Android.Hardware;
 
 namespace EventApp
 {
@@ -258,10 +257,9 @@ namespace EventApp
             {
                 pip.Visibility = ViewStates.Visible;
                 txtVideoClose.Visibility = ViewStates.Visible;
-                // On return to full screen, the button is restored only from hidechromecast. The
-                // stream's web-access setting that HandleChromecastVisiblity also checks is not
-                // re-applied here.
-                if (hidechromecast)
+                // On return to full screen, the button follows the same rule as
+                // HandleChromecastVisiblity.
+                if ((mLiveDto != null && !mLiveDto.EnableWebAccessToStream) || hidechromecast)
                 {
                     mTxtChromeCast.Visibility = ViewStates.Invisible;
 

@@ -15,8 +15,8 @@ using EventApp.Core.HelperClasses.APICalls;
 using EventApp.CustomAndHud;
 using EventApp.HelperClasses;
 using EventApp.Models;
-using MeetApp.Forms.PageModels;
-using MeetApp.Forms.Pages;
+using RenleDex.Forms.PageModels;
+using RenleDex.Forms.Pages;
 using AndroidX.Fragment.App;
 using AndroidX.ViewPager.Widget;
 
@@ -127,6 +127,10 @@ namespace EventApp
                     // .Date drops the time of day, so sessions at any hour of that day match.
                     DateTime startDate = Convert.ToDateTime(StartDate).Date;
                     programList = SQLClient.getInstance().GetProgramListWithParticipantGroups(GlobleEventId, SQLClient.getInstance().GetParticipantInformation().ParticipantGroups).Where(x => x.Track == Title).Where(x => x.StartDate.Date == startDate).ToList();
+                }
+                else if (ActivityType == "MyProgram" || ActivityType == "ProgramFiltered")
+                {
+                    programList = _fragmentAdapter.programList;
                 }
 
                 // The pager position selects the session. A position outside the filtered list

@@ -16,8 +16,6 @@ using AndroidX.ConstraintLayout.Widget;
 using AndroidX.Fragment.App;
 using AndroidX.SwipeRefreshLayout.Widget;
 using EventApp.CustomAndHud;
-using EventApp.Droid.Helpers;
-using EventApp.Helpers;
 using EventApp.HelperClasses;
 using EventApp.Models;
 using Google.Android.Material.Tabs;

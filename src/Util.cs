@@ -15,6 +15,15 @@ namespace EventApp
         public static float MobileThresholdScaleFactor = 1.3f;
         public static bool IsShowOkDialogOnScannerClose;
 
+        /// <summary>Opens the Xamarin.Forms page T over the app with the model as its binding context.</summary>
+        public static void NavigateAndroid<T>(Activity activity, object model) where T : Xamarin.Forms.Page, new()
+        {
+            if (!Xamarin.Forms.Forms.IsInitialized)
+                Xamarin.Forms.Forms.Init(activity, null);
+            var page = new T { BindingContext = model };
+            Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(page);
+        }
+
         public static int DipToPixels(Context context, float dip)
         {
             return (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, dip, context.Resources.DisplayMetrics);
@@ -44,6 +53,18 @@ namespace EventApp
             float widthInches = metrics.WidthPixels / metrics.Xdpi;
             float heightInches = metrics.HeightPixels / metrics.Ydpi;
             return System.Math.Sqrt(widthInches * widthInches + heightInches * heightInches) >= 7;
+        }
+
+        /// <summary>Reads the text out to accessibility services, e.g. that a filter was applied.</summary>
+        public static void AnnounceTheEvent(Context context, string text)
+        {
+            (context as Activity)?.Window.DecorView.AnnounceForAccessibility(text);
+        }
+
+        /// <summary>The bottom banner of a screen; the event service sends no advertisement, so its row stays hidden.</summary>
+        public static void GenerateAdvertisement(Activity activity, AndroidX.Fragment.App.Fragment fragment, int eventId, Android.Widget.ImageView imageView, Android.Widget.LinearLayout layout, string authToken)
+        {
+            layout.Visibility = ViewStates.Gone;
         }
     }
 }

@@ -8,7 +8,6 @@ using RenleDex.Forms.Models;
 using RenleDex.Forms.PageModels;
 using RenleDex.Forms.Pages;
 using System;
-using ZXing.Mobile;
 
 namespace EventApp
 {

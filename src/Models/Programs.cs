@@ -22,6 +22,8 @@ namespace EventApp.Models
         public DateTime EndDate { get; set; }
         public bool HideEndTimeDuration { get; set; }
         public string MainMediaUrl { get; set; }
+        public string Location { get; set; }
+        public string Description { get; set; }
         /// <summary>
         /// Comma-separated groups that see the session; "" shows it to everyone.
         /// </summary>

@@ -1,5 +1,6 @@
 // Stand-in for AndroidX RecyclerView: binds every row through the app's adapter when the adapter is set
-// or notifies a change; layout managers and item decorations are kept.
+// or notifies a change; layout managers and item decorations are kept, and what the decorations draw over
+// the list is shown in the screen print.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,6 +30,7 @@ namespace AndroidX.RecyclerView.Widget
             if (adapter != null) adapter.Attached.Remove(this);
             adapter = a;
             a?.Attached.Add(this);
+            a?.OnAttachedToRecyclerView(this);
             Rebind();
         }
         public Adapter GetAdapter() => adapter;
@@ -45,6 +47,7 @@ namespace AndroidX.RecyclerView.Widget
             {
                 var holder = adapter.OnCreateViewHolder(this, adapter.GetItemViewType(position));
                 holder.position = position;
+                holder.ItemViewType = adapter.GetItemViewType(position);
                 adapter.OnBindViewHolder(holder, position);
                 AddView(holder.ItemView);
             }
@@ -52,7 +55,7 @@ namespace AndroidX.RecyclerView.Widget
 
         public override string Describe()
         {
-            var lines = Decorations.Select(d => d.Describe(this)).Where(l => l != null).ToList();
+            var lines = Decorations.Select(d => d.Describe(this)).Where(l => l != null).Distinct().ToList();
             return lines.Count == 0 ? null : string.Join(" ", lines);
         }
 
@@ -70,8 +73,8 @@ namespace AndroidX.RecyclerView.Widget
             public void NotifyItemChanged(int position) => Changed();
             public void NotifyItemInserted(int position) => Changed();
             public void NotifyItemRemoved(int position) => Changed();
-            public void NotifyItemRangeInserted(int start, int count) => Changed();
-            public void NotifyItemRangeRemoved(int start, int count) => Changed();
+            public void NotifyItemRangeInserted(int start, int count) { foreach (var r in Attached.ToList()) r.Inserted(start, count); }
+            public void NotifyItemRangeRemoved(int start, int count) { foreach (var r in Attached.ToList()) r.Removed(start, count); }
             public void NotifyItemRangeChanged(int start, int count) => Changed();
         }
 
@@ -95,7 +98,12 @@ namespace AndroidX.RecyclerView.Widget
             public virtual void OnDrawOver(Canvas c, RecyclerView parent, State state) { }
             public virtual void OnDraw(Canvas c, RecyclerView parent, State state) { }
             /// <summary>What the decoration adds to the screen print of the list.</summary>
-            public virtual string Describe(RecyclerView parent) => null;
+            public virtual string Describe(RecyclerView parent)
+            {
+                var canvas = new Canvas();
+                OnDrawOver(canvas, parent, new State());
+                return canvas.Drawn.Count == 0 ? null : "drawn over: " + string.Join(", ", canvas.Drawn.Select(v => v.Describe()));
+            }
         }
     }
 

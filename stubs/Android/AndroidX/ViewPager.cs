@@ -1,5 +1,6 @@
 // Stand-in for AndroidX ViewPager with PagerAdapter and FragmentStatePagerAdapter/FragmentPagerAdapter:
-// the current page's fragment view is the pager's one child; the console's "page ID N" swipes to page N.
+// the current page's fragment view is the pager's one child, and the page listeners hear it settle
+// (OnPageScrolled with offset 0); the console's "page ID N" swipes to page N.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -55,7 +56,9 @@ namespace AndroidX.ViewPager.Widget
             foreach (var child in new List<View>(Children)) RemoveView(child);
             if (adapter == null || adapter.Count == 0) return;
             var page = adapter.InstantiateItem(this, current);
+            if (page is AndroidX.Fragment.App.Fragment f) page = f.View;
             if (page is View v) { if (v.Parent == null) AddView(v); }
+            foreach (var l in listeners.ToArray()) l.OnPageScrolled(current, 0, 0);
         }
 
         public override string Describe() => adapter == null ? null : "page " + (current + 1) + " of " + adapter.Count;
@@ -81,16 +84,21 @@ namespace AndroidX.Fragment.App
         public const int BehaviorResumeOnlyCurrentFragment = 1;
         readonly FragmentManager manager;
         Fragment shown;
+        int shownPosition = -1;
         protected FragmentStatePagerAdapter(FragmentManager fm) { manager = fm; }
         protected FragmentStatePagerAdapter(FragmentManager fm, int behavior) { manager = fm; }
         public abstract Fragment GetItem(int position);
 
+        /// <summary>As on Android, gives the page's fragment, created through GetItem unless that page is already shown.</summary>
         public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
         {
+            if (shown != null && shownPosition == position) return shown;
             if (shown != null) manager.Remove(shown);
             shown = GetItem(position);
+            shownPosition = position;
             manager.Added.Add((shown, container.Id));
-            return shown.Attach(AndroidHost.Host.Current, container);
+            shown.Attach(AndroidHost.Host.Current, container);
+            return shown;
         }
     }
 

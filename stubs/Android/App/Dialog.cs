@@ -54,10 +54,12 @@ namespace Android.App
 
         protected AlertDialog(Context context) : base(context) { }
 
-        /// <summary>Presses button 0 positive, 1 negative, 2 neutral, and dismisses the dialog.</summary>
+        /// <summary>Presses button 0 positive, 1 negative, 2 neutral, and dismisses the dialog; a click handler
+        /// added to the button's view (GetButton) runs instead, as on Android.</summary>
         public bool Press(int which)
         {
             if (ButtonTexts[which] == null) return false;
+            if (Buttons[which]?.HasClickHandler == true) return Buttons[which].PerformClick();
             Dismiss();
             Handlers[which]?.Invoke(this, new DialogClickEventArgs(which == 0 ? -1 : which == 1 ? -2 : -3));
             return true;

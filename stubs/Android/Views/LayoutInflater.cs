@@ -74,7 +74,8 @@ namespace Android.Views
             {
                 var assemblies = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).ToList();
                 if (AndroidHost.Host.AppAssembly != null && !assemblies.Contains(AndroidHost.Host.AppAssembly)) assemblies.Add(AndroidHost.Host.AppAssembly);
-                var candidates = name.Contains('.') ? new[] { name } : shortNamespaces.Select(n => n + "." + name).ToArray();
+                // Material's Java package com.google.android.material is bound as Google.Android.Material.
+                var candidates = name.Contains('.') ? new[] { name, name.Replace("com.google.android.material.", "Google.Android.Material.") } : shortNamespaces.Select(n => n + "." + name).ToArray();
                 type = assemblies.SelectMany(SafeTypes).FirstOrDefault(t => typeof(View).IsAssignableFrom(t) && candidates.Any(c => string.Equals(t.FullName, c, StringComparison.OrdinalIgnoreCase)))
                     ?? throw new InvalidOperationException("No view class for <" + name + ">");
                 typeCache[name] = type;

@@ -54,7 +54,7 @@ namespace Android.Views
         public ViewGroup.LayoutParams LayoutParameters { get; set; } = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
         public Drawable Background { get; set; }
         public Color? BackgroundColor { get; private set; }
-        public SystemUiFlags SystemUiVisibility { get; set; }
+        public StatusBarVisibility SystemUiVisibility { get; set; }
         public Android.Content.Res.Resources Resources => Context?.Resources ?? Android.Content.Res.Resources.Instance;
         public virtual View RootView { get { View v = this; while (v.Parent is View p) v = p; return v; } }
 

@@ -1,0 +1,36 @@
+// Stand-in for the AlertDialog members the programme screens call: a custom title and content view, the
+// buttons as views (a click handler added to one replaces the press-and-dismiss), SetButton forms.
+using System;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+
+namespace Android.App
+{
+    public partial class AlertDialog
+    {
+        internal readonly Button[] Buttons = new Button[3];
+
+        public void SetView(View view) => SetContentView(view);
+        public void SetButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(-1, text, handler);
+        public void SetButton3(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(-3, text, handler);
+
+        /// <summary>The button of a shown dialog: -1 positive, -2 negative, -3 neutral.</summary>
+        public Button GetButton(int whichButton)
+        {
+            var i = whichButton == -1 ? 0 : whichButton == -2 ? 1 : 2;
+            if (ButtonTexts[i] == null) return null;
+            return Buttons[i] ??= new Button(Context) { Text = ButtonTexts[i] };
+        }
+
+        public partial class Builder
+        {
+            public Builder SetCustomTitle(View view) { dialog.TitleText = (view as TextView)?.Text; return this; }
+        }
+    }
+}
+
+namespace Android.Content
+{
+    public enum DialogButtonType { Positive = -1, Negative = -2, Neutral = -3 }
+}
