@@ -63,7 +63,15 @@ namespace Android.Widget
         public void Append(string s) => Text += s;
 
         public enum BufferType { Normal, Spannable, Editable }
-        public override string Describe() => "\"" + Text.Replace("\n", "\\n") + "\"" + (Typeface != null ? " font=" + Typeface : "");
+        public override string Describe() => "\"" + Shown(Text) + "\"" + (Typeface != null ? " font=" + Typeface : "");
+
+        /// <summary>The text as printed: icon-font glyphs (private use area) as \uXXXX.</summary>
+        static string Shown(string text)
+        {
+            var sb = new System.Text.StringBuilder();
+            foreach (var ch in text.Replace("\n", "\\n")) sb.Append(ch >= '\uE000' && ch <= '\uF8FF' ? "\\u" + ((int)ch).ToString("X4") : ch.ToString());
+            return sb.ToString();
+        }
     }
 
     public partial class Button : TextView
