@@ -7,10 +7,7 @@ using Android.OS;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using AndroidX.CoordinatorLayout.Widget;
 using AndroidX.Fragment.App;
-using com.refractored.fab;
-using EventApp.Droid;
 using EventApp.HelperClasses;
 using EventApp.Models;
 

@@ -1,5 +1,6 @@
 using Android.App;
 using Android.Widget;
+using Android.Views;
 using Android.OS;
 using Android.Content.PM;
 using Android.Content;
@@ -11,7 +12,7 @@ using Android.Graphics;
 using System.Collections.Generic;
 using Android.Net;
 using System.Threading;
-using Java.Net;
+using EventApp.Core.HelperClasses.APICalls;
 using Newtonsoft.Json;
 using EventApp.Models;
 
@@ -119,7 +120,7 @@ namespace EventApp
                         // The call is expected to fill the database; the list is then rebuilt from
                         // there, not from its return value.
                         await APIClient.getInstance().GetMyInformation(AuthToken, Convert.ToInt32(GlobleEventId));
-                        SetValuesFromDatabase();
+                        RunOnUiThread(SetValuesFromDatabase);
                         
                     }
                 }
@@ -158,8 +159,8 @@ namespace EventApp
 
                     if (activitiy != null && activitiy.IsConnected)
                     {
-                        // Rows added by this thread land in tableItems after the adapter is built,
-                        // so they are not shown until the next reload.
+                        // The adapter is built before this thread has fetched, so the list is
+                        // reloaded on the UI thread once rows are stored.
                         Thread th = new Thread(async () =>
                         {
                         await APIClient.getInstance().GetMyInformation(AuthToken, Convert.ToInt32(GlobleEventId));
@@ -176,6 +177,7 @@ namespace EventApp
                                         KeyInformation = item.KeyInformation
                                     });
                                 }
+                                RunOnUiThread(SetValuesFromDatabase);
                             }
                         });
                         th.Start();

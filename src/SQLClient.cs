@@ -438,6 +438,13 @@ namespace EventApp
                 });
             }
         }
+        public int DeleteParticipantInformation()
+        {
+            lock (conn)
+            {
+                return conn.DeleteAll<ParticipantInfo>();
+            }
+        }
         public int deleteAllBrand()
         {
             lock (conn)

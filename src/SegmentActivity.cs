@@ -16,6 +16,7 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using AndroidX.Core.Content.Resources;
+using EventApp.Core.HelperClasses.APICalls;
 using EventApp.CustomAndHud;
 using EventApp.HelperClasses;
 

@@ -14,6 +14,18 @@ namespace EventApp
         public static float TabThresholdScaleFactor = 1.3f;
         public static float MobileThresholdScaleFactor = 1.3f;
         public static bool IsShowOkDialogOnScannerClose;
+        /// <summary>Set when the event's segment questions changed after the participant answered them.</summary>
+        public static bool isSegmentUpdated;
+
+        /// <summary>The event's start page, the brand home screen, on a fresh task; the page and item named go along as extras.</summary>
+        public static Intent NavigateStartPage(Context context, string pageName, string itemId)
+        {
+            var intent = new Intent(context, typeof(BrandActivity));
+            intent.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask | ActivityFlags.ClearTask);
+            intent.PutExtra("PageName", pageName);
+            intent.PutExtra("ItemId", itemId);
+            return intent;
+        }
 
         /// <summary>Opens the Xamarin.Forms page T over the app with the model as its binding context.</summary>
         public static void NavigateAndroid<T>(Activity activity, object model) where T : Xamarin.Forms.Page, new()

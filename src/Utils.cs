@@ -37,6 +37,18 @@ namespace EventApp
             File.WriteAllBytes(path, bytes);
         }
 
+        /// <summary>True when the app runs as a launcher of event apps, i.e. the launcher's app list holds apps.</summary>
+        public static bool IsLauncherApp()
+        {
+            return RenleDex.LauncherLib.DB.LauncherSQLClient.getInstance().GetMyAllApps().Count > 0;
+        }
+
+        /// <summary>The signed-in participant's id, 0 when none is stored.</summary>
+        public static int GetMyParticipantId()
+        {
+            return SQLClient.getInstance().GetParticipantInformation().participantId;
+        }
+
         public static string CapitalFirstLetter(string text)
         {
             if (string.IsNullOrEmpty(text))

@@ -221,7 +221,7 @@ namespace Android.Text
         public enum TruncateAt { End, Marquee, Middle, Start }
         public static bool IsEmpty(string s) => string.IsNullOrEmpty(s);
     }
-    [System.Flags] public enum InputTypes { ClassText = 1, ClassNumber = 2, ClassPhone = 3, TextVariationPassword = 128, TextFlagMultiLine = 131072, TextVariationEmailAddress = 32 }
+    [System.Flags] public enum InputTypes { ClassText = 1, ClassNumber = 2, ClassPhone = 3, TextVariationPassword = 128, TextFlagMultiLine = 131072, TextVariationEmailAddress = 32, TextFlagCapSentences = 16384 }
 }
 
 namespace Android.Text.Method
