@@ -7,25 +7,17 @@ using Android.OS;
 using Android.Views;
 using Android.Webkit;
 using Android.Widget;
-using AndroidX.AppCompat.Widget;
 using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
-using Com.Flexbox;
-using EventApp.Droid;
 using EventApp.HelperClasses;
-using HtmlEducation;
 using Java.Util;
 using Refractored.Controls;
 using AndroidX.SwipeRefreshLayout.Widget;
 using EventApp.Core.HelperClasses.APICalls;
 using EventApp.CustomAndHud;
-using static MimeTypes.MimeTypeMap;
-using Rg.Plugins.Popup.Services;
-using EventApp.Custom;
 using System.Web;
 using Android.Net;
 using EventApp.Models;
-using Plugin.Connectivity;
 using EventApp.Core.HelperClasses;
 
 namespace EventApp

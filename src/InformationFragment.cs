@@ -14,6 +14,7 @@ using EventApp.Models;
 using Android.Util;
 using EventApp.Adapter;
 using EventApp.HelperClasses;
+using EventApp.Core.HelperClasses.APICalls;
 using static Android.Views.ViewGroup;
 using Android.Graphics.Pdf;
 using Android.Graphics;

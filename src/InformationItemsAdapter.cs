@@ -11,7 +11,6 @@ using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using EventApp.Core.HelperClasses.APICalls;
 using Refractored.Controls;
-using XamarinExpandableTextView;
 
 namespace EventApp
 {

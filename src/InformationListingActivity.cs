@@ -244,6 +244,8 @@ namespace EventApp
             if (listItems == null || listItems.Count == 0)
             {
                 await AddValuesToDatabase();
+                // The fetch's screen update has trimmed the folders; binding needs the whole lists.
+                SetValuesFromDatabase();
             }
         }
         /// <summary>
@@ -359,6 +361,7 @@ namespace EventApp
                                     // retry through HandleService.
                                     if (t2.Result == "success")
                                     {
+                                        pinnedFolders = SQLClient.getInstance().GetAllPinnedFolders();
                                         SetValuesFromDatabase();
                                         UpdateUIAfterApiCall();
                                     }

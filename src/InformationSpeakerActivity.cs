@@ -17,9 +17,8 @@ using Android.Util;
 using Java.IO;
 using EventApp.Models;
 using EventApp.HelperClasses;
+using EventApp.Core.HelperClasses.APICalls;
 using AndroidX.SwipeRefreshLayout.Widget;
-using MeetApp.CrossPlatform.SQLLiteClient;
-using EventApp.AndroidEvents;
 
 namespace EventApp
 {

@@ -61,6 +61,19 @@ namespace EventApp
             (context as Activity)?.Window.DecorView.AnnounceForAccessibility(text);
         }
 
+        /// <summary>Shows the HTML in the text view, its links kept.</summary>
+        public static void SetTextViewHTML(Android.Widget.TextView text, Context context, string html)
+        {
+            text.TextFormatted = Android.Text.Html.FromHtml(html ?? string.Empty, Android.Text.FromHtmlOptions.ModeLegacy);
+        }
+
+        /// <summary>The system navigation bar's size; its height is Y.</summary>
+        public static Point GetNavigationBarSize(Context context)
+        {
+            int id = context.Resources.GetIdentifier("navigation_bar_height", "dimen", "android");
+            return new Point(0, id > 0 ? (int)context.Resources.GetDimension(id) : 0);
+        }
+
         /// <summary>The bottom banner of a screen; the event service sends no advertisement, so its row stays hidden.</summary>
         public static void GenerateAdvertisement(Activity activity, AndroidX.Fragment.App.Fragment fragment, int eventId, Android.Widget.ImageView imageView, Android.Widget.LinearLayout layout, string authToken)
         {

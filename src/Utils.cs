@@ -43,5 +43,28 @@ namespace EventApp
                 return text;
             return char.ToUpper(text[0]) + text.Substring(1);
         }
+
+        /// <summary>
+        /// Makes the e-mail addresses and phone numbers (7 to 15 digits) in the HTML's text links
+        /// (mailto:, tel:); tags and existing links are left as they are.
+        /// </summary>
+        public static string MarkPhoneAndEmails(string html)
+        {
+            if (string.IsNullOrEmpty(html))
+                return html;
+            return System.Text.RegularExpressions.Regex.Replace(html, @"<a\b.*?</a>|<[^>]*>|[^<]+", part =>
+            {
+                if (part.Value.StartsWith("<"))
+                    return part.Value;
+                return System.Text.RegularExpressions.Regex.Replace(part.Value, @"[\w.%+-]+@[\w-]+(\.[\w-]+)*\.[A-Za-z]{2,}|\+?\(?\d[\d ()-]{5,}\d", m =>
+                {
+                    if (m.Value.Contains("@"))
+                        return "<a href=\"mailto:" + m.Value + "\">" + m.Value + "</a>";
+                    var number = System.Text.RegularExpressions.Regex.Replace(m.Value, @"[^\d+]", "");
+                    int digits = number.TrimStart('+').Length;
+                    return digits >= 7 && digits <= 15 ? "<a href=\"tel:" + number + "\">" + m.Value + "</a>" : m.Value;
+                });
+            }, System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        }
     }
 }

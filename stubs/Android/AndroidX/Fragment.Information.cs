@@ -1,0 +1,17 @@
+// Stand-in for the Fragment members the information pages use: the visibility hint (a page on screen is
+// visible to the user) and saving its state.
+using Android.OS;
+
+namespace AndroidX.Fragment.App
+{
+    public partial class Fragment
+    {
+        bool userVisibleHint = true;
+        public virtual bool UserVisibleHint
+        {
+            get => userVisibleHint;
+            set { userVisibleHint = value; SetUserVisibleHint(value); }
+        }
+        public virtual void OnSaveInstanceState(Bundle outState) { }
+    }
+}
