@@ -2,6 +2,7 @@
 // activity's mode and its changes, the launch attributes a picture-in-picture activity declares, and
 // AppOpsManager with the device setting that allows or forbids the mode for the app (console: pip).
 using System;
+using System.Linq;
 using System.Reflection;
 using Android.Content.Res;
 using Android.Util;
@@ -103,7 +104,7 @@ namespace AndroidHost
         internal static void RegisterPictureInPicture()
         {
             SystemServices[Android.Content.Context.AppOpsService] = c => new Android.App.AppOpsManager();
-            ScreenExtras.Add(() => Current?.IsInPictureInPictureMode == true ? new[] { "picture-in-picture window" } : new string[0]);
+            ScreenExtras.Add(() => BackStack.FirstOrDefault(a => a.IsInPictureInPictureMode) is Android.App.Activity pip ? new[] { "picture-in-picture window: " + pip.GetType().Name } : new string[0]);
         }
     }
 }

@@ -114,7 +114,8 @@ namespace AndroidHost
             previous?.Pause();
             BackStack.Add(activity);
             activity.Create();
-            previous?.Stop();
+            // A picture-in-picture window stays visible (paused, not stopped) over the next screen.
+            if (previous?.IsInPictureInPictureMode != true) previous?.Stop();
         }
 
         internal static void Finished(Activity activity)
