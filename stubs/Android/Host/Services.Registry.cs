@@ -10,10 +10,5 @@ namespace AndroidHost
     {
         /// <summary>System services beyond connectivity, registered by the stand-ins that provide them.</summary>
         public static readonly Dictionary<string, Func<Context, object>> SystemServices = new Dictionary<string, Func<Context, object>>();
-
-        static partial void FindService(string name, Context context, ref object service)
-        {
-            if (SystemServices.TryGetValue(name, out var factory)) service = factory(context);
-        }
     }
 }

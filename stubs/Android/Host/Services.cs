@@ -16,16 +16,8 @@ namespace AndroidHost
         internal static object GetService(string name, Context context) => name switch
         {
             Context.ConnectivityService => new Android.Net.ConnectivityManager(),
-            _ => ExtraService(name, context),
+            _ => SystemServices.TryGetValue(name, out var factory) ? factory(context) : null,
         };
-
-        static partial void FindService(string name, Context context, ref object service);
-        static object ExtraService(string name, Context context)
-        {
-            object service = null;
-            FindService(name, context, ref service);
-            return service;
-        }
 
         internal static void SendBroadcast(Intent intent)
         {
