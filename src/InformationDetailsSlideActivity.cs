@@ -13,8 +13,8 @@ using EventApp.Models;
 namespace EventApp
 {
     /// <summary>
-    /// Pages through information items, opened at the tapped one: the top-level items for
-    /// MainNormal and MainExternalUrl, the items of folder subId for FolderNormal and
+    /// Pages through information items, opened at the tapped one: the top-level items not pinned to
+    /// the menu for MainNormal and MainExternalUrl, the items of folder subId for FolderNormal and
     /// FolderExternalUrl. IndexId is the row's srNo, counted from 1. The header shows the title of a
     /// link item and, for a PDF link, the share icon.
     /// </summary>
@@ -52,6 +52,9 @@ namespace EventApp
             {
                 pageIds = SQLClient.getInstance().GetInformationListWithoutFolderWithParticipantGroups(eventId, participantGroups);
                 pageItems = SQLClient.getInstance().GetInformationListTitleWithParticipantGroups(eventId, participantGroups);
+                // Items pinned to the menu are left out of the list, so they get no page either.
+                pageIds.RemoveAll(id => pageItems.Exists(x => x.PinnedToMenu && x.customCategoryItemId.ToString() == id));
+                pageItems.RemoveAll(x => x.PinnedToMenu);
             }
 
             RelativeTopNav = FindViewById<RelativeLayout>(Resource.Id.programheader);

@@ -354,10 +354,10 @@ namespace EventApp
                         var participants = SQLClient.getInstance().GetParticipants(GlobleEventId, false);
                         if (participants == null || participants.Count == 0)
                         {
-                            // An empty participant cache starts a background fetch without
-                            // waiting, so this pass builds the grid from the current (empty) list;
-                            // linked participants appear only on a later open.
-                            Task.Run(async () => { await APIClient.getInstance().GetParticipants(AuthToken, GlobleEventId); });
+                            // An empty participant cache is filled (blocking on .Result) and read
+                            // again before the grid is built.
+                            APIClient.getInstance().GetParticipants(AuthToken, GlobleEventId).Wait();
+                            participants = SQLClient.getInstance().GetParticipants(GlobleEventId, false);
                         }
 
                         // Linked ids are stored as strings, so each participant id is converted to
@@ -509,8 +509,8 @@ namespace EventApp
 
                     string html = string.Empty;
                     // Windows line breaks become <br> so they survive HTML rendering; a null
-                    // Description throws here.
-                    html = listItems.Description.Replace("\r\n", "<br>");
+                    // Description counts as empty.
+                    html = (listItems.Description ?? string.Empty).Replace("\r\n", "<br>");
                     Util.SetTextViewHTML(txtDescription, Context, Utils.MarkPhoneAndEmails(html));
                     txtDescription.MovementMethod = Android.Text.Method.LinkMovementMethod.Instance;
                     // The comma is added only when a city follows on its own line, e.g. "Main St

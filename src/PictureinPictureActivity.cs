@@ -462,9 +462,8 @@ namespace EventApp
                 }
                 if (isGranted)
                 {
-                        // After a grant, the module name depends on whether a private event code
-                        // is stored. This differs from the direct path in OnClick, which always
-                        // uses "EventWatchLive".
+                        // After a grant, the event code depends on whether a private event code
+                        // is stored; the module is "EventWatchLive", as in OnClick.
                         Finish();
                         if (string.IsNullOrEmpty(privateEventCode))
                         {
@@ -473,7 +472,7 @@ namespace EventApp
                                 EntityId = 0,
                                 EventId = Event_id,
                                 EventCode = "",
-                                WebAccessModule = "PublicEvent",
+                                WebAccessModule = "EventWatchLive",
                                 Title = Resources.GetString(Resource.String.BTNWebAccessScanner),
                                 OverrideBackButton = true,
                                 OverrideRightButton = -1
@@ -486,7 +485,7 @@ namespace EventApp
                                 EntityId = 0,
                                 EventId = Event_id,
                                 EventCode = privateEventCode,
-                                WebAccessModule = "PrivateEvent",
+                                WebAccessModule = "EventWatchLive",
                                 Title = Resources.GetString(Resource.String.BTNWebAccessScanner),
                                 OverrideBackButton = true,
                                 OverrideRightButton = -1

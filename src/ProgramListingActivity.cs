@@ -669,7 +669,8 @@ namespace EventApp
                                 {
                                     // Only "success" refreshes the user state, reloads the
                                     // database data, schedules reminders and redraws the lists;
-                                    // every other result just closes the progress dialog.
+                                    // every other result closes the progress dialog and stops
+                                    // the spinner.
                                     if (t.Result == "success")
                                     {
                                         CustomAndHudDialog.Shared.Dismiss();
@@ -681,10 +682,12 @@ namespace EventApp
                                     }
                                     else if (t.Result == "failed" || t.Result == "retry")
                                     {
+                                        swipeRefreshLayout.Refreshing = false;
                                         CustomAndHudDialog.Shared.Dismiss();
                                     }
                                     else
                                     {
+                                        swipeRefreshLayout.Refreshing = false;
                                         CustomAndHudDialog.Shared.Dismiss();
                                     }
                                 }

@@ -152,7 +152,7 @@ namespace EventApp
                     // sorts by time first, then by track and title ignoring case.
                     var programItems = conn.Query<Programs>("SELECT * FROM Programs where eventId=" + eventId + " order by dateTime,Track COLLATE NOCASE asc,Title COLLATE NOCASE asc;");
 
-                    List<string> groups = ParticipantGroups != null ? ParticipantGroups.Split(',').ToList() : null;
+                    List<string> groups = ParticipantGroups != null ? ParticipantGroups.Split(',').ToList() : new List<string>();
 
                     // An empty entry is always added to the groups. A session whose
                     // ParticipantGroups is empty splits to a single "" and so still matches; such
@@ -200,7 +200,7 @@ namespace EventApp
                 // result is an empty list.
                 if (programItems != null && programItems.Any())
                 {
-                    List<string> groups = participantGroups != null ? participantGroups.Split(',').ToList() : null;
+                    List<string> groups = participantGroups != null ? participantGroups.Split(',').ToList() : new List<string>();
 
                     if (!groups.Contains(""))
                     {

@@ -44,6 +44,13 @@ namespace EventApp.Tests
         static void OpenList() { Host.Start("InformationListingActivity"); Assert.True(Host.WaitFor(() => Texts("textView_information_title").Count == 3)); }
         static void OpenItem(int row) { OpenList(); Do("tap informationItemRow " + row); }
 
+        static void StoreItem(int id, Action<Models.CustomCategories> change)
+        {
+            var items = SQLClient.getInstance().GetCustomCategoryListWithParticipantGroups(501, "A,B");
+            change(items.Find(x => x.customCategoryItemId == id));
+            SQLClient.getInstance().SaveCustomCategories(items, 501);
+        }
+
         [Fact]
         public void ListShowsItemsAndFourOfTheUnpinnedFoldersAndPullReloads()
         {
@@ -120,9 +127,20 @@ namespace EventApp.Tests
         }
 
         [Fact]
+        public void NormalItemWithoutDescriptionStillShowsAddressAndMap()
+        {
+            OpenList();
+            StoreItem(201, x => x.Description = null);
+            Do("tap informationItemRow 0");
+            Assert.Equal("", Text("txtDescription"));
+            Assert.Equal(new[] { "Tallberginkatu 1,", "Helsinki" }, new[] { Text("txtStreet"), Text("txtLocation") });
+            Do("tap linearInformationMap");
+            Assert.IsType<MapActivity>(Host.Current);
+        }
+
+        [Fact]
         public void NormalItemShowsMediaLinkedSessionsAndParticipants()
         {
-            APIClient.getInstance().GetParticipants(server.Seed.AuthToken, 501).Wait();
             OpenItem(0);
             Assert.Equal(new[] { "The hall", "Welcome video" }, Texts("txtMediaTitle"));
             Do("item 0 gridview");
@@ -223,6 +241,19 @@ namespace EventApp.Tests
             Do("page pager 0");
             Assert.Equal("Keynote speakers", Text("InformationHeaderTitle"));
             Assert.True(InformationSpeakerActivity.isBack);
+        }
+
+        [Fact]
+        public void PagerLeavesOutTheItemPinnedToTheMenuAsTheListDoes()
+        {
+            OpenList();
+            StoreItem(201, x => x.PinnedToMenu = true);
+            Host.Reset();
+            Host.Start("InformationListingActivity");
+            Assert.Equal(new[] { "Event website", "Floor plan" }, Texts("textView_information_title"));
+            Do("tap informationItemRow 1");
+            Assert.Contains("pager ViewPager page 2 of 2", Do("screen"));
+            Assert.Equal("Floor plan", Text("ProgramImgTitle"));
         }
 
         [Fact]

@@ -177,6 +177,18 @@ namespace EventApp.Tests
             Host.Online = false;
             Assert.Contains("toast: \"Internet connection required\"", Do("pull swipeRefreshLayout"));
             Assert.Equal(AllTitles, Texts("programItemtxtView"));
+
+            Host.Online = true;
+            server.RemoveEvent(501);
+            try
+            {
+                Do("pull swipeRefreshLayout");
+                Assert.True(Host.WaitFor(() => !Host.FindVisible("swipeRefreshLayout").OfType<AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout>().Single().Refreshing));
+            }
+            finally
+            {
+                server.RestoreEvent(501);
+            }
         }
 
         [Fact]

@@ -37,6 +37,8 @@ namespace EventApp.Tests
 
             Assert.Equal(new[] { 1, 2, 3 }, Ids(db.GetProgramListWithParticipantGroups(e, "B"), e));
             Assert.Equal(new[] { 1, 2, 3, 5 }, Ids(db.GetProgramListWithParticipantGroups(e, "B,C"), e));
+            // A participant without groups sees the unrestricted sessions.
+            Assert.Equal(new[] { 1, 2 }, Ids(db.GetProgramListWithParticipantGroups(e, null), e));
         }
 
         [Fact]
@@ -74,6 +76,7 @@ namespace EventApp.Tests
 
             Assert.Equal(new[] { 1, 2 }, Ids(found, e));
             Assert.Empty(db.GetMyProgramByTagsListWithParticipantGroups(e, "x", "B"));
+            Assert.Equal(new[] { 1 }, Ids(db.GetMyProgramByTagsListWithParticipantGroups(e, "'" + (e * 10 + 1) + "','" + (e * 10 + 3) + "'", null), e));
         }
 
         [Fact]

@@ -156,7 +156,7 @@ namespace EventApp.Tests
             Assert.False(Utils.isinpicturemode);
 
             Run("tap mTxtChromeCast");
-            Assert.Equal(("PrivateEvent", "NORDIC30", "Watch on the web"), (Scanner.WebAccessModule, Scanner.EventCode, Scanner.Title));
+            Assert.Equal(("EventWatchLive", "NORDIC30", "Watch on the web"), (Scanner.WebAccessModule, Scanner.EventCode, Scanner.Title));
             Assert.Equal(new[] { "102" }, stopped);
 
             Run("pip deny");
