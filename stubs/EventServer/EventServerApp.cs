@@ -70,10 +70,6 @@ namespace EventServer
 
         public bool IsParticipantCleared(int participantId) => store.IsCleared(participantId);
 
-        /// <summary>Posted analytics records as "Type/Action/ItemId".</summary>
-        public IReadOnlyList<string> GetAnalytics() =>
-            store.Analytics().Select(r => string.Format("{0}/{1}/{2}", r["Type"], r["Action"], r["ItemId"])).ToList();
-
         public void Dispose()
         {
             app.StopAsync().GetAwaiter().GetResult();

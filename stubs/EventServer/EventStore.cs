@@ -156,8 +156,6 @@ namespace EventServer
             }
         }
 
-        public IReadOnlyList<JObject> Analytics() { lock (this) return analytics.Select(x => (JObject)x.DeepClone()).ToList(); }
-
         IEnumerable<JObject> Section(string name) => (seed[name] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>();
     }
 }

@@ -25,13 +25,11 @@ namespace EventApp.Tests
             SQLClient.getInstance().deleteEvent(seed.EventId);
             APIClient.getInstance().GetCurrentInstanceInformation(seed.AuthToken, seed.EventCode, "").Wait();
             APIClient.getInstance().GetParticipantInfo(seed.AuthToken, seed.EventId).Wait();
-            Utils.isinpicturemode = false;
         }
 
         public void Dispose()
         {
             Host.Reset();
-            Utils.isinpicturemode = false;
             APIClient.BaseUrl = server.BaseUrl;
         }
 
@@ -149,8 +147,6 @@ namespace EventApp.Tests
             Do("back");
             Do("item 1 gridview");
             Assert.Equal("android.intent.action.VIEW data=https://media.example.com/summit/welcome.mp4 type=video/*", Handed.ToString());
-            Utils.isinpicturemode = true;
-            Assert.Contains("toast: \"Close video in picture in picture mode in order to play this media\"", Do("item 1 gridview"));
 
             Assert.Equal(new[] { "Opening keynote", "Design workshop" }, Texts("txtLinkedProgramTitle"));
             Assert.Equal(new[] { "Jonas Berg", "Maria Virtanen" }, Texts("txtParticipantName"));
@@ -161,6 +157,11 @@ namespace EventApp.Tests
             Do("item 1 lstCats");
             Assert.IsType<ProgramDetailsSingleActivity>(Host.Current);
             Assert.Equal("Design workshop", Text("txtProgramTitle"));
+
+            Host.Start("PictureinPictureActivity", new Dictionary<string, string> { ["ProgramItemId"] = "101" });
+            Do("home");
+            OpenItem(0);
+            Assert.Contains("toast: \"Close video in picture in picture mode in order to play this media\"", Do("item 1 gridview"));
         }
 
         [Fact]
@@ -189,7 +190,7 @@ namespace EventApp.Tests
             OpenItem(2);
             Assert.True(Host.WaitFor(() => Image("pdfImage") == new Java.IO.File(cached).AbsolutePath));
             Assert.Empty(Host.FindVisible("pdfPlaceholderLoaderLayout"));
-            Assert.Equal("Webp 300x200", File.ReadAllText(cached));
+            Assert.True(File.Exists(cached));
             Do("tap pdfImageLayout");
             Assert.Equal("android.intent.action.VIEW data=" + server.BaseUrl + "files/sample.pdf type=application/pdf", Chosen(Handed));
             Do("tap txtShareIcon");

@@ -29,7 +29,6 @@ namespace AndroidX.SwipeRefreshLayout.Widget
         public bool Refreshing { get; set; }
         public void SetColorSchemeResources(params int[] colors) { }
         public void SetColorSchemeColors(params int[] colors) { }
-        public void SetProgressBackgroundColorSchemeColor(int color) { }
 
         /// <summary>The user pulls the list down.</summary>
         public void Pull()

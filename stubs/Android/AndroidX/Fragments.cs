@@ -15,21 +15,11 @@ namespace AndroidX.Fragment.App
         public Android.App.Activity Activity { get; internal set; }
         public Context Context => Activity;
         public View View { get; internal set; }
-        public Bundle Arguments { get; set; }
-        public bool IsAdded => Activity != null && !removed;
-        public bool IsVisible => IsAdded && View != null;
         public string Tag { get; internal set; }
-        public bool RetainInstance { get; set; }
         public Android.Content.Res.Resources Resources => Android.Content.Res.Resources.Instance;
         public FragmentManager FragmentManager => (Activity as FragmentActivity)?.SupportFragmentManager;
-        public FragmentManager ParentFragmentManager => FragmentManager;
-        public FragmentManager ChildFragmentManager => childManager ??= new FragmentManager(Activity);
-        public LayoutInflater LayoutInflater => LayoutInflater.From(Activity);
-        FragmentManager childManager;
         internal bool removed;
 
-        public Android.App.Activity RequireActivity() => Activity ?? throw new InvalidOperationException("Fragment not attached");
-        public Context RequireContext() => RequireActivity();
         public string GetString(int id) => Resources.GetString(id);
 
         public virtual void OnAttach(Context context) { }
@@ -44,11 +34,9 @@ namespace AndroidX.Fragment.App
         public virtual void OnDestroyView() { }
         public virtual void OnDestroy() { }
         public virtual void OnDetach() { }
-        public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
         public virtual void SetUserVisibleHint(bool isVisibleToUser) { }
         public void StartActivity(Intent intent) => Activity.StartActivity(intent);
-        public void StartActivityForResult(Intent intent, int requestCode) => Activity.StartActivityForResult(intent, requestCode);
         public void RequestPermissions(string[] permissions, int requestCode) => Activity.RequestPermissions(permissions, requestCode);
 
         /// <summary>Runs the lifecycle up to resumed and returns the fragment's view.</summary>
@@ -88,9 +76,6 @@ namespace AndroidX.Fragment.App
         public IList<Fragment> Fragments => Added.Select(a => a.fragment).ToList();
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
         public Fragment FindFragmentByTag(string tag) => Added.Select(a => a.fragment).LastOrDefault(f => f.Tag == tag);
-        public Fragment FindFragmentById(int id) => Added.LastOrDefault(a => a.container == id).fragment;
-        public bool ExecutePendingTransactions() => true;
-        public void PopBackStack() { }
 
         internal void Add(int containerId, Fragment fragment, string tag)
         {
@@ -127,18 +112,11 @@ namespace AndroidX.Fragment.App
         internal FragmentTransaction(FragmentManager manager) { this.manager = manager; }
         internal FragmentManager Manager => manager;
 
-        public FragmentTransaction Add(int containerId, Fragment fragment) => Add(containerId, fragment, null);
         public FragmentTransaction Add(int containerId, Fragment fragment, string tag) { steps.Add(() => manager.Add(containerId, fragment, tag)); return this; }
-        public FragmentTransaction Add(Fragment fragment, string tag) { steps.Add(() => manager.Add(0, fragment, tag)); return this; }
         public FragmentTransaction Replace(int containerId, Fragment fragment) => Replace(containerId, fragment, null);
         public FragmentTransaction Replace(int containerId, Fragment fragment, string tag) { steps.Add(() => manager.Replace(containerId, fragment, tag)); return this; }
-        public FragmentTransaction Remove(Fragment fragment) { steps.Add(() => manager.Remove(fragment)); return this; }
         public FragmentTransaction SetTransition(int transit) => this;
-        public FragmentTransaction SetCustomAnimations(int enter, int exit) => this;
-        public FragmentTransaction AddToBackStack(string name) => this;
         public int Commit() { AndroidHost.UiThread.Instance.Post(_ => Run(), null); return 0; }
-        public int CommitAllowingStateLoss() => Commit();
-        public void CommitNow() => Run();
         void Run() { foreach (var s in steps) s(); }
     }
 
@@ -153,7 +131,6 @@ namespace AndroidX.Fragment.App
         public const int StyleNormal = 0, StyleNoTitle = 1, StyleNoFrame = 2;
         public Dialog Dialog { get; private set; }
         public bool Cancelable { get; set; } = true;
-        public bool ShowsDialog { get; set; } = true;
 
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity);
         public virtual void OnDismiss(IDialogInterface dialog) { }
@@ -196,7 +173,6 @@ namespace AndroidX.Fragment.App
             Dialog?.Dismiss();
             FragmentManager?.Remove(this);
         }
-        public void DismissAllowingStateLoss() => Dismiss();
     }
 }
 

@@ -19,9 +19,6 @@ namespace AndroidX.RecyclerView.Widget
         Adapter adapter;
         public LayoutManager CurrentLayoutManager { get; private set; }
         public readonly List<ItemDecoration> Decorations = new List<ItemDecoration>();
-        public bool HasFixedSize { get; set; }
-        public bool NestedScrollingEnabled { get; set; }
-        public int FirstVisiblePosition { get; private set; }
 
         public void SetLayoutManager(LayoutManager manager) => CurrentLayoutManager = manager;
         public LayoutManager GetLayoutManager() => CurrentLayoutManager;
@@ -33,10 +30,7 @@ namespace AndroidX.RecyclerView.Widget
             a?.OnAttachedToRecyclerView(this);
             Rebind();
         }
-        public Adapter GetAdapter() => adapter;
         public void AddItemDecoration(ItemDecoration decoration) => Decorations.Add(decoration);
-        public void ScrollToPosition(int position) => FirstVisiblePosition = Math.Max(0, Math.Min(position, Math.Max(0, ChildCount - 1)));
-        public void SmoothScrollToPosition(int position) => ScrollToPosition(position);
         public int GetChildAdapterPosition(View child) => IndexOfChild(child);
 
         internal void Rebind()
@@ -66,16 +60,10 @@ namespace AndroidX.RecyclerView.Widget
             public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
             public abstract void OnBindViewHolder(ViewHolder holder, int position);
             public virtual int GetItemViewType(int position) => 0;
-            public virtual long GetItemId(int position) => position;
-            public bool HasStableIds { get; set; }
             void Changed() { foreach (var r in Attached.ToList()) r.Rebind(); }
             public void NotifyDataSetChanged() => Changed();
-            public void NotifyItemChanged(int position) => Changed();
-            public void NotifyItemInserted(int position) => Changed();
-            public void NotifyItemRemoved(int position) => Changed();
             public void NotifyItemRangeInserted(int start, int count) { foreach (var r in Attached.ToList()) r.Inserted(start, count); }
             public void NotifyItemRangeRemoved(int start, int count) { foreach (var r in Attached.ToList()) r.Removed(start, count); }
-            public void NotifyItemRangeChanged(int start, int count) => Changed();
         }
 
         public abstract partial class ViewHolder : Java.Lang.Object
@@ -84,8 +72,6 @@ namespace AndroidX.RecyclerView.Widget
             protected ViewHolder(View itemView) { ItemView = itemView; }
             public View ItemView { get; }
             public int AdapterPosition => ItemView.Parent is RecyclerView r ? r.IndexOfChild(ItemView) : position;
-            public int LayoutPosition => AdapterPosition;
-            public int BindingAdapterPosition => AdapterPosition;
             public int ItemViewType { get; internal set; }
         }
 
@@ -96,7 +82,6 @@ namespace AndroidX.RecyclerView.Widget
         public abstract partial class ItemDecoration : Java.Lang.Object
         {
             public virtual void OnDrawOver(Canvas c, RecyclerView parent, State state) { }
-            public virtual void OnDraw(Canvas c, RecyclerView parent, State state) { }
             /// <summary>What the decoration adds to the screen print of the list.</summary>
             public virtual string Describe(RecyclerView parent)
             {
@@ -118,7 +103,6 @@ namespace AndroidX.RecyclerView.Widget
     public partial class GridLayoutManager : LinearLayoutManager
     {
         public GridLayoutManager(Context context, int spanCount) : base(context) { SpanCount = spanCount; }
-        public GridLayoutManager(Context context, int spanCount, int orientation, bool reverseLayout) : base(context, orientation, reverseLayout) { SpanCount = spanCount; }
         public int SpanCount { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for AndroidX ViewPager with PagerAdapter and FragmentStatePagerAdapter/FragmentPagerAdapter:
+// Stand-in for AndroidX ViewPager with PagerAdapter and FragmentStatePagerAdapter:
 // the current page's fragment view is the pager's one child, and the page listeners hear it settle
 // (OnPageScrolled with offset 0); the console's "page ID N" swipes to page N.
 using System;
@@ -20,14 +20,12 @@ namespace AndroidX.ViewPager.Widget
         }
         public partial class PageSelectedEventArgs : EventArgs { public PageSelectedEventArgs(int p) { Position = p; } public int Position { get; } }
 
-        public ViewPager(Context context) : base(context) { }
         public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         readonly List<IOnPageChangeListener> listeners = new List<IOnPageChangeListener>();
         public event EventHandler<PageSelectedEventArgs> PageSelected;
         PagerAdapter adapter;
         int current;
-        public int OffscreenPageLimit { get; set; } = 1;
 
         public PagerAdapter Adapter
         {
@@ -48,8 +46,6 @@ namespace AndroidX.ViewPager.Widget
             PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
         }
         public void AddOnPageChangeListener(IOnPageChangeListener l) => listeners.Add(l);
-        public void SetOnPageChangeListener(IOnPageChangeListener l) { listeners.Clear(); listeners.Add(l); }
-        public void SetPageTransformer(bool reverse, Java.Lang.Object transformer) { }
 
         internal void ShowPage()
         {
@@ -69,11 +65,6 @@ namespace AndroidX.ViewPager.Widget
         internal ViewPager Pager;
         public abstract int Count { get; }
         public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => null;
-        public virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object obj) { }
-        public virtual bool IsViewFromObject(View view, Java.Lang.Object obj) => view == obj;
-        public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
-        public virtual int GetItemPosition(Java.Lang.Object obj) => -1;
-        public void NotifyDataSetChanged() => Pager?.ShowPage();
     }
 }
 
@@ -86,7 +77,6 @@ namespace AndroidX.Fragment.App
         Fragment shown;
         int shownPosition = -1;
         protected FragmentStatePagerAdapter(FragmentManager fm) { manager = fm; }
-        protected FragmentStatePagerAdapter(FragmentManager fm, int behavior) { manager = fm; }
         public abstract Fragment GetItem(int position);
 
         /// <summary>As on Android, gives the page's fragment, created through GetItem unless that page is already shown.</summary>
@@ -100,11 +90,5 @@ namespace AndroidX.Fragment.App
             shown.Attach(AndroidHost.Host.Current, container);
             return shown;
         }
-    }
-
-    public abstract partial class FragmentPagerAdapter : FragmentStatePagerAdapter
-    {
-        protected FragmentPagerAdapter(FragmentManager fm) : base(fm) { }
-        protected FragmentPagerAdapter(FragmentManager fm, int behavior) : base(fm) { }
     }
 }

@@ -15,7 +15,6 @@ namespace Android.App
         internal Activity Caller;
         internal int RequestCode = -1;
         internal Result ResultCode = Result.Canceled;
-        internal Intent ResultData;
         public View ContentView { get; private set; }
         public bool IsFinishing { get; private set; }
         public bool IsDestroyed { get; private set; }
@@ -76,14 +75,11 @@ namespace Android.App
             IsFinishing = true;
             AndroidHost.UiThread.Instance.Post(_ => AndroidHost.Host.Finished(this), null);
         }
-        public void FinishAffinity() => Finish();
         public void SetResult(Result resultCode) { ResultCode = resultCode; }
-        public void SetResult(Result resultCode, Intent data) { ResultCode = resultCode; ResultData = data; }
 
         public override void StartActivity(Intent intent) => AndroidHost.Host.Launch(intent, this, -1);
         public override void StartActivity(Type type) => StartActivity(new Intent(this, type));
         public virtual void StartActivityForResult(Intent intent, int requestCode) => AndroidHost.Host.Launch(intent, this, requestCode);
-        public virtual void StartActivityForResult(Type type, int requestCode) => StartActivityForResult(new Intent(this, type), requestCode);
 
         public void RunOnUiThread(Action action)
         {
@@ -101,7 +97,6 @@ namespace Android.App
             }
             AndroidHost.UiThread.Instance.Post(_ => PermissionsResult(requestCode, permissions, results), null);
         }
-        public virtual Permission CheckSelfPermission(string permission) => CheckCallingOrSelfPermission(permission);
     }
 
     public partial class Application : ContextWrapper
@@ -117,33 +112,23 @@ namespace Android.App
     {
         public string Label { get; set; }
         public string Theme { get; set; }
-        public bool MainLauncher { get; set; }
         public bool Exported { get; set; }
-        public bool NoHistory { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
         public ConfigChanges ConfigurationChanges { get; set; }
         public LaunchMode LaunchMode { get; set; }
         public bool ResizeableActivity { get; set; }
         public bool SupportsPictureInPicture { get; set; }
-        public string Name { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed partial class ApplicationAttribute : Attribute
     {
-        public string Label { get; set; }
-        public string Theme { get; set; }
-        public bool Debuggable { get; set; }
     }
 }
 
 namespace Android.Runtime
 {
     public enum JniHandleOwnership { DoNotTransfer, TransferLocalRef }
-    [AttributeUsage(AttributeTargets.All)]
-    public sealed partial class RegisterAttribute : Attribute { public RegisterAttribute(string name) { } }
-    [AttributeUsage(AttributeTargets.All)]
-    public sealed partial class PreserveAttribute : Attribute { public bool AllMembers { get; set; } }
 }
 
 namespace Android.Content.PM

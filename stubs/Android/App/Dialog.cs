@@ -9,7 +9,6 @@ namespace Android.App
     public partial class Dialog : Java.Lang.Object, IDialogInterface
     {
         public Dialog(Context context) { Context = context; Window = new Window(context as Activity ?? new Activity()); }
-        public Dialog(Context context, int theme) : this(context) { }
         public Context Context { get; }
         public Window Window { get; }
         public bool IsShowing { get; private set; }
@@ -36,12 +35,8 @@ namespace Android.App
         public void Cancel() { CancelEvent?.Invoke(this, EventArgs.Empty); Dismiss(); }
         public void Hide() => Dismiss();
         public void SetCancelable(bool b) => Cancelable = b;
-        public void SetCanceledOnTouchOutside(bool b) { }
         public void SetTitle(string title) => TitleText = title;
-        public void RequestWindowFeature(int feature) { }
         public void SetContentView(View v) => ContentView = v;
-        public void SetContentView(int layout) => ContentView = LayoutInflater.From(Context).Inflate(layout, null);
-        public T FindViewById<T>(int id) where T : View => ContentView?.FindViewById<T>(id);
         public virtual string Describe() => TitleText;
     }
 
@@ -82,17 +77,11 @@ namespace Android.App
             public Builder(Context context) { dialog = new AlertDialog(context); }
             public Builder(Context context, int theme) : this(context) { }
             public Builder SetTitle(string t) { dialog.TitleText = t; return this; }
-            public Builder SetTitle(int id) { dialog.TitleText = dialog.Context.Resources.GetString(id); return this; }
             public Builder SetMessage(string m) { dialog.Message = m; return this; }
-            public Builder SetMessage(int id) { dialog.Message = dialog.Context.Resources.GetString(id); return this; }
             public Builder SetCancelable(bool b) { dialog.SetCancelable(b); return this; }
-            public Builder SetView(View v) { dialog.SetContentView(v); return this; }
-            public Builder SetIcon(int id) => this;
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> h) { dialog.ButtonTexts[0] = text; dialog.Handlers[0] = h; return this; }
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> h) { dialog.ButtonTexts[1] = text; dialog.Handlers[1] = h; return this; }
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> h) { dialog.ButtonTexts[2] = text; dialog.Handlers[2] = h; return this; }
-            public Builder SetPositiveButton(int id, EventHandler<DialogClickEventArgs> h) => SetPositiveButton(dialog.Context.Resources.GetString(id), h);
-            public Builder SetNegativeButton(int id, EventHandler<DialogClickEventArgs> h) => SetNegativeButton(dialog.Context.Resources.GetString(id), h);
             public AlertDialog Create() => dialog;
             public AlertDialog Show() { dialog.Show(); return dialog; }
         }
@@ -101,7 +90,7 @@ namespace Android.App
 
 namespace Android.Content
 {
-    public interface IDialogInterface { void Dismiss(); void Cancel(); }
+    public interface IDialogInterface { }
     public partial class DialogClickEventArgs : EventArgs
     {
         public DialogClickEventArgs(int which) { Which = which; }

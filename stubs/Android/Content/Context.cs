@@ -20,19 +20,15 @@ namespace Android.Content
 
         public virtual Java.IO.File FilesDir => new Java.IO.File(Path.Combine(AndroidHost.Host.DataFolder, "files"));
         public virtual Java.IO.File CacheDir => new Java.IO.File(Path.Combine(AndroidHost.Host.DataFolder, "cache"));
-        public virtual Java.IO.File GetExternalFilesDir(string type) => FilesDir;
-        public virtual Java.IO.File ExternalCacheDir => CacheDir;
         public virtual Context ApplicationContext => Android.App.Application.Context;
         public virtual Resources Resources => Resources.Instance;
         public virtual AssetManager Assets => AssetManager.Instance;
         public virtual string PackageName => "com.eventapp.client";
-        public virtual ContentResolver ContentResolver => ContentResolver.Instance;
         public virtual Android.Content.PM.PackageManager PackageManager { get; } = new Android.Content.PM.PackageManager();
         public virtual Resources.Theme Theme => null;
 
         public virtual object GetSystemService(string name) => AndroidHost.Host.GetService(name, this);
         public virtual string GetString(int resId) => Resources.GetString(resId);
-        public virtual string GetString(int resId, params object[] args) => Resources.GetString(resId, args);
 
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => AndroidHost.SharedPreferences.Open(name);
 
@@ -52,6 +48,5 @@ namespace Android.Views
     public partial class ContextThemeWrapper : Android.Content.ContextThemeWrapper
     {
         public ContextThemeWrapper() { }
-        public ContextThemeWrapper(Android.Content.Context context, int theme) { }
     }
 }

@@ -6,6 +6,5 @@ namespace Android.Content
 
     public partial class ActivityNotFoundException : Java.Lang.Exception
     {
-        public ActivityNotFoundException(string message) : base(message) { }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Android.Content.Intent, IntentFilter, BroadcastReceiver and ContentResolver.
+// Stand-in for Android.Content.Intent, IntentFilter and BroadcastReceiver.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,25 +29,20 @@ namespace Android.Content
         public Android.Net.Uri Data { get; private set; }
         public string Type { get; private set; }
         public ActivityFlags Flags { get; private set; }
-        public string Package { get; private set; }
         readonly Bundle extras = new Bundle();
 
         public Intent() { }
         public Intent(string action) { Action = action; }
         public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
         public Intent(Context context, Type type) { ComponentType = type; }
-        public Intent(Intent other) { ComponentType = other.ComponentType; Action = other.Action; Data = other.Data; Type = other.Type; extras.PutAll(other.extras); }
 
         public Bundle Extras => extras.Size() == 0 ? null : extras;
         public Intent PutExtra(string key, string value) { extras.PutString(key, value); return this; }
         public Intent PutExtra(string key, int value) { extras.Put(key, value); return this; }
         public Intent PutExtra(string key, long value) { extras.Put(key, value); return this; }
         public Intent PutExtra(string key, bool value) { extras.Put(key, value); return this; }
-        public Intent PutExtra(string key, double value) { extras.Put(key, value); return this; }
-        public Intent PutExtra(string key, Bundle value) { extras.Put(key, value); return this; }
         public Intent PutExtra(string key, Java.Lang.Object value) { extras.Put(key, value); return this; }
         public Intent PutExtra(string key, IParcelable[] value) { extras.Put(key, value); return this; }
-        public Intent PutExtra(string key, string[] value) { extras.Put(key, value); return this; }
         public Intent PutExtras(Bundle bundle) { if (bundle != null) extras.PutAll(bundle); return this; }
         public string GetStringExtra(string key) => extras.Get(key)?.ToString();
         public int GetIntExtra(string key, int defaultValue) => extras.Get(key) is int i ? i : int.TryParse(extras.Get(key)?.ToString(), out var p) ? p : defaultValue;
@@ -60,16 +55,12 @@ namespace Android.Content
         public Intent SetType(string type) { Type = type; return this; }
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
-        public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-        public Intent SetPackage(string package) { Package = package; return this; }
-        public Intent AddCategory(string category) => this;
 
         /// <summary>A handler exists for http(s) data only.</summary>
         public ComponentName ResolveActivity(Android.Content.PM.PackageManager pm) =>
             ComponentType != null || (Data != null && (Data.Scheme == "http" || Data.Scheme == "https")) ? new ComponentName("browser") : null;
 
         public static Intent CreateChooser(Intent target, string title) => new Intent(ActionChooser).PutExtra(ExtraIntent, target).PutExtra(ExtraTitle, title);
-        public static Intent CreateChooser(Intent target, Java.Lang.ICharSequence title) => CreateChooser(target, title?.ToString());
 
         public override string ToString()
         {
@@ -90,27 +81,12 @@ namespace Android.Content
     public partial class IntentFilter : Java.Lang.Object
     {
         public readonly List<string> Actions = new List<string>();
-        public IntentFilter() { }
         public IntentFilter(string action) { Actions.Add(action); }
-        public void AddAction(string action) => Actions.Add(action);
     }
 
     public abstract partial class BroadcastReceiver : Java.Lang.Object
     {
         public abstract void OnReceive(Context context, Intent intent);
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed partial class BroadcastReceiverAttribute : Attribute
-    {
-        public bool Enabled { get; set; }
-        public bool Exported { get; set; }
-        public string Label { get; set; }
-    }
-
-    public partial class ContentResolver : Java.Lang.Object
-    {
-        public static readonly ContentResolver Instance = new ContentResolver();
     }
 }
 
@@ -123,7 +99,6 @@ namespace Android.OS
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public Bundle() { }
         public IEnumerable<string> Keys => values.Keys;
-        public ICollection<string> KeySet() => values.Keys;
         public int Size() => values.Count;
         public bool ContainsKey(string key) => values.ContainsKey(key);
         public void Put(string key, object value) => values[key] = value;
@@ -131,13 +106,7 @@ namespace Android.OS
         public void PutAll(Bundle other) { foreach (var kv in other.values) values[kv.Key] = kv.Value; }
         public void PutString(string key, string value) => values[key] = value;
         public string GetString(string key) => Get(key)?.ToString();
-        public string GetString(string key, string defaultValue) => Get(key)?.ToString() ?? defaultValue;
-        public void PutInt(string key, int value) => values[key] = value;
-        public int GetInt(string key) => Get(key) is int i ? i : 0;
-        public int GetInt(string key, int defaultValue) => Get(key) is int i ? i : defaultValue;
-        public void PutBoolean(string key, bool value) => values[key] = value;
         public bool GetBoolean(string key) => Get(key) is bool b && b;
-        public bool GetBoolean(string key, bool defaultValue) => Get(key) is bool b ? b : defaultValue;
         internal static string Show(object v) => v is string[] a ? "[" + string.Join(", ", a) + "]" : v is Array arr ? "[" + string.Join(", ", arr.Cast<object>()) + "]" : v?.ToString();
     }
 }

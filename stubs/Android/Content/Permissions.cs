@@ -1,4 +1,4 @@
-// Stand-in for Android permissions: Manifest.Permission names, ActivityCompat/ContextCompat, and the
+// Stand-in for Android permissions: Manifest.Permission names, ActivityCompat, and the
 // device setting that grants or denies requests (console: grant / deny).
 using Android.App;
 using Android.Content.PM;
@@ -40,9 +40,4 @@ namespace AndroidX.Core.App
 
 namespace AndroidX.Core.Content
 {
-    public static partial class ContextCompat
-    {
-        public static Permission CheckSelfPermission(Android.Content.Context context, string permission) => context.CheckCallingOrSelfPermission(permission);
-        public static Android.Graphics.Color GetColor(Android.Content.Context context, int id) => context.Resources.GetColor(id);
-    }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Android.Content.Res: Resources (strings, colours, arrays from the app's values/*.xml),
+// Stand-in for Android.Content.Res: Resources (strings and colours from the app's values/*.xml),
 // Configuration, AssetManager, and the id table of the app's generated Resource class.
 using System;
 using System.Collections.Generic;
@@ -17,17 +17,11 @@ namespace Android.Content.Res
     {
         public Orientation Orientation { get; set; } = Orientation.Portrait;
         public float FontScale { get; set; } = 1f;
-        public int ScreenLayout { get; set; } = 2;
-        public int ScreenWidthDp { get; set; } = 411;
-        public int ScreenHeightDp { get; set; } = 820;
-        public int SmallestScreenWidthDp { get; set; } = 411;
-        public Java.Util.Locale Locale { get; set; } = Java.Util.Locale.Default;
     }
 
     public partial class Resources : Java.Lang.Object
     {
         public static readonly Resources Instance = new Resources();
-        public static Resources System => Instance;
         public Configuration Configuration { get; } = new Configuration();
         public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics();
 
@@ -35,12 +29,8 @@ namespace Android.Content.Res
 
         public string GetString(int id) => AndroidHost.ResourceTable.Value("string", id) ?? throw new NotFoundException("string " + id);
         public string GetString(int id, params object[] args) => string.Format(Java.Lang.StringFormat.ToNet(GetString(id)), args);
-        public string GetText(int id) => GetString(id);
-        public string[] GetStringArray(int id) => AndroidHost.ResourceTable.Array(id);
         public Color GetColor(int id) => Color.ParseColor(AndroidHost.ResourceTable.Value("color", id) ?? throw new NotFoundException("color " + id));
         public Color GetColor(int id, Theme theme) => GetColor(id);
-        public Android.Graphics.Drawables.Drawable GetDrawable(int id) => new Android.Graphics.Drawables.Drawable { Source = AndroidHost.ResourceTable.Name(id) };
-        public Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) => GetDrawable(id);
         public float GetDimension(int id) => float.Parse((AndroidHost.ResourceTable.Value("dimen", id) ?? "0").TrimEnd('d', 'p', 's', 'x'), global::System.Globalization.CultureInfo.InvariantCulture) * DisplayMetrics.Density;
         public int GetIdentifier(string name, string type, string package) => AndroidHost.ResourceTable.Id(type, name);
 
@@ -92,7 +82,6 @@ namespace AndroidHost
         }
 
         public static string Name(int id) { Load(); return byId.TryGetValue(id, out var n) ? n.name : null; }
-        public static string Kind(int id) { Load(); return byId.TryGetValue(id, out var n) ? n.kind : null; }
         public static int Id(string kind, string name)
         {
             Load();
@@ -107,13 +96,6 @@ namespace AndroidHost
             if (name == null) return null;
             if (kind == "dimen") kind = "dimension";
             return values.TryGetValue((kind, name), out var e) ? Resolve(e.Value) : null;
-        }
-
-        public static string[] Array(int id)
-        {
-            Load();
-            var name = Name(id);
-            return name != null && values.TryGetValue(("array", name), out var e) ? e.Elements("item").Select(i => Resolve(i.Value)).ToArray() : new string[0];
         }
 
         /// <summary>Resolves "@string/x", "@color/x" references; unescapes Android string escapes.</summary>

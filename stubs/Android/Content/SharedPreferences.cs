@@ -9,8 +9,6 @@ namespace Android.Content
     {
         string GetString(string key, string defValue);
         bool GetBoolean(string key, bool defValue);
-        int GetInt(string key, int defValue);
-        bool Contains(string key);
         ISharedPreferencesEditor Edit();
     }
 
@@ -18,11 +16,7 @@ namespace Android.Content
     {
         ISharedPreferencesEditor PutString(string key, string value);
         ISharedPreferencesEditor PutBoolean(string key, bool value);
-        ISharedPreferencesEditor PutInt(string key, int value);
-        ISharedPreferencesEditor Remove(string key);
-        ISharedPreferencesEditor Clear();
         bool Commit();
-        void Apply();
     }
 }
 
@@ -55,14 +49,9 @@ namespace AndroidHost
 
         public string GetString(string key, string defValue) => values.TryGetValue(key, out var v) ? v : defValue;
         public bool GetBoolean(string key, bool defValue) => values.TryGetValue(key, out var v) && bool.TryParse(v, out var b) ? b : defValue;
-        public int GetInt(string key, int defValue) => values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defValue;
-        public bool Contains(string key) => values.ContainsKey(key);
         public Android.Content.ISharedPreferencesEditor Edit() => this;
         public Android.Content.ISharedPreferencesEditor PutString(string key, string value) { if (value == null) values.Remove(key); else values[key] = value; return this; }
         public Android.Content.ISharedPreferencesEditor PutBoolean(string key, bool value) { values[key] = value.ToString(); return this; }
-        public Android.Content.ISharedPreferencesEditor PutInt(string key, int value) { values[key] = value.ToString(); return this; }
-        public Android.Content.ISharedPreferencesEditor Remove(string key) { values.Remove(key); return this; }
-        public Android.Content.ISharedPreferencesEditor Clear() { values.Clear(); return this; }
         public bool Commit()
         {
             lock (gate)
@@ -71,6 +60,5 @@ namespace AndroidHost
             }
             return true;
         }
-        public void Apply() => Commit();
     }
 }

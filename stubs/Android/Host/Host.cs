@@ -84,9 +84,6 @@ namespace AndroidHost
             return condition();
         }
 
-        /// <summary>Pumps the UI thread until it is quiet.</summary>
-        public static void Settle(int quietMs = 300) => OnUi(null, quietMs);
-
         internal static void Launch(Intent intent, Activity caller, int requestCode)
         {
             var type = intent.ComponentType;
@@ -126,7 +123,7 @@ namespace AndroidHost
             if (wasTop && Current != null)
             {
                 if (activity.RequestCode >= 0 && activity.Caller == Current)
-                    Current.ActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
+                    Current.ActivityResult(activity.RequestCode, activity.ResultCode, null);
                 Current.Restart();
             }
         }

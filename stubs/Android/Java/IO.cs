@@ -6,10 +6,8 @@ namespace Java.IO
         readonly string path;
         public File(string path) { this.path = path; }
         public File(File parent, string name) { path = System.IO.Path.Combine(parent.path, name); }
-        public File(string parent, string name) { path = System.IO.Path.Combine(parent, name); }
         public string AbsolutePath => System.IO.Path.GetFullPath(path);
         public string Path => path;
-        public string Name => System.IO.Path.GetFileName(path);
         public bool Exists() => System.IO.File.Exists(path) || System.IO.Directory.Exists(path);
         public bool Delete()
         {
@@ -17,8 +15,6 @@ namespace Java.IO
             if (System.IO.Directory.Exists(path)) { System.IO.Directory.Delete(path, true); return true; }
             return false;
         }
-        public bool Mkdirs() { System.IO.Directory.CreateDirectory(path); return true; }
-        public long Length() => System.IO.File.Exists(path) ? new System.IO.FileInfo(path).Length : 0;
         public override string ToString() => path;
     }
 }

@@ -6,7 +6,6 @@ namespace Refractored.Controls
 {
     public partial class CircleImageView : Android.Widget.ImageView
     {
-        public CircleImageView(Context context) : base(context) { }
         public CircleImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Glide image loader (Bumptech.Glide): records the source on the ImageView; a file
-// source that is missing shows the error or placeholder image.
+// source that is missing shows the placeholder image.
 using Android.Content;
 using Android.Widget;
 
@@ -9,31 +9,24 @@ namespace Bumptech.Glide
     {
         public static RequestManager With(Context context) => new RequestManager();
         public static RequestManager With(AndroidX.Fragment.App.Fragment fragment) => new RequestManager();
-        public static RequestManager With(Android.Views.View view) => new RequestManager();
     }
 
     public partial class RequestManager : Java.Lang.Object
     {
         public RequestBuilder Load(string source) => new RequestBuilder(source);
         public RequestBuilder Load(int resId) => new RequestBuilder(AndroidHost.ResourceTable.Name(resId));
-        public RequestBuilder Load(Java.IO.File file) => new RequestBuilder(file?.AbsolutePath);
-        public RequestBuilder Load(Android.Net.Uri uri) => new RequestBuilder(uri?.ToString());
     }
 
     public partial class RequestBuilder : Java.Lang.Object
     {
         readonly string source;
-        string placeholder, error;
+        string placeholder;
         public RequestBuilder(string source) { this.source = source; }
         public RequestBuilder Placeholder(int resId) { placeholder = AndroidHost.ResourceTable.Name(resId); return this; }
-        public RequestBuilder Error(int resId) { error = AndroidHost.ResourceTable.Name(resId); return this; }
-        public RequestBuilder CenterCrop() => this;
-        public RequestBuilder FitCenter() => this;
-        public RequestBuilder CircleCrop() => this;
         public void Into(ImageView view)
         {
             var missing = string.IsNullOrEmpty(source) || (source.StartsWith("/") && !System.IO.File.Exists(source));
-            view.ImageSource = missing ? (error ?? placeholder ?? "none") : source;
+            view.ImageSource = missing ? (placeholder ?? "none") : source;
         }
     }
 }

@@ -19,6 +19,5 @@ namespace Xamarin.Essentials
     public static partial class Platform
     {
         public static void Init(Activity activity, Bundle bundle) { }
-        public static void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
     }
 }

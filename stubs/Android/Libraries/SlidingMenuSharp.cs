@@ -12,8 +12,6 @@ namespace SlidingMenuSharp
         public TouchMode TouchModeAbove { get; set; }
         public bool IsMenuShowing { get; private set; }
         public void Toggle() => IsMenuShowing = !IsMenuShowing;
-        public void ShowMenu() => IsMenuShowing = true;
-        public void ShowContent() => IsMenuShowing = false;
     }
 }
 
@@ -23,8 +21,5 @@ namespace SlidingMenuSharp.App
     {
         public SlidingMenu SlidingMenu { get; } = new SlidingMenu();
         public void Toggle() => SlidingMenu.Toggle();
-        public void ShowMenu() => SlidingMenu.ShowMenu();
-        public void ShowContent() => SlidingMenu.ShowContent();
-        public void SetBehindContentView(int layout) { }
     }
 }

@@ -27,7 +27,6 @@ namespace Android.Views
 {
     public partial class SurfaceView : View
     {
-        public SurfaceView(Context context) : base(context) { }
         public SurfaceView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public void SetZOrderOnTop(bool onTop) { }
     }
@@ -37,7 +36,6 @@ namespace Android.Widget
 {
     public partial class VideoView : SurfaceView
     {
-        public VideoView(Context context) : base(context) { }
         public VideoView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         MediaPlayer player;

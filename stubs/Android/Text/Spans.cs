@@ -17,7 +17,6 @@ namespace Android.Text
 
     public partial class TextPaint : Android.Graphics.Paint
     {
-        public bool UnderlineText { get; set; }
     }
 }
 
@@ -30,7 +29,6 @@ namespace Android.Text.Style
 
     public partial class UnderlineSpan : CharacterStyle
     {
-        public override void UpdateDrawState(TextPaint tp) => tp.UnderlineText = true;
     }
 
     public abstract partial class ClickableSpan : CharacterStyle

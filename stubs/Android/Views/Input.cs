@@ -1,6 +1,6 @@
-// Stand-in for the touch and key input the information screens handle: ViewConfiguration's touch slop,
-// MotionEvent.Obtain, touch interception by view groups (SwipeRefreshLayout takes over a downward drag
-// longer than the slop), and key events reaching Activity.OnKeyUp.
+// Stand-in for the touch and key input the information screens override: ViewConfiguration's touch slop,
+// MotionEvent.Obtain, ViewGroup.OnInterceptTouchEvent (SwipeRefreshLayout's takes a downward drag longer
+// than the slop), KeyEvent and Activity.OnKeyUp. The host dispatches neither touches nor keys to them.
 using Android.Content;
 using Android.Views;
 

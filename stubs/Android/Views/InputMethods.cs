@@ -19,14 +19,11 @@ namespace Android.Views
 
 namespace Android.Views.InputMethods
 {
-    public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
-
     public partial class InputMethodManager : Java.Lang.Object
     {
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Register() => AndroidHost.Host.SystemServices[Context.InputMethodService] = c => new InputMethodManager();
 
-        public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags) => false;
         public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, int flags) => false;
     }
 }

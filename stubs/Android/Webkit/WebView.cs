@@ -54,7 +54,6 @@ namespace Android.Webkit
         WebViewClient client;
         WebChromeClient chromeClient;
 
-        public WebView(Context context) : base(context) { }
         public WebView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public WebSettings Settings { get; } = new WebSettings();

@@ -18,9 +18,7 @@ namespace Android.Widget
         public abstract int Count { get; }
         public abstract long GetItemId(int position);
         public abstract View GetView(int position, View convertView, ViewGroup parent);
-        public virtual Java.Lang.Object GetItem(int position) => null;
         public virtual bool IsEmpty => Count == 0;
-        public void NotifyDataSetChanged() { foreach (var a in Attached.ToList()) a.Rebind(); }
     }
 
     public abstract partial class BaseAdapter<T> : BaseAdapter
@@ -39,11 +37,6 @@ namespace Android.Widget
         public override long GetItemId(int position) => position;
         public void SetDropDownViewResource(int resource) { }
         public override View GetView(int position, View convertView, ViewGroup parent) => new TextView(context) { Text = items[position]?.ToString() };
-    }
-
-    public partial class ArrayAdapter : ArrayAdapter<object>
-    {
-        public ArrayAdapter(Context context, int resource, IList<object> objects) : base(context, resource, objects) { }
     }
 
     public abstract partial class AdapterView : ViewGroup
@@ -97,9 +90,6 @@ namespace Android.Widget
         public ListView(Context context) : base(context) { }
         public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public IListAdapter Adapter { get => adapter; set => SetListAdapter(value); }
-        public int DividerHeight { get; set; }
-        public bool ScrollingCacheEnabled { get; set; }
-        public void SetSelection(int position) { }
     }
 
     public partial class GridView : AdapterView
@@ -107,16 +97,12 @@ namespace Android.Widget
         public GridView(Context context) : base(context) { }
         public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public IListAdapter Adapter { get => adapter; set => SetListAdapter(value); }
-        public int NumColumns { get; set; } = 1;
-        public void SetNumColumns(int n) => NumColumns = n;
     }
 
     public enum SpinnerMode { Dialog = 0, Dropdown = 1 }
 
     public partial class Spinner : AdapterView
     {
-        public Spinner(Context context) : base(context) { }
-        public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public Spinner(Context context, SpinnerMode mode) : base(context) { }
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
         int selected = -1;
@@ -124,7 +110,6 @@ namespace Android.Widget
         public int SelectedItemPosition => selected;
         public long SelectedItemId => selected < 0 || adapter == null ? long.MinValue : adapter.GetItemId(selected);
         public void SetSelection(int position) => Select(position);
-        public void SetSelection(int position, bool animate) => Select(position);
 
         /// <summary>Selects a row; like Android, the listener hears of it when the selection changes.</summary>
         public void Select(int position)

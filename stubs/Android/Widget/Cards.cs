@@ -24,7 +24,6 @@ namespace Com.Google.Android.Flexbox
 {
     public partial class FlexboxLayout : ViewGroup
     {
-        public FlexboxLayout(Context context) : base(context) { }
         public FlexboxLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 }
@@ -33,13 +32,11 @@ namespace Android.Widget
 {
     public partial class Toolbar : ViewGroup
     {
-        public Toolbar(Context context) : base(context) { }
         public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
     public partial class ViewAnimator : FrameLayout
     {
-        public ViewAnimator(Context context) : base(context) { }
         public ViewAnimator(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 }

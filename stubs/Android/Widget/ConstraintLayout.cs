@@ -7,7 +7,6 @@ namespace AndroidX.ConstraintLayout.Widget
 {
     public partial class ConstraintLayout : ViewGroup
     {
-        public ConstraintLayout(Context context) : base(context) { }
         public ConstraintLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 }

@@ -7,7 +7,6 @@ namespace AndroidX.CoordinatorLayout.Widget
 {
     public partial class CoordinatorLayout : ViewGroup
     {
-        public CoordinatorLayout(Context context) : base(context) { }
         public CoordinatorLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 }

@@ -13,7 +13,6 @@ namespace Google.Android.Material.Tabs
     /// <summary>Only carries its text into the TabLayout, which does not keep it as a view.</summary>
     public partial class TabItem : TextView
     {
-        public TabItem(Context context) : base(context) { }
         public TabItem(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
@@ -41,7 +40,6 @@ namespace Google.Android.Material.Tabs
         readonly List<IOnTabSelectedListener> listeners = new List<IOnTabSelectedListener>();
         Tab selected;
 
-        public TabLayout(Context context) : base(context) { }
         public TabLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public int SelectedTabPosition => selected?.Position ?? -1;

@@ -14,17 +14,13 @@ namespace Android.Widget
     {
         public string Text { get; private set; }
         public static Toast MakeText(Context context, string text, ToastLength length) => new Toast { Text = text };
-        public static Toast MakeText(Context context, int resId, ToastLength length) => new Toast { Text = (context?.Resources ?? Android.Content.Res.Resources.Instance).GetString(resId) };
-        public static Toast MakeText(Context context, Java.Lang.ICharSequence text, ToastLength length) => new Toast { Text = text?.ToString() };
         public void Show() => AndroidHost.Host.Toasts.Add(Text);
-        public void SetGravity(GravityFlags g, int x, int y) { }
     }
 
     public partial class TextView : View
     {
         public TextView(Context context) : base(context) { }
         public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public TextView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs) { }
 
         string text = "";
         public event EventHandler<Android.Text.TextChangedEventArgs> TextChanged;
@@ -42,27 +38,14 @@ namespace Android.Widget
         public int MaxLines { get; set; } = int.MaxValue;
         public Android.Text.TextUtils.TruncateAt Ellipsize { get; set; }
         public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
-        public int LineCount => Text.Split('\n').Length;
-        public Paint Paint { get; } = new Paint();
-        public int PaintFlags { get; set; }
 
-        public void SetText(int resId) => Text = Resources.GetString(resId);
-        public void SetText(string s, BufferType type) => Text = s;
-        public void SetText(Java.Lang.ICharSequence s, BufferType type) => Text = s?.ToString();
         public void SetTypeface(Typeface tf, TypefaceStyle style) { Typeface = tf == null ? null : new Typeface(tf.Name, style); }
-        public void SetTypeface(Typeface tf) { Typeface = tf; }
         public void SetTextColor(Color c) => CurrentTextColor = c;
-        public void SetTextColor(Android.Content.Res.ColorStateList c) => CurrentTextColor = c.DefaultColor;
         public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
-        public void SetTextIsSelectable(bool b) { }
         public void SetMaxLines(int n) => MaxLines = n;
         public void SetSingleLine(bool b) { }
-        public void SetLines(int n) { }
         public void SetHintTextColor(Color c) { }
-        public void SetCompoundDrawablesWithIntrinsicBounds(int l, int t, int r, int b) { }
-        public void Append(string s) => Text += s;
 
-        public enum BufferType { Normal, Spannable, Editable }
         public override string Describe() => "\"" + Shown(Text) + "\"" + (Typeface != null ? " font=" + Typeface : "");
 
         /// <summary>The text as printed: icon-font glyphs (private use area) as \uXXXX.</summary>
@@ -83,7 +66,6 @@ namespace Android.Widget
     public partial class CompoundButton : Button
     {
         public CompoundButton(Context context) : base(context) { }
-        public CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
         bool isChecked;
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
         public virtual bool Checked
@@ -100,111 +82,68 @@ namespace Android.Widget
     public partial class CheckBox : CompoundButton
     {
         public CheckBox(Context context) : base(context) { }
-        public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
     public partial class EditText : TextView
     {
         public EditText(Context context) : base(context) { }
-        public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public void SetSelection(int i) { }
         public Android.Text.InputTypes InputType { get; set; }
         public override string Describe() => "edit " + base.Describe() + (Hint != null && Text == "" ? " hint=\"" + Hint + "\"" : "");
     }
 
     public partial class ImageView : View
     {
-        public ImageView(Context context) : base(context) { }
         public ImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public ImageView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs) { }
         /// <summary>What the image shows: a file, URL or drawable name.</summary>
         public string ImageSource { get; set; }
         public Drawable Drawable { get; private set; }
-        public ScaleType ScaleType { get; private set; }
         public void SetImageBitmap(Bitmap b) { ImageSource = b?.Source; Drawable = b == null ? null : new BitmapDrawable(Resources, b); }
         public void SetImageResource(int resId) { ImageSource = AndroidHost.ResourceTable.Name(resId); Drawable = new Drawable { Source = ImageSource }; }
-        public void SetImageDrawable(Drawable d) { ImageSource = d?.Source; Drawable = d; }
-        public void SetImageURI(Android.Net.Uri uri) => ImageSource = uri?.ToString();
-        public void SetScaleType(ScaleType t) => ScaleType = t;
-        public void SetColorFilter(Color c) { }
-        public void SetColorFilter(Color c, PorterDuff.Mode m) { }
-        public void SetAdjustViewBounds(bool b) { }
         public override string Describe() => "image=" + (ImageSource ?? "none");
     }
-    public enum ScaleType { FitXy, CenterCrop, FitCenter, Center, CenterInside, Matrix, FitStart, FitEnd }
 
     public partial class ImageButton : ImageView
     {
-        public ImageButton(Context context) : base(context) { }
         public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
     public partial class ProgressBar : View
     {
-        public ProgressBar(Context context) : base(context) { }
         public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public int Progress { get; set; }
-        public int Max { get; set; } = 100;
-        public bool Indeterminate { get; set; } = true;
     }
 
     public partial class FrameLayout : ViewGroup
     {
         public FrameLayout(Context context) : base(context) { }
         public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public FrameLayout(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs) { }
-        public new class LayoutParams : MarginLayoutParams { public LayoutParams(int w, int h) : base(w, h) { } public LayoutParams(int w, int h, GravityFlags g) : base(w, h) { Gravity = g; } public GravityFlags Gravity { get; set; } }
     }
 
     public partial class LinearLayout : ViewGroup
     {
         public LinearLayout(Context context) : base(context) { }
         public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public LinearLayout(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs) { }
         public Orientation Orientation { get; set; }
-        public GravityFlags Gravity { get; set; }
-        public int WeightSum { get; set; }
         public new class LayoutParams : MarginLayoutParams
         {
             public LayoutParams(int w, int h) : base(w, h) { }
-            public LayoutParams(int w, int h, float weight) : base(w, h) { Weight = weight; }
-            public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
-            public float Weight { get; set; }
-            public GravityFlags Gravity { get; set; }
         }
     }
     public enum Orientation { Horizontal = 0, Vertical = 1 }
 
     public partial class RelativeLayout : ViewGroup
     {
-        public RelativeLayout(Context context) : base(context) { }
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public RelativeLayout(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs) { }
         public new class LayoutParams : MarginLayoutParams
         {
             public LayoutParams(int w, int h) : base(w, h) { }
-            public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
-            public void AddRule(LayoutRules rule) { }
-            public void AddRule(LayoutRules rule, int anchor) { }
-            public void RemoveRule(LayoutRules rule) { }
         }
     }
-    public enum LayoutRules { CenterInParent = 13, AlignParentBottom = 12, AlignParentTop = 10, AlignParentRight = 11, AlignParentLeft = 9, Below = 3, Above = 2, RightOf = 1, LeftOf = 0, CenterVertical = 15, CenterHorizontal = 14, AlignParentEnd = 21, AlignParentStart = 20 }
 
     public partial class ScrollView : FrameLayout
     {
         public ScrollView(Context context) : base(context) { }
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public void ScrollTo(int x, int y) { }
-        public void SmoothScrollTo(int x, int y) { }
-        public bool FullScroll(FocusSearchDirection d) => true;
     }
-    public partial class HorizontalScrollView : FrameLayout
-    {
-        public HorizontalScrollView(Context context) : base(context) { }
-        public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-    public enum FocusSearchDirection { Up = 33, Down = 130 }
 }
 
 namespace Android.Content.Res
@@ -227,7 +166,6 @@ namespace Android.Text
     public static class TextUtils
     {
         public enum TruncateAt { End, Marquee, Middle, Start }
-        public static bool IsEmpty(string s) => string.IsNullOrEmpty(s);
     }
     [System.Flags] public enum InputTypes { ClassText = 1, ClassNumber = 2, ClassPhone = 3, TextVariationPassword = 128, TextFlagMultiLine = 131072, TextVariationEmailAddress = 32, TextFlagCapSentences = 16384 }
 }

@@ -5,9 +5,6 @@ namespace UserStateManagement.Standard.Interfaces
 {
     public interface IUserStateManagement
     {
-        /// <summary>Fetches the participant's state for the event and hands it to the local DB; false when that failed.</summary>
-        Task<bool> GetStateEntityFromServer(string authToken, int eventId);
-
         /// <summary>Posts the local DB's state for the event; false when that failed.</summary>
         Task<bool> PostStateEntityToServer(string authToken, int eventId);
     }
