@@ -354,7 +354,7 @@ namespace EventApp
                         var participants = SQLClient.getInstance().GetParticipants(GlobleEventId, false);
                         if (participants == null || participants.Count == 0)
                         {
-                            // An empty participant cache is filled (blocking on .Result) and read
+                            // An empty participant cache is filled (blocking on the fetch) and read
                             // again before the grid is built.
                             APIClient.getInstance().GetParticipants(AuthToken, GlobleEventId).Wait();
                             participants = SQLClient.getInstance().GetParticipants(GlobleEventId, false);
