@@ -52,10 +52,10 @@ namespace EventApp
         ParticipantInfo participantInfo;
 
         /// <summary>
-        /// Async void so the secure-storage reads can be awaited; the layout is set before the
-        /// first await, so the views exist even while the stored values load.
+        /// The secure-storage reads block on .Result, so the event id and token are set before
+        /// OnResume refreshes.
         /// </summary>
-        protected override async void OnCreate(Bundle savedInstanceState)
+        protected override void OnCreate(Bundle savedInstanceState)
         {
 
             base.OnCreate(savedInstanceState);
@@ -64,14 +64,14 @@ namespace EventApp
 
             try
             {
-                var appId = await AndroidSecureStorage.GetInstance().GetCurrentAppId();
+                var appId = AndroidSecureStorage.GetInstance().GetCurrentAppId().Result;
 
-                AuthToken = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "AuthToken"));
+                AuthToken = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "AuthToken")).Result;
                 categorySubId = Intent.GetStringExtra("subId");
                 FolderName = Intent.GetStringExtra("FolderName");
                 fromLeftMenu = Intent.GetBooleanExtra("FromLeftMenu", false);
 
-                string EventId = await EventApp.HelperClasses.AndroidSecureStorage.GetInstance().GetString(EventApp.HelperClasses.AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId"));
+                string EventId = EventApp.HelperClasses.AndroidSecureStorage.GetInstance().GetString(EventApp.HelperClasses.AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId")).Result;
 
                 // Convert.ToInt32 returns 0 for a null stored id and throws on non-numeric text;
                 // the outer catch turns that into a toast.
@@ -125,8 +125,8 @@ namespace EventApp
 
                 try
                 {
-                    // The adapter and layout manager are only created when the folder has items;
-                    // an empty folder shows a toast and leaves the list unbound.
+                    // The list is bound even when the folder has no cached items, so a later fetch
+                    // fills it; an empty folder also shows a toast.
                     if (listItems.Count > 0)
                     {
 
@@ -146,16 +146,6 @@ namespace EventApp
                             });
                             i++;
                         }
-
-                        informationItemsAdapter = new InformationSpeakerItemsAdapter(this, tableItems, AuthToken, categorySubId);
-                        linearLayoutManager = new LinearLayoutManager(this, LinearLayoutManager.Vertical, false);
-
-                        informationRecyclerView.SetAdapter(informationItemsAdapter);
-
-                        informationRecyclerView.SetLayoutManager(linearLayoutManager);
-
-
-
                     }
                     else
                     {
@@ -163,6 +153,12 @@ namespace EventApp
                         ToastLength.Short).Show();
                     }
 
+                    informationItemsAdapter = new InformationSpeakerItemsAdapter(this, tableItems, AuthToken, categorySubId);
+                    linearLayoutManager = new LinearLayoutManager(this, LinearLayoutManager.Vertical, false);
+
+                    informationRecyclerView.SetAdapter(informationItemsAdapter);
+
+                    informationRecyclerView.SetLayoutManager(linearLayoutManager);
                 }
                 catch (Exception ex)
                 {
@@ -177,7 +173,7 @@ namespace EventApp
 
                 refresher = FindViewById<SwipeRefreshLayout>(Resource.Id.EgoPrivilageSwipeContainer);
 
-                refresher.SetColorSchemeColors(Resource.Color.swipeRefreshColor, Resource.Color.colorPrimaryDark, Resource.Color.colorPrimary, Resource.Color.colorAccent);
+                refresher.SetColorSchemeResources(Resource.Color.swipeRefreshColor, Resource.Color.colorPrimaryDark, Resource.Color.colorPrimary, Resource.Color.colorAccent);
 
                 // A pull-down always goes to the server, through setValues(2).
                 refresher.Refresh += HandleRefresh;
@@ -204,11 +200,15 @@ namespace EventApp
         }
 
         /// <summary>
-        /// Any key release is treated as navigation: it toggles the side menu when opened from the
+        /// The back key is treated as navigation: it toggles the side menu when opened from the
         /// left menu and closes the screen otherwise. Returning false leaves the event unconsumed.
         /// </summary>
         public override bool OnKeyUp(Android.Views.Keycode keyCode, Android.Views.KeyEvent e)
         {
+            if (keyCode != Android.Views.Keycode.Back)
+            {
+                return base.OnKeyUp(keyCode, e);
+            }
             if (fromLeftMenu)
             {
                 // Switch sliding menu on if the activity is opening from the left side menu.

@@ -95,7 +95,7 @@ namespace EventApp.Tests
         }
 
         [Fact]
-        public void FolderOpensItsItemsAndPullReloads()
+        public void FolderOpensItsItemsReloadsOnPullOrAnEmptyCacheAndClosesOnBackOnly()
         {
             OpenList();
             Do("tap informationFolderRow 1");
@@ -104,6 +104,15 @@ namespace EventApp.Tests
             Assert.Equal(new[] { "Keynote speakers", "Panel speakers" }, Texts("textView_information_title"));
             SQLClient.getInstance().SaveCustomCategories(new List<Models.CustomCategories>(), 501);
             Do("pull EgoPrivilageSwipeContainer");
+            Assert.True(Host.WaitFor(() => Texts("textView_information_title").Count == 2));
+
+            Host.OnUi(() => Host.Current.OnKeyUp((Keycode)24, null)); // volume up
+            Assert.IsType<InformationSpeakerActivity>(Host.Current);
+            Host.OnUi(() => Host.Current.OnKeyUp(Keycode.Back, null));
+            Assert.IsType<InformationListingActivity>(Host.Current);
+
+            SQLClient.getInstance().SaveCustomCategories(new List<Models.CustomCategories>(), 501);
+            Host.Start("InformationSpeakerActivity", new Dictionary<string, string> { ["subId"] = "11", ["FolderName"] = "Speakers" });
             Assert.True(Host.WaitFor(() => Texts("textView_information_title").Count == 2));
         }
 
