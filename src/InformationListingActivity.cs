@@ -82,9 +82,7 @@ namespace EventApp
             SetContentView(Resource.Layout.InformationListing);
             InitAllViews();
             InitAllInformationDataItems();
-            // GetValuesFromPrefs is async void and is not awaited, so the event id and token it
-            // sets may not be ready when the following steps read them.
-            GetValuesFromPrefs();
+            await GetValuesFromPrefs();
             SetColorsForViews();
             SetTextForViews();
             SetTypeFaceforViews();
@@ -343,7 +341,7 @@ namespace EventApp
             {
                 ConnectivityManager cm = (ConnectivityManager)GetSystemService(Context.ConnectivityService);
                 var netCapability = cm.GetNetworkCapabilities(cm.ActiveNetwork);
-                if (netCapability != null && (netCapability.HasTransport(TransportType.Cellular) || netCapability.HasTransport(TransportType.Wifi)))
+                if (netCapability != null && (netCapability.HasTransport(Android.Net.TransportType.Cellular) || netCapability.HasTransport(Android.Net.TransportType.Wifi)))
                 {
                     // The API call runs on a background thread, but the result handling goes back
                     // to the UI thread because it touches views and adapters.
@@ -453,6 +451,7 @@ namespace EventApp
                 rootFolderMainLayout.Visibility = ViewStates.Gone;
                 txtInformationPlaceholder.Visibility = ViewStates.Gone;
                 InformationTopLevelTitle.Visibility = ViewStates.Visible;
+                rootTopLevelInfo.Visibility = ViewStates.Visible;
             }
             else
             {
@@ -464,7 +463,7 @@ namespace EventApp
             }
         }
 
-        async void GetValuesFromPrefs()
+        async Task GetValuesFromPrefs()
         {
             appId = await AndroidSecureStorage.GetInstance().GetCurrentAppId();
             AuthToken = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "AuthToken"));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -35,13 +36,13 @@ namespace EventApp
         /// The order matters. Views must be found before colours, text and clicks are set, and the
         /// data must be loaded before the adapter is created.
         /// </summary>
-        protected override void OnCreate(Bundle savedInstanceState)
+        protected override async void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.row_information_folder);
 
             Util.StatusBarColor(this);
-            GetValuesFromPrefs();
+            await GetValuesFromPrefs();
             InitAllViews();
             SetColorsForViews();
             SetTextForViews();
@@ -74,11 +75,10 @@ namespace EventApp
         }
          
         /// <summary>
-        /// This is async void and is not awaited by OnCreate. GetFolderItemsData can therefore run
-        /// before appId, AuthToken and GlobleEventId are set, in which case it sees an event id of
-        /// 0.
+        /// Awaited by OnCreate, so appId, AuthToken and GlobleEventId are set before
+        /// GetFolderItemsData reads them.
         /// </summary>
-        async void GetValuesFromPrefs()
+        async Task GetValuesFromPrefs()
         {
             appId = await AndroidSecureStorage.GetInstance().GetCurrentAppId();
             AuthToken = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "AuthToken"));
