@@ -119,8 +119,9 @@ namespace EventApp
             // check number of items inside list
 
             int items = listItems[position].ListInformationItems.Count;
-            // With zero items nothing is changed, so a recycled holder keeps the previous folder's
-            // previews and visibility.
+            // All slots are hidden first, so a recycled holder keeps none of the previous folder's
+            // previews; with zero items they stay hidden.
+            SetVisiblityForImageItems(viewHolder, false, false, false, false);
             if (items > 0)
             {
                 if (items == 1)

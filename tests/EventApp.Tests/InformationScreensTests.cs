@@ -286,6 +286,21 @@ namespace EventApp.Tests
         }
 
         [Fact]
+        public void FolderAdapterHidesTheReusedRowsPreviewsForAnEmptyFolder()
+        {
+            var folders = new List<InformationFolderClass>
+            {
+                new InformationFolderClass { Id = 1, InformationFolderTitle = "Full", ListInformationItems = new List<string> { "", "" } },
+                new InformationFolderClass { Id = 2, InformationFolderTitle = "Empty", ListInformationItems = new List<string>() },
+            };
+            var activity = new Activity();
+            var adapter = new InformationFolderAdapter(activity, folders);
+            RecyclerView.ViewHolder holder = null;
+            Host.OnUi(() => { holder = adapter.OnCreateViewHolder(new RecyclerView(activity), 0); adapter.OnBindViewHolder(holder, 0); adapter.OnBindViewHolder(holder, 1); });
+            Assert.Equal(new[] { ViewStates.Gone, ViewStates.Gone }, new[] { Resource.Id.parentImageOne, Resource.Id.parentImageTwo }.Select(id => holder.ItemView.FindViewById<View>(id).Visibility));
+        }
+
+        [Fact]
         public void VerticalRefreshLayoutTakesAPullButNotASidewaysSwipe()
         {
             var layout = new VerticalRefereshLayout(Application.Context);
