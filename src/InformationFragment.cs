@@ -72,6 +72,7 @@ namespace EventApp
         private TextView txtStreetAddress, txtLocation;
         private ImageButton linearInformationMap;
         private MyWebChromeClient mWebChromeClient;
+        private EventHandler refreshClick;
         public bool IsPageVisible;
         public InformationFragment()
         {
@@ -111,7 +112,7 @@ namespace EventApp
                 AppId = AndroidSecureStorage.GetInstance().GetCurrentAppId().Result;
                 string s = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(AppId, "GlobalEventId")).Result;
                 // A missing or non-numeric stored value makes Convert.ToInt32 throw; the outer
-                // catch then swallows it and the fragment returns a view with no branch set up.
+                // catch then shows it and the fragment returns a view with no branch set up.
                 GlobleEventId = System.Convert.ToInt32(s);
                 AuthToken = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(AppId, "AuthToken")).Result;
 
@@ -212,10 +213,10 @@ namespace EventApp
                         StartActivity(shareIntent);
                     };
 
-                    imgRefresh.Click += (sender, e) =>
+                    SetRefreshClick((sender, e) =>
                     {
                         InformationWebView.Reload();
-                    };
+                    });
                 }
                 else if (isExternalUrlContent == true && externalUrl.ToLower().Contains(".pdf"))
                 {
@@ -298,7 +299,7 @@ namespace EventApp
                     listItemsImages.RemoveAll(x => x.Type == "360image");
 
                     // listItems is used unchecked below; a missing row throws and the outer catch
-                    // returns the partly built view.
+                    // shows the error and returns the partly built view.
                     listItems = SQLClient.getInstance().GetItemFromCustomCategories(Convert.ToInt32(mContent));
 
                     LinkedProgramsItems = SQLClient.getInstance().GetLinkedPrograms(Convert.ToInt32(mContent), GlobleEventId);
@@ -581,6 +582,7 @@ namespace EventApp
             }
             catch (Exception err)
             {
+                Toast.MakeText(Activity, err.Message, ToastLength.Short).Show();
             }
             return view;
         }
@@ -614,7 +616,13 @@ namespace EventApp
         {
             try
             {
-                // The current page is closed last here, after its renderer and file descriptor.
+                // The current page is closed first: a renderer with an open page throws on close.
+                if (currentPage != null)
+                {
+                    currentPage.Close();
+                    currentPage = null;
+                }
+
                 if (pdfRenderer != null)
                 {
                     pdfRenderer.Close();
@@ -623,11 +631,6 @@ namespace EventApp
                 if (parcelFileDescriptor != null)
                 {
                     parcelFileDescriptor.Close();
-                }
-
-                if (currentPage != null)
-                {
-                    currentPage.Close();
                 }
             }
             catch (Exception ex)
@@ -820,6 +823,16 @@ namespace EventApp
             webview.SetWebChromeClient(mWebChromeClient);
         }
 
+        /// <summary>
+        /// The refresh button stops or reloads the page; each new action replaces the last one.
+        /// </summary>
+        void SetRefreshClick(EventHandler click)
+        {
+            imgRefresh.Click -= refreshClick;
+            refreshClick = click;
+            imgRefresh.Click += refreshClick;
+        }
+
         protected async void OnListItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
             try
@@ -946,13 +959,11 @@ namespace EventApp
                             _imgViewForward.SetImageResource(Resource.Drawable.arrow_forward_disable);
                         }
 
-                        // Each page start adds another handler to the shared refresh button
-                        // without removing earlier ones, so one tap runs every handler added so
-                        // far.
-                        _imgRefresh.Click += (sender, e) =>
+                        // Each page start replaces the refresh button's action with stopping.
+                        frag.SetRefreshClick((sender, e) =>
                         {
                             view.StopLoading();
-                        };
+                        });
                     }
                     else
                     {
@@ -975,10 +986,10 @@ namespace EventApp
                             _imgViewForward.SetImageResource(Resource.Drawable.arrow_forward_disable);
                         }
 
-                        _imgRefresh.Click += (sender, e) =>
+                        frag.SetRefreshClick((sender, e) =>
                         {
                             view.StopLoading();
-                        };
+                        });
                     }
                 }
                 catch (Exception ex)
@@ -1015,10 +1026,10 @@ namespace EventApp
                             _imgViewForward.SetImageResource(Resource.Drawable.arrow_forward_disable);
                         }
 
-                        _imgRefresh.Click += (sender, e) =>
+                        frag.SetRefreshClick((sender, e) =>
                         {
                             view.Reload();
-                        };
+                        });
                     }
                     else
                     {
@@ -1042,10 +1053,10 @@ namespace EventApp
                             _imgViewForward.SetImageResource(Resource.Drawable.arrow_forward_disable);
                         }
 
-                        _imgRefresh.Click += (sender, e) =>
+                        frag.SetRefreshClick((sender, e) =>
                         {
                             view.Reload();
-                        };
+                        });
                     }
                     //fixed autozoom
 

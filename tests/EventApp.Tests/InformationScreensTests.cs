@@ -301,6 +301,13 @@ namespace EventApp.Tests
         }
 
         [Fact]
+        public void ItemMissingFromTheStoreShowsTheError()
+        {
+            Host.Start("InformationDetailsSingleActivity", new Dictionary<string, string> { ["subId"] = "9999" });
+            Assert.Single(Host.Toasts);
+        }
+
+        [Fact]
         public void VerticalRefreshLayoutTakesAPullButNotASidewaysSwipe()
         {
             var layout = new VerticalRefereshLayout(Application.Context);
