@@ -44,7 +44,7 @@ namespace EventApp
         TextView myTicketCode;
         private RelativeLayout RelativeTopNav;
 
-        protected async override void OnCreate(Bundle savedInstanceState)
+        protected override void OnCreate(Bundle savedInstanceState)
         {
 
             base.OnCreate(savedInstanceState);
@@ -52,11 +52,10 @@ namespace EventApp
 
             SetContentView(Resource.Layout.activity_my_ticket);
 
-            // OnCreate is async void, so OnResume can run before these awaits finish and see
-            // AuthToken and EventId still null.
-            var appId = await AndroidSecureStorage.GetInstance().GetCurrentAppId();
-            AuthToken = await AndroidSecureStorage.GetInstance().GetString(HelperClasses.AndroidSecureStorage.GetFormattedAppString(appId,"AuthToken"));
-            EventId = await AndroidSecureStorage.GetInstance().GetString(HelperClasses.AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId"));
+            // Read before OnCreate returns, so OnResume finds AuthToken and EventId set.
+            var appId = AndroidSecureStorage.GetInstance().GetCurrentAppId().Result;
+            AuthToken = AndroidSecureStorage.GetInstance().GetString(HelperClasses.AndroidSecureStorage.GetFormattedAppString(appId,"AuthToken")).Result;
+            EventId = AndroidSecureStorage.GetInstance().GetString(HelperClasses.AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId")).Result;
 
             ////Find the controls here..
             txtSliderIcon = FindViewById<TextView>(Resource.Id.txtSliderIcon);
@@ -100,8 +99,6 @@ namespace EventApp
                 }
                 else
                 {
-                    // Convert.ToInt32 gives 0 for a null EventId, so the lookup uses event 0 until
-                    // the id has been read.
                     myTicket = SQLClient.getInstance().GetMyTicket(Convert.ToInt32(EventId));
                     if (myTicket == null)
                     {
@@ -146,9 +143,9 @@ namespace EventApp
             // Compares UTC now with the stored time, which Refresh writes as UTC.
             if ((DateTime.Now.ToUniversalTime() - lastDT).TotalMinutes > Utils.refreshTime)
             {
-                // Runs off the UI thread and is not awaited, so failures inside it never reach the
-                // catch in OnResume.
-                var _backgroundTask = Task.Run(async () =>
+                // Runs off the UI thread and is awaited, so failures inside it reach the catch in
+                // OnResume.
+                await Task.Run(async () =>
                 {
                     await Refresh();
                     Shared.Dismiss();

@@ -61,5 +61,21 @@ namespace EventApp.Tests
             Host.OnUi(() => Host.FindVisible("Refresher").OfType<AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout>().Single().Pull());
             Assert.Equal(2, Host.Toasts.Count(t => t == "Internet connection required"));
         }
+
+        [Fact]
+        public void AFailedFetchShowsTheServiceError()
+        {
+            server.RemoveEvent(server.Seed.EventId);
+            try
+            {
+                Host.Start("MyTicketActivity");
+                Assert.True(Host.WaitFor(() => Host.Toasts.Contains("Something went wrong. Please try again.")));
+                Assert.Equal("", Code);
+            }
+            finally
+            {
+                server.RestoreEvent(server.Seed.EventId);
+            }
+        }
     }
 }
