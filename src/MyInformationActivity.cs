@@ -38,7 +38,7 @@ namespace EventApp
         string AuthToken;
         string GlobleEventId = string.Empty;
 
-        protected override async void OnCreate(Bundle savedInstanceState)
+        protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
             try
@@ -47,11 +47,11 @@ namespace EventApp
                 SlidingMenu.TouchModeAbove = SlidingMenuSharp.TouchMode.Fullscreen;
                 SetContentView(Resource.Layout.activity_my_information);
                 Util.StatusBarColor(this);
-                // The loading dialog is shown only after these awaits, and any exception in this
-                // block is swallowed without a message.
-                var appId = await AndroidSecureStorage.GetInstance().GetCurrentAppId();
-                AuthToken = await AndroidSecureStorage.GetInstance().GetString(  HelperClasses.AndroidSecureStorage.GetFormattedAppString(appId, "AuthToken"));
-                GlobleEventId = await AndroidSecureStorage.GetInstance().GetString(HelperClasses.AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId"));
+                // Read before OnCreate returns, so OnResume finds GlobleEventId set. Any exception
+                // in this block is swallowed without a message.
+                var appId = AndroidSecureStorage.GetInstance().GetCurrentAppId().Result;
+                AuthToken = AndroidSecureStorage.GetInstance().GetString(  HelperClasses.AndroidSecureStorage.GetFormattedAppString(appId, "AuthToken")).Result;
+                GlobleEventId = AndroidSecureStorage.GetInstance().GetString(HelperClasses.AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId")).Result;
 
                 txtBackArrow = FindViewById<TextView>(Resource.Id.txtHeaderIcon);
                 lblMainHeaderTitle = FindViewById<TextView>(Resource.Id.txt1);
@@ -91,8 +91,6 @@ namespace EventApp
         protected override void OnResume()
         {
             base.OnResume();
-            // OnCreate is async void, so this can start before GlobleEventId is set;
-            // Convert.ToInt32 of an empty string throws on the new thread.
             RefereshIfGreaterThan15();
         }
 
@@ -164,21 +162,25 @@ namespace EventApp
                         Thread th = new Thread(async () =>
                         {
                         await APIClient.getInstance().GetMyInformation(AuthToken, Convert.ToInt32(GlobleEventId));
-                            myInformation = SQLClient.getInstance().GetMyInformation(Convert.ToInt32(Utils.GetMyParticipantId()));
-                            if (myInformation != null && myInformation.Count > 0)
+                            // tableItems backs the adapter, so it is changed on the UI thread only.
+                            RunOnUiThread(() =>
                             {
-                                foreach (var item in myInformation)
+                                myInformation = SQLClient.getInstance().GetMyInformation(Convert.ToInt32(Utils.GetMyParticipantId()));
+                                if (myInformation != null && myInformation.Count > 0)
                                 {
-                                    tableItems.Add(new MyInformationBaseClass()
+                                    foreach (var item in myInformation)
                                     {
-                                        Id = item.Id,
-                                        participantId = item.participantId,
-                                        KeyValue = item.KeyValue,
-                                        KeyInformation = item.KeyInformation
-                                    });
+                                        tableItems.Add(new MyInformationBaseClass()
+                                        {
+                                            Id = item.Id,
+                                            participantId = item.participantId,
+                                            KeyValue = item.KeyValue,
+                                            KeyInformation = item.KeyInformation
+                                        });
+                                    }
+                                    SetValuesFromDatabase();
                                 }
-                                RunOnUiThread(SetValuesFromDatabase);
-                            }
+                            });
                         });
                         th.Start();
 
@@ -210,6 +212,8 @@ namespace EventApp
             }
             catch (Exception)
             {
+                Shared.Dismiss();
+                Toast.MakeText(this, Resources.GetString(Resource.String.service_error), ToastLength.Long).Show();
             }
         }
 
