@@ -131,8 +131,8 @@ namespace EventApp
                 textView.Enabled = false;
             }
             loaderPlaceholder.Visibility = ViewStates.Visible;
-            // The network and storage work runs off the UI thread; ConfigureAwait here does not
-            // make the lambda body run on the UI thread.
+            // The network and storage work runs off the UI thread; the views are reset on the UI
+            // thread once it has ended, failed or not.
             Task.Run(async () =>
             {
                 var mylaunchers = LauncherSQLClient.getInstance().GetMyAllApps();
@@ -167,11 +167,13 @@ namespace EventApp
                     }
                     Dismiss();
                 }
+            }).ContinueWith(t =>
+            {
                 // Runs on both success and failure to undo the loading state set before the
                 // request.
                 loaderPlaceholder.Visibility = ViewStates.Gone;
                 textView.Enabled = true;
-            }).ConfigureAwait(true);
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         /// <summary>
