@@ -95,7 +95,7 @@ namespace EventApp
               };
 
             ParticipantFragment _pFragment = new ParticipantFragment(ParticipantId);
-            SupportFragmentManager.BeginTransaction().Add(Resource.Id.FrmRootLayout, _pFragment, "Participant").Commit();
+            SupportFragmentManager.BeginTransaction().Replace(Resource.Id.FrmRootLayout, _pFragment, "Participant").Commit();
         }
 
         public override void OnBackPressed()

@@ -47,7 +47,7 @@ namespace EventApp
 
         /// <summary>
         /// The questions arrive asynchronously. The Next button can be pressed before they load,
-        /// and then segmentResponses is still empty.
+        /// and then saving is refused as for an unanswered question.
         /// </summary>
         protected async override void OnCreate(Bundle savedInstanceState)
         {
@@ -140,7 +140,7 @@ namespace EventApp
                 // views inside it.
                 APIClient.getInstance().GetParticipantSegmentQuestions(authToken).ContinueWith((Task<ParticipantSegment> t) =>
                    {
-                       if (!t.IsFaulted)
+                       if (t.Status == TaskStatus.RanToCompletion)
                        {
                            participantSegmentResult = t.Result;
 
@@ -176,7 +176,7 @@ namespace EventApp
                                    segmentQuestionAnswer.Background = ResourcesCompat.GetDrawable(Resources, Resource.Drawable.edittext_border, null);
                                    segmentQuestionAnswer.SetTextSize(ComplexUnitType.Dip, 18);
                                    segmentQuestionAnswer.LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.WrapContent, (int)Util.DipToPixels(this, 50));
-                                   segmentQuestionAnswer.InputType = InputTypes.TextFlagCapSentences;
+                                   segmentQuestionAnswer.InputType = InputTypes.ClassText | InputTypes.TextFlagCapSentences;
                                   
                                    segmentQuestionAnswer.TextChanged += segmentQuestionAnswer_TextChanged;
 
@@ -232,9 +232,10 @@ namespace EventApp
 
                 BtnNext.Click += (object sender, System.EventArgs e) =>
                 {
-                    // Saving is blocked while any answer is null or blank. Picking the placeholder
-                    // sets the value to null, so that question counts as unanswered.
-                    if (segmentResponses.Any(x => x.Value == null || string.IsNullOrWhiteSpace(x.Value.ToString())))
+                    // Saving is blocked until the questions have loaded and while any answer is null
+                    // or blank. Picking the placeholder sets the value to null, so that question
+                    // counts as unanswered.
+                    if (participantSegmentResult == null || segmentResponses.Any(x => x.Value == null || string.IsNullOrWhiteSpace(x.Value.ToString())))
                     {
                         Toast.MakeText(this, this.Resources.GetString(Resource.String.segment_unanswered), ToastLength.Long).Show();
                     }
@@ -363,10 +364,10 @@ namespace EventApp
             try
             {
                 StateListDrawable drawable = new StateListDrawable();
-                drawable.AddState(new int[] { }, new ColorDrawable(Color.ParseColor(Utils.topNavBackgroundColor)));
                 // StateListDrawable uses the first state that matches. The empty state set matches
-                // everything, so the pressed entry added after it is never reached.
+                // everything, so the pressed entry is added before it.
                 drawable.AddState(new int[] { Android.Resource.Attribute.StatePressed }, new ColorDrawable(Color.ParseColor((Utils.topNavBackgroundColor).Insert(1, "80"))));
+                drawable.AddState(new int[] { }, new ColorDrawable(Color.ParseColor(Utils.topNavBackgroundColor)));
                 BtnNext.Background = drawable;
             }
             catch (Exception ex)
@@ -382,10 +383,10 @@ namespace EventApp
                 // white so it reads against the gradient overlay.
                 if (String.IsNullOrEmpty(Utils.startBackgroundImageUri))
                 {
-                    Utils.startForegroundColor.Insert(1, "CC");
-                    txtBackArrow.SetTextColor(Color.ParseColor(Utils.startForegroundColor));
-                    txtHeader.SetTextColor(Color.ParseColor(Utils.startForegroundColor));
-                    txtSubHeader.SetTextColor(Color.ParseColor(Utils.startForegroundColor));
+                    string startForegroundColor = Utils.startForegroundColor.Insert(1, "CC");
+                    txtBackArrow.SetTextColor(Color.ParseColor(startForegroundColor));
+                    txtHeader.SetTextColor(Color.ParseColor(startForegroundColor));
+                    txtSubHeader.SetTextColor(Color.ParseColor(startForegroundColor));
                     BtnNext.SetTextColor(Color.ParseColor(Utils.topNavForegroundColor));
                     txtArrow.SetTextColor(Color.ParseColor(Utils.topNavForegroundColor));
                 }
