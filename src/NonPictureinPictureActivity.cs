@@ -61,18 +61,18 @@ namespace EventApp
             setAspectRatio(mp);
         }
 
-        protected async override void OnCreate(Bundle savedInstanceState)
+        protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
 
             SetContentView(Resource.Layout.activity_video_player_portrait);
 
-            var appId = await AndroidSecureStorage.GetInstance().GetCurrentAppId();
-            string EventId = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId"));
+            var appId = AndroidSecureStorage.GetInstance().GetCurrentAppId().Result;
+            string EventId = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId")).Result;
             // Convert.ToInt32 gives 0 for a null id; a non-numeric string throws.
             Event_id = Convert.ToInt32(EventId);
 
-            string code = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventCode"));
+            string code = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventCode")).Result;
             privateEventCode = code;
 
             InitializeViews();

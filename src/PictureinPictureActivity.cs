@@ -73,11 +73,10 @@ namespace EventApp
         public static event Action<string> VideoPlayingStatus;
 
         /// <summary>
-        /// async void runs the part before the first await synchronously. Listeners and views are
-        /// ready by then, but mLiveDto and the chosen video source are set only after the
-        /// secure-storage reads complete.
+        /// The secure-storage reads block, so mLiveDto, the receiver and the chosen video source are
+        /// set before OnStart registers the receiver.
         /// </summary>
-        protected override async void OnCreate(Bundle savedInstanceState)
+        protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.picture_in_picture_layout);
@@ -91,12 +90,12 @@ namespace EventApp
             vv.SetOnPreparedListener(this);
              
            programItemId = this.Intent.GetStringExtra("ProgramItemId");
-            var appId =await AndroidSecureStorage.GetInstance().GetCurrentAppId();
-            var eventIdvalue = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId"));
+            var appId = AndroidSecureStorage.GetInstance().GetCurrentAppId().Result;
+            var eventIdvalue = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId")).Result;
             // Convert.ToInt32 returns 0 for a null string, so a missing stored event id looks up
             // event 0 rather than throwing.
             Event_id = Convert.ToInt32(eventIdvalue);
-            var privateCodeIdValue = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventCode"));
+            var privateCodeIdValue = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventCode")).Result;
             privateEventCode = privateCodeIdValue;
 
             mLiveDto = SQLClient.getInstance().GetLiveStreamingInfoForEvent(Event_id);
