@@ -288,9 +288,7 @@ namespace EventApp
                     }
                     else
                     {
-                        vv.Resume();
-                        // The progress bar is hidden again only by OnPrepared.
-                        progressBar.Visibility = ViewStates.Visible;
+                        vv.Start();
                         play_pauseControl.Text = "\uF04C";
                     }
                     break;

@@ -368,10 +368,7 @@ namespace EventApp
                     }
                     else
                     {
-                        // The progress bar stays up until OnPrepared hides it.
-                        vv.Resume();
-
-                        progressBar.Visibility = ViewStates.Visible;
+                        vv.Start();
                         play_pauseControl.Text = "\uF04C";
 
                     }

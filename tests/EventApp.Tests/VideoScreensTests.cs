@@ -36,6 +36,14 @@ namespace EventApp.Tests
         static IReadOnlyList<Xamarin.Forms.Page> Pages => Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack;
         static WebAccessPageModel Scanner => (WebAccessPageModel)Pages.Last().BindingContext;
 
+        /// <summary>Taps the view and returns the video as the tap leaves it, before anything it posted runs.</summary>
+        static string TapAndLook(string id)
+        {
+            string video = null;
+            Host.OnUi(() => { Find<TextView>(id).PerformClick(); video = Video; });
+            return video;
+        }
+
         void StoreStream(bool webAccess)
         {
             SQLClient.getInstance().deleteEvent(server.Seed.EventId);
@@ -56,7 +64,8 @@ namespace EventApp.Tests
             Run("tap play_pauseControl");
             Assert.Equal("\uF144", Find<TextView>("play_pauseControl").Text);
             Assert.StartsWith("https://media.example.com/talks/keynote.mp4 paused", Video);
-            Run("tap play_pauseControl");
+            // Play goes on from the pause at once; the video is not prepared anew from its start.
+            Assert.StartsWith("https://media.example.com/talks/keynote.mp4 playing", TapAndLook("play_pauseControl"));
             Assert.Equal("\uF04C", Find<TextView>("play_pauseControl").Text);
             Assert.StartsWith("https://media.example.com/talks/keynote.mp4 playing", Video);
 
@@ -140,6 +149,15 @@ namespace EventApp.Tests
             Assert.Null(Host.Current);
             Assert.False(Utils.isinpicturemode);
             Assert.Equal(new[] { "101" }, stopped);
+        }
+
+        [Fact]
+        public void PausedLiveStreamPlaysOn()
+        {
+            StoreStream(webAccess: false);
+            Host.Start("PictureinPictureActivity", new Dictionary<string, string> { ["ProgramItemId"] = "101" });
+            Run("tap play_pauseControl");
+            Assert.StartsWith(Stream + " playing", TapAndLook("play_pauseControl"));
         }
 
         [Fact]

@@ -49,8 +49,8 @@ namespace Android.Widget
         public void SetVideoURI(Android.Net.Uri uri) { VideoUri = uri; Open(); }
         public bool IsPlaying => player != null && player.IsPlaying;
         public void Pause() => player?.Pause();
-        /// <summary>Opens the video again, as Android's VideoView.resume does: it is prepared anew.</summary>
-        public void Resume() => Open();
+        /// <summary>Plays on from where it was paused once prepared; before that OnPrepared's Start plays it.</summary>
+        public void Start() { if (prepared) player?.Start(); }
         public void StopPlayback() { player?.Stop(); player = null; }
         public bool CanPause() => player != null;
 
