@@ -137,7 +137,7 @@ namespace EventApp
         /// </summary>
         private void SetVirtualMeetingView(Intent intent)
         {
-            var link = this.Intent.GetStringExtra("virtualmeetinglink");
+            var link = intent.GetStringExtra("virtualmeetinglink");
             if (!string.IsNullOrEmpty(link))
             {
                 videoUri = Android.Net.Uri.Parse(link);

@@ -152,12 +152,17 @@ namespace EventApp.Tests
         }
 
         [Fact]
-        public void PausedLiveStreamPlaysOn()
+        public void PausedLiveStreamPlaysOnOrTakesTheMeetingLinkOfANewRequest()
         {
             StoreStream(webAccess: false);
             Host.Start("PictureinPictureActivity", new Dictionary<string, string> { ["ProgramItemId"] = "101" });
             Run("tap play_pauseControl");
             Assert.StartsWith(Stream + " playing", TapAndLook("play_pauseControl"));
+
+            Run("tap play_pauseControl");
+            var request = new Android.Content.Intent(Host.Current, typeof(PictureinPictureActivity)).PutExtra("virtualmeetinglink", "https://meet.example.com/live/42").SetFlags(Android.Content.ActivityFlags.SingleTop);
+            Host.OnUi(() => Host.Current.StartActivity(request));
+            Assert.StartsWith("https://meet.example.com/live/42 playing", Video);
         }
 
         [Fact]

@@ -99,7 +99,7 @@ namespace AndroidHost
             }
             else if ((intent.Flags & (ActivityFlags.ClearTop | ActivityFlags.SingleTop)) != 0 && Current != null && Current.GetType() == type)
             {
-                Current.Intent = intent;
+                // As on Android, Intent stays the one the activity was started with.
                 Current.NewIntent(intent);
                 return;
             }
