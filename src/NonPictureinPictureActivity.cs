@@ -251,9 +251,13 @@ namespace EventApp
         public override void OnConfigurationChanged(Configuration newConfig)
         {
             base.OnConfigurationChanged(newConfig);
-            // ConfigChanges keeps the activity alive on rotation, so the video size must be
-            // recomputed here.
+            // ConfigChanges keeps the activity alive on rotation, so the video size and the system
+            // bars must be set here.
             setAspectRatio(mp);
+            if (newConfig.Orientation == Android.Content.Res.Orientation.Landscape)
+                hideSystemUI();
+            else if (newConfig.Orientation == Android.Content.Res.Orientation.Portrait)
+                showSystemUI();
         }
 
         private void hideSystemUI()

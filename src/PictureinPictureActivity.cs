@@ -565,6 +565,7 @@ namespace EventApp
             {
                 pip.Visibility = ViewStates.Gone;
                 setAspectRatio(mp);
+                hideSystemUI();
             
             }
 
@@ -572,6 +573,7 @@ namespace EventApp
             {
                 pip.Visibility = ViewStates.Visible;
                 setAspectRatio(mp);
+                showSystemUI();
                 
             }
         }
