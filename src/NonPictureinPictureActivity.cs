@@ -61,18 +61,18 @@ namespace EventApp
             setAspectRatio(mp);
         }
 
-        protected async override void OnCreate(Bundle savedInstanceState)
+        protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
 
             SetContentView(Resource.Layout.activity_video_player_portrait);
 
-            var appId = await AndroidSecureStorage.GetInstance().GetCurrentAppId();
-            string EventId = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId"));
+            var appId = AndroidSecureStorage.GetInstance().GetCurrentAppId().Result;
+            string EventId = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId")).Result;
             // Convert.ToInt32 gives 0 for a null id; a non-numeric string throws.
             Event_id = Convert.ToInt32(EventId);
 
-            string code = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventCode"));
+            string code = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventCode")).Result;
             privateEventCode = code;
 
             InitializeViews();
@@ -251,9 +251,13 @@ namespace EventApp
         public override void OnConfigurationChanged(Configuration newConfig)
         {
             base.OnConfigurationChanged(newConfig);
-            // ConfigChanges keeps the activity alive on rotation, so the video size must be
-            // recomputed here.
+            // ConfigChanges keeps the activity alive on rotation, so the video size and the system
+            // bars must be set here.
             setAspectRatio(mp);
+            if (newConfig.Orientation == Android.Content.Res.Orientation.Landscape)
+                hideSystemUI();
+            else if (newConfig.Orientation == Android.Content.Res.Orientation.Portrait)
+                showSystemUI();
         }
 
         private void hideSystemUI()
@@ -288,9 +292,7 @@ namespace EventApp
                     }
                     else
                     {
-                        vv.Resume();
-                        // The progress bar is hidden again only by OnPrepared.
-                        progressBar.Visibility = ViewStates.Visible;
+                        vv.Start();
                         play_pauseControl.Text = "\uF04C";
                     }
                     break;
