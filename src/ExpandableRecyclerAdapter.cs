@@ -370,6 +370,8 @@ namespace EventApp
                     }
 
                     int position = itemViewHolder.AdapterPosition;
+                    if (position < 0)
+                        return;
                     var item = programItems[position];
 
                     if (item != null)
@@ -417,6 +419,9 @@ namespace EventApp
                 //----Program fav view onclick listener
                 itemViewHolder.prgItemFavView.Click += (sender, e) =>
                 {
+                    // A row being removed, e.g. while its track collapses, has no position.
+                    if (itemViewHolder.AdapterPosition < 0)
+                        return;
                     var item = programItems[itemViewHolder.AdapterPosition];
 
                     if (!item.IsFavourite)

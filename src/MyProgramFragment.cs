@@ -32,7 +32,7 @@ namespace EventApp
 
         /// <summary>
         /// Only this constructor supplies data; a fragment built through the parameterless one has
-        /// a null list and context, so it shows the empty state.
+        /// a null list, so it shows the empty state, and takes its activity as context.
         /// </summary>
         public MyProgramFragment(Context context, List<ProgramItemVM> programItemVms, int GlobalEventId)
         {
@@ -44,6 +44,7 @@ namespace EventApp
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            context = context ?? Activity;
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -86,18 +87,22 @@ namespace EventApp
             var layoutManager = new LinearLayoutManager(context, LinearLayoutManager.Vertical, false);
             recyclerView.SetAdapter(mAdapter);
             recyclerView.SetLayoutManager(layoutManager);
-            // Each call adds another header decoration, so repeated reloads stack decorations on
-            // the same RecyclerView.
+            // The previous adapter's header decoration goes, so repeated reloads draw one header.
+            if (recyclerView.ItemDecorationCount > 0) recyclerView.RemoveItemDecorationAt(0);
             recyclerView.AddItemDecoration(new RecyclerWithExpandableView.CustomView.HeaderItemDecoration(mAdapter));
         }
 
         /// <summary>
         /// Replaces the whole list and rebuilds the adapter; the scroll position is saved first and
-        /// restored after the new layout manager is set.
+        /// restored after the new layout manager is set. The list or the empty-state message shows,
+        /// as for a new view.
         /// </summary>
         public void ReloadData(List<ProgramItemVM> mprogramItemVMs)
         {
             programItemVms = mprogramItemVMs;
+            recyclerView.Visibility = programItemVms.Any() ? ViewStates.Visible : ViewStates.Gone;
+            programAllPlaceholder.Visibility = programItemVms.Any() ? ViewStates.Gone : ViewStates.Visible;
+            programAllPlaceholder.Text = Resources.GetString(Resource.String.no_favoured_program_summary);
             // Must be read before InitAdapter swaps in a new layout manager, or the old position
             // is lost.
             var mSavedRecyclerLayoutState = recyclerView.GetLayoutManager()?.OnSaveInstanceState();

@@ -44,6 +44,9 @@ namespace EventApp
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            // A fragment that the system rebuilt through the parameterless constructor takes its
+            // activity as context; the activity shows a new fragment with the programme.
+            context = context ?? Activity;
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -77,6 +80,8 @@ namespace EventApp
             var layoutManager = new LinearLayoutManager(context, LinearLayoutManager.Vertical, false);
             recyclerView.SetAdapter(expandableRecyclerAdapter);
             recyclerView.SetLayoutManager(layoutManager);
+            // The previous adapter's header decoration goes, so one header is drawn.
+            if (recyclerView.ItemDecorationCount > 0) recyclerView.RemoveItemDecorationAt(0);
             recyclerView.AddItemDecoration(new RecyclerWithExpandableView.CustomView.HeaderItemDecoration(expandableRecyclerAdapter));
         }
 

@@ -36,7 +36,7 @@ namespace EventApp
         private Bundle _savedInstanceState;
         /// <summary>
         /// Static so other screens can show or hide the time zone bar; the handler is added in
-        /// OnCreate.
+        /// OnCreate and removed in OnDestroy.
         /// </summary>
         public static Action<bool> TimeZoneBarVisibility;
 
@@ -82,13 +82,12 @@ namespace EventApp
             SlidingMenu.TouchModeAbove = SlidingMenuSharp.TouchMode.Margin;
             Util.StatusBarColor(this);
             Xamarin.Essentials.Platform.Init(this, savedInstanceState);
-            // Adds this instance's handler to a static delegate that outlives the activity, so
-            // each creation adds another handler.
+            // Adds this instance's handler to a static delegate that outlives the activity;
+            // OnDestroy removes it.
             TimeZoneBarVisibility += HandleTimeZoneBarVisibility;
             CheckIfLandFromNotification();
-            // Not awaited, so appId, AuthToken and GlobleEventId are filled in only once the
-            // secure storage reads finish; the steps below read them as they stand at that point.
-            GetValuesFromPrefs();
+            // Awaited, so appId, AuthToken and GlobleEventId are set before the steps below use them.
+            await GetValuesFromPrefs();
             InitAllViews();
             HandleVisibilityForTabLayout();
             SetThemeBackGroundColors();
@@ -220,10 +219,9 @@ namespace EventApp
                 }
                 if (stringBuilder.ToString().EndsWith(" , "))
                 {
-                    // The trailing separator is three characters, but only two are removed
-                    // starting three from the end, so the text keeps one trailing space; a list "A
-                    // , B , " ends up as "A , B ".
-                    stringBuilder.Remove(stringBuilder.Length - 3, 2);
+                    // The trailing separator is three characters; a list "A , B , " ends up as
+                    // "A , B".
+                    stringBuilder.Remove(stringBuilder.Length - 3, 3);
                 }
                 clearAllFilterText.Text = displayingItems + " " + stringBuilder.ToString();
                 clearAllFilterText.Ellipsize=(TextUtils.TruncateAt.End);
@@ -415,10 +413,9 @@ namespace EventApp
                    }
                    if (stringBuilder.ToString().EndsWith(" , "))
                    {
-                       // Same trim as when the saved filter is restored: two of the three trailing
-                       // separator characters go, leaving one trailing space after the last tag
-                       // name.
-                       stringBuilder.Remove(stringBuilder.Length - 3, 2);
+                       // Same trim as when the saved filter is restored: the three trailing
+                       // separator characters go.
+                       stringBuilder.Remove(stringBuilder.Length - 3, 3);
                    }
                    clearAllFilterText.Text = displayingItems +" "+ stringBuilder.ToString();
                    clearAllFilterText.Ellipsize = (TextUtils.TruncateAt.End);
@@ -576,8 +573,7 @@ namespace EventApp
             txtSliderIcon.SetTextColor(Color.ParseColor(Utils.topNavForegroundColor));
             txtHeading.SetTextColor(Color.ParseColor(Utils.topNavForegroundColor));
             txtFilterIcon.SetTextColor(Color.ParseColor(Utils.topNavForegroundColor));
-            // These are resource ids passed where colour values are expected.
-            swipeRefreshLayout.SetColorSchemeColors(Resource.Color.accent_orange,
+            swipeRefreshLayout.SetColorSchemeResources(Resource.Color.accent_orange,
                 Resource.Color.accent_dark_cyan, Resource.Color.accent_gold, Resource.Color.accent_yellow);
         }
 
@@ -608,7 +604,7 @@ namespace EventApp
             linearLayoutbottom = FindViewById<LinearLayout>(Resource.Id.bottomImageLay);
         }
 
-        private async void GetValuesFromPrefs()
+        private async Task GetValuesFromPrefs()
         {
             appId = await AndroidSecureStorage.GetInstance().GetCurrentAppId();
             AuthToken = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "AuthToken"));
@@ -694,6 +690,7 @@ namespace EventApp
                                 catch (Exception e)
                                 {
                                     SetValuesFromDatabase();
+                                    swipeRefreshLayout.Refreshing = false;
                                     CustomAndHudDialog.Shared.Dismiss();
                                     Console.WriteLine(e.Message);
                                 }
@@ -765,11 +762,12 @@ namespace EventApp
         private async void SetValuesFromDatabase()
         {
             var participantInfo = SQLClient.getInstance().GetParticipantInformation();
-            // When no participant is stored, participant info is requested from the server; the
-            // query below still uses the object read before that call.
+            // When no participant is stored, participant info is requested from the server and
+            // read again for the query below.
             if (participantInfo == null || participantInfo.participantId == 0)
             {
                 await APIClient.getInstance().GetParticipantInfo(AuthToken, GlobleEventId);
+                participantInfo = SQLClient.getInstance().GetParticipantInformation();
             }
             var tempList = SQLClient.getInstance().GetProgramListWithParticipantGroups(GlobleEventId, participantInfo.ParticipantGroups);
             eventDetails= SQLClient.getInstance().GetItemFromMenuEventList(GlobleEventId);         
@@ -1008,26 +1006,31 @@ namespace EventApp
         {
             base.OnResume();
             // Set by CheckIfLandFromNotification: when the screen opened from a reminder, the
-            // second tab is selected and that program's details open once.
-            if (RemindersHelperClass.GetCameFromProgram(Convert.ToInt32(Intent.GetStringExtra("ProgramId"))) && !string.IsNullOrEmpty(Intent.GetStringExtra("CameFromReminder")) && Intent.GetStringExtra("CameFromReminder").Equals("true"))
+            // second tab is selected and that program's details open once. selectedFragment is
+            // set once OnCreate has built the view models; until then the flag is kept for a
+            // later resume.
+            if (selectedFragment != null && RemindersHelperClass.GetCameFromProgram(Convert.ToInt32(Intent.GetStringExtra("ProgramId"))) && !string.IsNullOrEmpty(Intent.GetStringExtra("CameFromReminder")) && Intent.GetStringExtra("CameFromReminder").Equals("true"))
             {
                 tabLayout.GetTabAt(1).Select();
                 int alarmItemId = Convert.ToInt32(Intent.GetStringExtra("ProgramId"));
                 ParticipantInfo participantInfo = SQLClient.getInstance().GetParticipantInformation();  // Get Participant Info
                 var reminderList = SQLClient.getInstance().GetMyProgramListbyParticipantGroup(GlobleEventId, participantInfo.ParticipantGroups)
                                   .OrderBy(x => x.dateTime).ThenBy(x => x.Title).ToList();                         // Get ReminderList
-                // Find returns null when the program is not in the current view models, and
-                // reading Id would then throw.
-                int alarmIndex = programItemVMs.Find( x => x.programId == alarmItemId).Id;        // If found got the particular ID
+                // A program that is no longer in the participant's view models, e.g. taken out of
+                // My Programs since the reminder was set, opens no details.
                 var programDetail = programItemVMs.FirstOrDefault(x => x.programId == alarmItemId);      // Get Program Details
-                Intent intent = new Intent(this, typeof(ProgramDetailsSlideActivity));                     // Launch Activity
-                intent.PutExtra("IndexId", alarmIndex.ToString());
-                intent.PutExtra("ProgramId", alarmItemId.ToString());
-                intent.PutExtra("ActivityType", "MyProgram");
-                intent.PutExtra("Title", programDetail.title);
-                intent.PutExtra("StartDate", programDetail.startDate.ToString());
-                intent.PutExtra("CameFromReminder", "true");
-                StartActivity(intent);                 // Launch Intent
+                if (programDetail != null)
+                {
+                    int alarmIndex = programItemVMs.Find( x => x.programId == alarmItemId).Id;        // If found got the particular ID
+                    Intent intent = new Intent(this, typeof(ProgramDetailsSlideActivity));                     // Launch Activity
+                    intent.PutExtra("IndexId", alarmIndex.ToString());
+                    intent.PutExtra("ProgramId", alarmItemId.ToString());
+                    intent.PutExtra("ActivityType", "MyProgram");
+                    intent.PutExtra("Title", programDetail.title);
+                    intent.PutExtra("StartDate", programDetail.startDate.ToString());
+                    intent.PutExtra("CameFromReminder", "true");
+                    StartActivity(intent);                 // Launch Intent
+                }
                 // The flag is cleared so a later resume doesn't open the details again.
                 RemindersHelperClass.SetCameFromReminder(alarmItemId, false);
                 // Xamarin.Forms must be initialised before MessagingCenter is used to start the
@@ -1092,6 +1095,11 @@ namespace EventApp
                 }
                 IncrementMyProgramCount();
             }
+        }
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            TimeZoneBarVisibility -= HandleTimeZoneBarVisibility;
         }
         protected override void OnStart()
         {

@@ -94,6 +94,7 @@ namespace EventApp.Tests
 
             Host.Reset();
             OpenList();
+            Assert.Single(ProgramListingActivity.TimeZoneBarVisibility.GetInvocationList());
             Assert.Equal(4, Texts("programItemtxtView").Count);
             Do("tap textFilterIcon");
             Do("tick Keynote");
@@ -211,15 +212,40 @@ namespace EventApp.Tests
             Assert.Equal("Opening keynote", insert.GetStringExtra("title"));
             Do("back");
             Assert.IsType<ProgramListingActivity>(Host.Current);
+            Assert.Single(Host.FindVisible("recyclerView").OfType<RecyclerView>().Single().Decorations);
             Assert.Equal(FontAwesomeCodeHelper.FAVOURITEFILLTAG, Texts("prgItemFavView")[0]);
             Assert.Equal("My Programs (2)", Tab(1));
             Do("tap prgItemFavView 0");
+            Assert.True(Host.WaitFor(() => server.GetFavourites(501, 1001).SequenceEqual(new[] { 109 })));
+
+            // The last favourite dropped in its details leaves My Programs empty.
+            Do("tab tabLayout 1");
+            Do("tap prgParentItemLayout 0");
+            Do("tap txt_program_favicon");
+            Do("back");
+            Assert.True(Host.WaitFor(() => server.GetFavourites(501, 1001).Count == 0));
+            Assert.Empty(Texts("programItemtxtView"));
+            Assert.StartsWith("You have not added any sessions", Text("programAllPlaceholder"));
+            Do("tab tabLayout 0");
+            Do("tap prgItemFavView 4");
             Assert.True(Host.WaitFor(() => server.GetFavourites(501, 1001).SequenceEqual(new[] { 109 })));
         }
 
         [Fact]
         public void ReminderOpensTheSessionOnceAndARemovedEventLeadsToAddEvent()
         {
+            // Before the programme is stored, the list is fetched first; a session taken out of My
+            // Programs since then opens no details at the next resume.
+            Host.Start("ProgramListingActivity", new Dictionary<string, string> { ["ProgramId"] = "109", ["CameFromReminder"] = "true", ["EnableProgram"] = "true" });
+            Assert.True(Host.WaitFor(() => Texts("programItemtxtView").Count > 0));
+            Assert.Equal(0, Tabs.SelectedTabPosition);
+            SQLClient.getInstance().IsMyProgram(109, 0, 501);
+            Do("tap prgParentItemLayout 0");
+            Assert.DoesNotContain("crash", Do("back"));
+            Assert.IsType<ProgramListingActivity>(Host.Current);
+            SQLClient.getInstance().IsMyProgram(109, 1, 501);
+            Host.Reset();
+
             OpenList();
             Assert.Contains("alarm 0: 2030-09-18 15:50 ProgramListingActivity ProgramId=109", Do("screen"));
             Do("fire 0");

@@ -31,6 +31,8 @@ namespace AndroidX.RecyclerView.Widget
             Rebind();
         }
         public void AddItemDecoration(ItemDecoration decoration) => Decorations.Add(decoration);
+        public int ItemDecorationCount => Decorations.Count;
+        public void RemoveItemDecorationAt(int index) => Decorations.RemoveAt(index);
         public int GetChildAdapterPosition(View child) => IndexOfChild(child);
 
         internal void Rebind()
