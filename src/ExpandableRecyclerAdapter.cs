@@ -171,7 +171,7 @@ namespace EventApp
 
         private void SetProgramTags(List<ProgramItemVM> programItems, int position, ProgramItemViewHolder viewHolder)
         {
-            int TagCheck = 2;
+            int shownTagCount = 2;
             var myProgramTags = GetTagsList(programItems[position].programId);
 
             int tagsCount = myProgramTags.Length;
@@ -210,7 +210,7 @@ namespace EventApp
                     }
                     else if (i == 2)
                     {
-                        viewHolder.tagThreeTxtView.Text = string.Format("  + {0}", (tagsCount - TagCheck));
+                        viewHolder.tagThreeTxtView.Text = string.Format("  + {0}", (tagsCount - shownTagCount));
                         viewHolder.tagOneTxtView.Visibility = ViewStates.Visible;
                         viewHolder.tagTwoTxtView.Visibility = ViewStates.Visible;
                         viewHolder.tagThreeTxtView.Visibility = ViewStates.Visible;
@@ -271,8 +271,8 @@ namespace EventApp
                 viewHolder.prgItemCardView.PreventCornerOverlap = true;
 
                 var layout = (ViewGroup.MarginLayoutParams)viewHolder.prgItemCardView.LayoutParameters;
-                int marginLeft = (int)Util.DipToPixels(context, 10);
-                int marginRight = (int)Util.DipToPixels(context, 8);
+                int marginLeft = Util.DipToPixels(context, 10);
+                int marginRight = Util.DipToPixels(context, 8);
                 layout.SetMargins(marginLeft, 0, marginRight, 0);
                 viewHolder.prgItemCardView.RequestLayout();
                 viewHolder.prgItemCardView.Invalidate();
@@ -398,18 +398,16 @@ namespace EventApp
                                 }
                                 else
                                 {
-                                    var activityType = "ProgramMain";
-                                    intent.PutExtra("ActivityType", activityType);
+                                    intent.PutExtra("ActivityType", "ProgramMain");
                                 }
                             }
                             else if (programFragmentType == ProgramFragmentType.MyProgram)
                             {
                                 intent.PutExtra("Title", item.title);
-                                var activityType = "MyProgram";
-                                intent.PutExtra("ActivityType", activityType);
+                                intent.PutExtra("ActivityType", "MyProgram");
                             }
 
-                            ((Android.App.Activity)context).StartActivityForResult(intent, 555);
+                            ((Android.App.Activity)context).StartActivityForResult(intent, ProgramListingActivity.PROGRAMREQUESTCODE);
                         }
 
                     }
@@ -428,30 +426,30 @@ namespace EventApp
                     {
                         programItems[itemViewHolder.AdapterPosition].IsFavourite = !item.IsFavourite;
 
-                        SQLClient.getInstance().IsMyProgram(Convert.ToInt32(item.programId), 1, Convert.ToInt32(GlobalEventId));
+                        SQLClient.getInstance().SetMyProgram(item.programId, 1, GlobalEventId);
                         itemViewHolder.prgItemFavView.SetTextColor(Util.GetColorEx((Android.App.Activity)context, Resource.Color.SplashBgLoaderAnimColorLight));
                         itemViewHolder.prgItemFavView.Text = FontAwesomeCodeHelper.FAVOURITEFILLTAG;
 
-                        RemindersHelperClass.AddReminder(context, item.programId, Convert.ToDateTime(item.startDate), item.title, Convert.ToInt32(item.programId), "MyProgramReminder");
+                        RemindersHelperClass.AddReminder(context, item.programId, item.startDate, item.title, item.programId, "MyProgramReminder");
 
                         Util.AnnounceTheEvent(context, context.Resources.GetString(Resource.String.str_screanReaderSaveFavorite));
                     }
                     else
                     {
                         // delete
-                        RemindersHelperClass.CancelReminder(context, Convert.ToInt32(item.programId));
+                        RemindersHelperClass.CancelReminder(context, item.programId);
 
                         programItems[itemViewHolder.AdapterPosition].IsFavourite = !item.IsFavourite;
 
-                        SQLClient.getInstance().IsMyProgram(Convert.ToInt32(item.programId), 0, Convert.ToInt32(GlobalEventId));
+                        SQLClient.getInstance().SetMyProgram(item.programId, 0, GlobalEventId);
                         itemViewHolder.prgItemFavView.SetTextColor(Util.GetColorEx((Android.App.Activity)context, Resource.Color.EnabeledWhiteColor));
                         itemViewHolder.prgItemFavView.Text = FontAwesomeCodeHelper.FAVOURITEHOLOTAG;
 
                         Util.AnnounceTheEvent(context, context.Resources.GetString(Resource.String.str_screanReaderUnSaveFavorite));
                     }
 
-                    ((ProgramListingActivity)context).IncrementMyProgramCount();
-                    ConnectivityManager ConnectivityManager = (ConnectivityManager)context.GetSystemService("connectivity");
+                    ((ProgramListingActivity)context).UpdateMyProgramCount();
+                    ConnectivityManager ConnectivityManager = (ConnectivityManager)context.GetSystemService(Context.ConnectivityService);
 
                     Android.Net.NetworkInfo networkInfo = ConnectivityManager.ActiveNetworkInfo;
 
@@ -463,7 +461,7 @@ namespace EventApp
                                                                      EventApp.Core.HelperClasses.APICalls.APIClient.UserStateUrl,
                                                                      "YOUR_USER_STATE_ACCESS_KEY"));
 
-                        stateManager.PostStateEntityToServer(authToken, Convert.ToInt32(GlobalEventId));
+                        stateManager.PostStateEntityToServer(authToken, GlobalEventId);
                     }
                 };
                 return itemViewHolder;
@@ -489,8 +487,7 @@ namespace EventApp
 
                         AddChildItems(item, trackViewHolder.AdapterPosition);
 
-                        string txtHide = context.GetString(Resource.String.show_less);
-                        trackViewHolder.trackTxtShowMore.Text = txtHide;
+                        trackViewHolder.trackTxtShowMore.Text = context.GetString(Resource.String.show_less);
                         trackViewHolder.trackTxtToggleArrow.Text = FontAwesomeCodeHelper.ARROWDOWN;
 
                         //for scrolling to the end in this case!

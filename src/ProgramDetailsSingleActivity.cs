@@ -76,7 +76,7 @@ namespace EventApp
         private void SetViewForCalendarIcon()
         {
             txt_program_addcalendaricon = FindViewById<TextView>(Resource.Id.txt_program_addcalendaricon);
-            txt_program_addcalendaricon.Text = "\uF271";
+            txt_program_addcalendaricon.Text = FontAwesomeIcons.fa_calendar_plus_o.ToString();
             txt_program_addcalendaricon.SetTypeface(FontFactory.GetFontAwesome(this), TypefaceStyle.Normal);
             txt_program_addcalendaricon.SetTextColor(Color.ParseColor(Utils.topNavForegroundColor));
 
@@ -106,7 +106,7 @@ namespace EventApp
 
         private void SetTextForViews()
         {
-            txtBackIcon.Text = "\uF104";
+            txtBackIcon.Text = FontAwesomeIcons.fa_angle_left.ToString();
             // A MyProgram value of 0 means the item is not a favourite; any other value shows the
             // filled icon.
             if (ProgramListItem.MyProgram==0)
@@ -117,7 +117,7 @@ namespace EventApp
             {
                 txt_program_favicon.Text = FontAwesomeCodeHelper.FAVOURITEFILLTAG;
             }
-            txt_program_addcalendaricon.Text = "\uF271";
+            txt_program_addcalendaricon.Text = FontAwesomeIcons.fa_calendar_plus_o.ToString();
         }
 
         private void SetColorForViews()

@@ -41,7 +41,7 @@ namespace EventApp
         private TextView txt_program_favicon;
         /// <summary>
         /// Request code for the camera permission that guards the virtual meeting scanner. It must
-        /// not collide with MEETING_REQUEST.
+        /// not collide with CALENDAR_REQUEST.
         /// </summary>
         private const int SCANNER_REQUEST = 7;
         private string AuthToken;
@@ -52,7 +52,7 @@ namespace EventApp
         /// Request code for the calendar permission. When it is granted, the stored ProgramListItem
         /// is added to the calendar.
         /// </summary>
-        private const int MEETING_REQUEST = 22;
+        private const int CALENDAR_REQUEST = 22;
         private Programs ProgramListItem;
         private int GlobleEventId;
         private int AppId;
@@ -136,14 +136,14 @@ namespace EventApp
                 // The pager position selects the session. A position outside the filtered list
                 // throws here.
                 ProgramListItem = SQLClient.getInstance().GetItemFromProgramList(programList[_viewPager.CurrentItem].programItemId);
-                Android.App.AlertDialog alertDialog1 = new Android.App.AlertDialog.Builder(this).Create();
-                alertDialog1.SetTitle("");
-                alertDialog1.SetMessage("Add program to calendar");
-                alertDialog1.SetButton3(GetString(Resource.String.lbl_cancel), (a, b) =>
+                Android.App.AlertDialog alertDialog = new Android.App.AlertDialog.Builder(this).Create();
+                alertDialog.SetTitle("");
+                alertDialog.SetMessage("Add program to calendar");
+                alertDialog.SetButton3(GetString(Resource.String.lbl_cancel), (a, b) =>
                 {
-                    alertDialog1.Dismiss();
+                    alertDialog.Dismiss();
                 });
-                alertDialog1.SetButton(this.Resources.GetString(Resource.String.lbl_ok), (a, b) =>
+                alertDialog.SetButton(this.Resources.GetString(Resource.String.lbl_ok), (a, b) =>
                 {
                     // Failures while adding to the calendar are swallowed, so the dialog closes
                     // without feedback.
@@ -158,7 +158,7 @@ namespace EventApp
                     }
 
                 });
-                alertDialog1.Show();
+                alertDialog.Show();
             };
         }
 
@@ -174,10 +174,10 @@ namespace EventApp
             {
                 // The app id is read synchronously because every later storage key is built from
                 // it.
-                AppId = Convert.ToInt32(AndroidSecureStorage.GetInstance().GetCurrentAppId().Result);
-                privateEventCode = (string)await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(AppId, "GlobalEventCode"));
-                AuthToken = (string)await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(AppId, "AuthToken"));
-                string eventId = (string)await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(AppId, "GlobalEventId"));
+                AppId = AndroidSecureStorage.GetInstance().GetCurrentAppId().Result;
+                privateEventCode = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(AppId, "GlobalEventCode"));
+                AuthToken = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(AppId, "AuthToken"));
+                string eventId = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(AppId, "GlobalEventId"));
                 // Convert.ToInt32 returns 0 for a null event id and throws on non-numeric text.
                 GlobleEventId = Convert.ToInt32(eventId);
                 MyTaskId = TaskId;
@@ -198,7 +198,7 @@ namespace EventApp
                 txtBackIcon = this.FindViewById<TextView>(Resource.Id.txt_back);
                 txt_program_favicon = this.FindViewById<TextView>(Resource.Id.txt_program_favicon);
                 RelativeTopNav = FindViewById<RelativeLayout>(Resource.Id.relativeTopNav);
-                txtBackIcon.Text = ((char)FontAwesomeIcons.fa_angle_left).ToString();
+                txtBackIcon.Text = FontAwesomeIcons.fa_angle_left.ToString();
                 RelativeTopNav.SetBackgroundColor(Android.Graphics.Color.ParseColor(Utils.topNavBackgroundColor));
                 txtBackIcon.SetTypeface(FontFactory.GetFontAwesome(this), Android.Graphics.TypefaceStyle.Normal);
                 txtBackIcon.SetTextColor(Android.Graphics.Color.ParseColor(Utils.topNavForegroundColor));
@@ -211,7 +211,7 @@ namespace EventApp
                 };
 
                 txt_program_addcalendaricon = this.FindViewById<TextView>(Resource.Id.btnSessions);
-                txt_program_addcalendaricon.Text = ((char)FontAwesomeIcons.fa_calendar_plus_o).ToString();
+                txt_program_addcalendaricon.Text = FontAwesomeIcons.fa_calendar_plus_o.ToString();
                 txt_program_addcalendaricon.SetTypeface(FontFactory.GetFontAwesome(this), Android.Graphics.TypefaceStyle.Normal);
                 txt_program_addcalendaricon.SetTextColor(Android.Graphics.Color.ParseColor(Utils.topNavForegroundColor));
 
@@ -390,17 +390,17 @@ namespace EventApp
                         // Otherwise it gets the private code. All other fields are identical.
                         if (string.IsNullOrEmpty(privateEventCode))
                         {
-                            var webAccessPageModel1 = new WebAccessPageModel();
-                            webAccessPageModel1.EntityId = Convert.ToInt32(ProgramId);
-                            webAccessPageModel1.EventId = GlobleEventId;
-                            webAccessPageModel1.EventCode = "";
-                            webAccessPageModel1.WebAccessModule = "ProgramVirtualMeeting";
-                            webAccessPageModel1.Title = Resources.GetString(Resource.String.vmeet_scanner);
-                            webAccessPageModel1.OverrideBackButton = true;
+                            var webAccessPageModel = new WebAccessPageModel();
+                            webAccessPageModel.EntityId = Convert.ToInt32(ProgramId);
+                            webAccessPageModel.EventId = GlobleEventId;
+                            webAccessPageModel.EventCode = "";
+                            webAccessPageModel.WebAccessModule = "ProgramVirtualMeeting";
+                            webAccessPageModel.Title = Resources.GetString(Resource.String.vmeet_scanner);
+                            webAccessPageModel.OverrideBackButton = true;
                             // -1 is passed as OverrideRightButton.
-                            webAccessPageModel1.OverrideRightButton = -1;
+                            webAccessPageModel.OverrideRightButton = -1;
 
-                            Util.NavigateAndroid<WebAccessScannerPage>(this, webAccessPageModel1);
+                            Util.NavigateAndroid<WebAccessScannerPage>(this, webAccessPageModel);
                         }
                         else
                         {
@@ -423,7 +423,7 @@ namespace EventApp
                         SettingHelper.GotoSetting(this, this.Resources.GetString(Resource.String.label_gotoSettings));
                     }
                     break;
-                case MEETING_REQUEST:
+                case CALENDAR_REQUEST:
 
                     // Only the first result is checked. An empty array counts as a denial.
                     if (grantResults.Length > 0 && grantResults[0] == Permission.Granted)

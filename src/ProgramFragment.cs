@@ -72,14 +72,14 @@ namespace EventApp
                 return;
             if (!isFavourite)
             {
-                SQLClient.getInstance().IsMyProgram(program.programItemId, 1, program.eventId);
+                SQLClient.getInstance().SetMyProgram(program.programItemId, 1, program.eventId);
                 RemindersHelperClass.AddReminder(activity, program.programItemId, program.StartDate, program.Title, program.programItemId, "MyProgramReminder");
                 Util.AnnounceTheEvent(activity, activity.Resources.GetString(Resource.String.str_screanReaderSaveFavorite));
             }
             else
             {
                 RemindersHelperClass.CancelReminder(activity, program.programItemId);
-                SQLClient.getInstance().IsMyProgram(program.programItemId, 0, program.eventId);
+                SQLClient.getInstance().SetMyProgram(program.programItemId, 0, program.eventId);
                 Util.AnnounceTheEvent(activity, activity.Resources.GetString(Resource.String.str_screanReaderUnSaveFavorite));
             }
             var connectivityManager = (ConnectivityManager)activity.GetSystemService(Android.Content.Context.ConnectivityService);

@@ -107,7 +107,7 @@ namespace EventApp
             tabLayout.AddOnTabSelectedListener(this);
             InitFragemnt();
             SetTagIconView();
-            IncrementMyProgramCount();
+            UpdateMyProgramCount();
             Util.GenerateAdvertisement(this, null, GlobleEventId, imgAdvertise, linearLayoutbottom, AuthToken);
             // After the first fragment is shown, a server refresh runs as well when the last saved
             // program time is older than Utils.refreshTime minutes.
@@ -154,7 +154,7 @@ namespace EventApp
             // program's details.
             if (!string.IsNullOrEmpty(Intent.GetStringExtra("ProgramId")) && !string.IsNullOrEmpty(Intent.GetStringExtra("CameFromReminder")) && Intent.GetStringExtra("CameFromReminder").Equals("true"))
             {
-                Utils.EnableMyProgram = Convert.ToBoolean(EnableProgram);
+                Utils.EnableMyProgram = EnableProgram;
                 RemindersHelperClass.SetCameFromReminder(Convert.ToInt32(Intent.GetStringExtra("ProgramId")), true);                
             }
         }
@@ -190,7 +190,7 @@ namespace EventApp
                         // Saved tag ids are stored quoted and comma-joined, for example
                         // "'12','40'", so quotes and spaces are stripped before comparing with
                         // each tag Id as text.
-                        var getTags = tagsArray[j].ToString().Replace("'", "").Trim();
+                        var getTags = tagsArray[j].Replace("'", "").Trim();
                         var tagId = listTags[i].Id;
                         if (tagId.ToString() == getTags)
                         {
@@ -213,7 +213,6 @@ namespace EventApp
                 string[] tagIds = tagIdsForFilter.Split(',');
                 for (int i = 0; i < tagIds.Length; i++)
                 {
-                    var item = listTags.Where(x => x.Id.ToString() == tagIds[i]).ToList();
                     stringBuilder.Append(listTags.FirstOrDefault(x => x.Id.ToString() == tagIds[i]) != null ? listTags.FirstOrDefault(x => x.Id.ToString() == tagIds[i]).TagName : String.Empty);
                     stringBuilder.Append(" , ");
                 }
@@ -251,7 +250,7 @@ namespace EventApp
             clearAllFilterLink.TextFormatted = contents;
             clearAllFilterLink.Visibility=ViewStates.Visible;
             // This handler is added each time SetTagIconView runs.
-            clearAllFilterLink.Click += (sender22, e22) =>
+            clearAllFilterLink.Click += (sender, e) =>
           {
               rltFilterView.Visibility = ViewStates.Gone;
               tabLayout.GetTabAt(0).SetText(Resources.GetString(Resource.String.strallprogram));
@@ -407,7 +406,6 @@ namespace EventApp
                    string[] tagIds = tagIdsForFilter.Split(',');
                    for (int i = 0; i < tagIds.Length; i++)
                    {
-                       var item = listTags.Where(x => x.Id.ToString() == tagIds[i]).ToList();
                        stringBuilder.Append(listTags.FirstOrDefault(x => x.Id.ToString() == tagIds[i]) != null ? listTags.FirstOrDefault(x => x.Id.ToString() == tagIds[i]).TagName : String.Empty);
                        stringBuilder.Append(" , ");
                    }
@@ -629,7 +627,7 @@ namespace EventApp
             // very large and a refresh is requested.
             if (utility.Count > 0)
             {
-                SqlLastTime = Convert.ToDateTime(utility[0].ProgramDatetime);
+                SqlLastTime = utility[0].ProgramDatetime;
             }
             // Compares in UTC against the saved program time; for example with refreshTime 30, a
             // time saved 45 minutes ago returns true.
@@ -670,10 +668,10 @@ namespace EventApp
                                     if (t.Result == "success")
                                     {
                                         CustomAndHudDialog.Shared.Dismiss();
-                                        await new UserStateManagement.Standard.Helpers.StateManager(new UserStateManagement.Standard.Model.StateManagerParams(new UserStateLocalDB(), APIClient.UserStateUrl, "YOUR_STATE_API_KEY")).GetStateEntityFromServer(AuthToken, Convert.ToInt32(GlobleEventId));
+                                        await new UserStateManagement.Standard.Helpers.StateManager(new UserStateManagement.Standard.Model.StateManagerParams(new UserStateLocalDB(), APIClient.UserStateUrl, "YOUR_STATE_API_KEY")).GetStateEntityFromServer(AuthToken, GlobleEventId);
                                         SetValuesFromDatabase();
                                         AddReminderToMyProgram();
-                                        IncrementMyProgramCount();
+                                        UpdateMyProgramCount();
                                         UpdateUIAfterAPICall();
                                     }
                                     else if (t.Result == "failed" || t.Result == "retry")
@@ -769,9 +767,8 @@ namespace EventApp
                 await APIClient.getInstance().GetParticipantInfo(AuthToken, GlobleEventId);
                 participantInfo = SQLClient.getInstance().GetParticipantInformation();
             }
-            var tempList = SQLClient.getInstance().GetProgramListWithParticipantGroups(GlobleEventId, participantInfo.ParticipantGroups);
+            programList = SQLClient.getInstance().GetProgramListWithParticipantGroups(GlobleEventId, participantInfo.ParticipantGroups);
             eventDetails= SQLClient.getInstance().GetItemFromMenuEventList(GlobleEventId);         
-            programList = tempList;
             // In local time zone mode, start and end times are converted from the event's IANA
             // zone, for example a 09:00 start in the event's zone becomes the same instant in the
             // device's zone.
@@ -791,7 +788,7 @@ namespace EventApp
             listTags = SQLClient.getInstance().GetAllTagsForEvent(GlobleEventId);
         }
 
-        public void IncrementMyProgramCount()
+        public void UpdateMyProgramCount()
         {
             try
             {
@@ -982,11 +979,10 @@ namespace EventApp
             try
             {
                 var myProgramList = SQLClient.getInstance().GetMyProgramList(GlobleEventId);
-                List<Programs> Today_MyProgramList = new List<Programs>();
                 // Reminders are scheduled only for the participant's sessions that start after the
                 // current time.
-                var MyProgramList_Today = myProgramList.Where(x => x.dateTime > DateTime.Now).ToList();
-                foreach (var program in MyProgramList_Today)
+                var upcomingMyPrograms = myProgramList.Where(x => x.dateTime > DateTime.Now).ToList();
+                foreach (var program in upcomingMyPrograms)
                 {
                     // The reminder index is the session's position in the full list, including
                     // sessions already past.
@@ -1009,7 +1005,7 @@ namespace EventApp
             // second tab is selected and that program's details open once. selectedFragment is
             // set once OnCreate has built the view models; until then the flag is kept for a
             // later resume.
-            if (selectedFragment != null && RemindersHelperClass.GetCameFromProgram(Convert.ToInt32(Intent.GetStringExtra("ProgramId"))) && !string.IsNullOrEmpty(Intent.GetStringExtra("CameFromReminder")) && Intent.GetStringExtra("CameFromReminder").Equals("true"))
+            if (selectedFragment != null && RemindersHelperClass.GetCameFromReminder(Convert.ToInt32(Intent.GetStringExtra("ProgramId"))) && !string.IsNullOrEmpty(Intent.GetStringExtra("CameFromReminder")) && Intent.GetStringExtra("CameFromReminder").Equals("true"))
             {
                 tabLayout.GetTabAt(1).Select();
                 int alarmItemId = Convert.ToInt32(Intent.GetStringExtra("ProgramId"));
@@ -1060,9 +1056,8 @@ namespace EventApp
         }
         protected override async void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
-            // -1 is Result.Ok; the lists are reloaded only when the details screen reports a
-            // change.
-            if (requestCode == PROGRAMREQUESTCODE && (int)resultCode == -1)
+            // The lists are reloaded only when the details screen reports a change.
+            if (requestCode == PROGRAMREQUESTCODE && resultCode == Result.Ok)
             {
                 SetValuesFromDatabase();
                 int appId = await AndroidSecureStorage.GetInstance().GetCurrentAppId();
@@ -1090,10 +1085,10 @@ namespace EventApp
                     var participantInfo = SQLClient.getInstance().GetParticipantInformation();
                     programList = SQLClient.getInstance().GetMyProgramListbyParticipantGroup(GlobleEventId, participantInfo.ParticipantGroups);
                     programItemVMs = programsViewModel.SetViewModelForMyProgramItems(this, programList, eventDetails);
-                    IncrementMyProgramCount();
+                    UpdateMyProgramCount();
                     (selectedFragment as MyProgramFragment).ReloadData(programItemVMs);
                 }
-                IncrementMyProgramCount();
+                UpdateMyProgramCount();
             }
         }
         protected override void OnDestroy()

@@ -298,13 +298,13 @@ namespace EventApp
             }
         }
 
-        public int UpdateDialogueDatetime(int id ,DateTime time)
+        public int UpdateDialogueDatetime(int eventId ,DateTime time)
         {
             lock (conn)
             {
                 // The Utility row holds the sync times for one event. Only the first row for the
                 // event is touched, and only the notification time changes.
-                var existingObjects = conn.Table<Utility>().Where(c => c.eventId == id).ToList();
+                var existingObjects = conn.Table<Utility>().Where(c => c.eventId == eventId).ToList();
                 if (existingObjects != null && existingObjects.Count > 0)
                 {
                     var ex = existingObjects[0];
@@ -320,12 +320,12 @@ namespace EventApp
                 }
             }
         }
-        public int UpdateSocialDatetime(int id, DateTime time)
+        public int UpdateSocialDatetime(int eventId, DateTime time)
         {
             lock (conn)
             {
                 // Same lookup as UpdateDialogueDatetime, but this sets the social feed sync time.
-                var existingObjects = conn.Table<Utility>().Where(c => c.eventId == id).ToList();
+                var existingObjects = conn.Table<Utility>().Where(c => c.eventId == eventId).ToList();
                 if (existingObjects != null && existingObjects.Count > 0)
                 {
                     var ex = existingObjects[0];

@@ -144,7 +144,7 @@ namespace EventApp
         {
             lock (conn)
             {
-                List<Programs> old_programItems = new List<Programs>();
+                List<Programs> filteredProgramItems = new List<Programs>();
 
                 try
                 {
@@ -165,7 +165,7 @@ namespace EventApp
                     // A session is kept when any of its comma-separated groups equals one of the
                     // requested groups. Matching is exact and case-sensitive, so "A" and " A"
                     // differ.
-                    old_programItems = programItems.Where(x => { var a = x.ParticipantGroups.Split(",").ToList().Intersect(groups); return a != null ? a.Any() : false; }).ToList();
+                    filteredProgramItems = programItems.Where(x => { var a = x.ParticipantGroups.Split(",").ToList().Intersect(groups); return a != null ? a.Any() : false; }).ToList();
 
                 }
                 catch (Exception ex)
@@ -175,7 +175,7 @@ namespace EventApp
 
                 // Any exception leaves this list empty, so callers get no sessions rather than an
                 // error.
-                return old_programItems;
+                return filteredProgramItems;
             }
         }
 
@@ -194,7 +194,7 @@ namespace EventApp
                     "join Programs on ProgramTags.ProgramId = Programs.Id " +
                     "where ApplicationInstanceTags.Id in (" + tagIds + ") and ApplicationInstanceId = " + eventId + " ORDER BY  Programs.dateTime,Track COLLATE NOCASE asc,Title COLLATE NOCASE asc;");
 
-                List<Programs> old_programItems = new List<Programs>();
+                List<Programs> filteredProgramItems = new List<Programs>();
 
                 // The group filter runs only when the tag query found sessions. Otherwise the
                 // result is an empty list.
@@ -207,11 +207,11 @@ namespace EventApp
                         groups.Add("");
                     }
 
-                    old_programItems = programItems.Where(x => { var a = x.ParticipantGroups.Split(",").ToList().Intersect(groups); return a != null ? a.Any() : false; }).ToList();
+                    filteredProgramItems = programItems.Where(x => { var a = x.ParticipantGroups.Split(",").ToList().Intersect(groups); return a != null ? a.Any() : false; }).ToList();
 
                 }
 
-                return old_programItems;
+                return filteredProgramItems;
             }
         }
         public int SaveProgramMedia(ProgramMedia programMedia)
@@ -339,7 +339,7 @@ namespace EventApp
         /// Sets the favourite flag of a session: 1 adds it to the participant's own sessions, 0
         /// removes it. Returns the number of sessions changed.
         /// </summary>
-        public int IsMyProgram(int programId, int myProgram, int eventId)
+        public int SetMyProgram(int programId, int myProgram, int eventId)
         {
             lock (conn)
             {

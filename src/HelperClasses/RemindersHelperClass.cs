@@ -50,7 +50,7 @@ namespace EventApp.HelperClasses
             Preferences().Edit().PutBoolean("CameFromReminder_" + programId, cameFromReminder).Commit();
         }
 
-        public static bool GetCameFromProgram(int programId)
+        public static bool GetCameFromReminder(int programId)
         {
             return Preferences().GetBoolean("CameFromReminder_" + programId, false);
         }

@@ -50,7 +50,7 @@ namespace EventApp.Tests
             SQLClient.getInstance().deleteEvent(seed.EventId);
             EventApp.Core.HelperClasses.APICalls.APIClient.getInstance().GetParticipantInfo(seed.AuthToken, seed.EventId).Wait();
             EventApp.Core.HelperClasses.APICalls.APIClient.getInstance().GetPrograms(seed.AuthToken, seed.EventId).Wait();
-            SQLClient.getInstance().IsMyProgram(109, 1, seed.EventId);
+            SQLClient.getInstance().SetMyProgram(109, 1, seed.EventId);
             var storage = AndroidSecureStorage.GetInstance();
             void Set(string key, string value) => storage.SetString(AndroidSecureStorage.GetFormattedAppString(7, key), value).Wait();
             int[] Pages(string activityType)

@@ -172,7 +172,7 @@ namespace EventApp.Tests
         public void PullReloadsFromTheServerOnlineAndKeepsTheStoredListOffline()
         {
             OpenList();
-            SQLClient.getInstance().IsMyProgram(109, 0, 501);
+            SQLClient.getInstance().SetMyProgram(109, 0, 501);
             Do("pull swipeRefreshLayout");
             Assert.True(Host.WaitFor(() => Favourite(109) && Texts("prgItemFavView")[4] == FontAwesomeCodeHelper.FAVOURITEFILLTAG));
             Host.Online = false;
@@ -239,11 +239,11 @@ namespace EventApp.Tests
             Host.Start("ProgramListingActivity", new Dictionary<string, string> { ["ProgramId"] = "109", ["CameFromReminder"] = "true", ["EnableProgram"] = "true" });
             Assert.True(Host.WaitFor(() => Texts("programItemtxtView").Count > 0));
             Assert.Equal(0, Tabs.SelectedTabPosition);
-            SQLClient.getInstance().IsMyProgram(109, 0, 501);
+            SQLClient.getInstance().SetMyProgram(109, 0, 501);
             Do("tap prgParentItemLayout 0");
             Assert.DoesNotContain("crash", Do("back"));
             Assert.IsType<ProgramListingActivity>(Host.Current);
-            SQLClient.getInstance().IsMyProgram(109, 1, 501);
+            SQLClient.getInstance().SetMyProgram(109, 1, 501);
             Host.Reset();
 
             OpenList();

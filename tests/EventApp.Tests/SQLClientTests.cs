@@ -108,18 +108,18 @@ namespace EventApp.Tests
         }
 
         [Fact]
-        public void Favourites_FollowIsMyProgram_AndSurviveASave()
+        public void Favourites_FollowSetMyProgram_AndSurviveASave()
         {
             const int e = 9601;
             var db = Db();
             db.SavePrograms(new List<Programs> { Session(e, 1, ""), Session(e, 2, "C") }, e);
-            db.IsMyProgram(e * 100 + 1, 1, e);
-            db.IsMyProgram(e * 100 + 2, 1, e);
+            db.SetMyProgram(e * 100 + 1, 1, e);
+            db.SetMyProgram(e * 100 + 2, 1, e);
             db.SavePrograms(new List<Programs> { Session(e, 1, ""), Session(e, 2, "C") }, e);
 
             Assert.Equal(new[] { 1, 2 }, Ids(db.GetMyProgramList(e), e));
             Assert.Equal(new[] { 1 }, Ids(db.GetMyProgramListbyParticipantGroup(e, "B"), e));
-            db.IsMyProgram(e * 100 + 1, 0, e);
+            db.SetMyProgram(e * 100 + 1, 0, e);
             Assert.Equal(new[] { 2 }, Ids(db.GetMyProgramList(e), e));
         }
     }

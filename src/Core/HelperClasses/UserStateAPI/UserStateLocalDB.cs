@@ -27,11 +27,11 @@ namespace EventApp.Core.HelperClasses.UserStateAPI
             var favourites = entities.Where(x => x.EntityType == StateEntityType.Program && x.IsActive).Select(x => x.EntityId).ToList();
             foreach (var program in SQLClient.getInstance().GetMyProgramList(eventId).Where(x => !favourites.Contains(x.programItemId)))
             {
-                SQLClient.getInstance().IsMyProgram(program.programItemId, 0, eventId);
+                SQLClient.getInstance().SetMyProgram(program.programItemId, 0, eventId);
             }
             foreach (var programId in favourites)
             {
-                SQLClient.getInstance().IsMyProgram(programId, 1, eventId);
+                SQLClient.getInstance().SetMyProgram(programId, 1, eventId);
             }
         }
     }
