@@ -112,7 +112,7 @@ namespace EventApp
 
         void SetTextForViews()
         {
-            txtBackIcon.Text = "\uf104";
+            txtBackIcon.Text = FontAwesomeIcons.fa_angle_left.ToString();
             txtShareIcon.Text = "\uf045";
             // The title is shown only when an external URL exists; otherwise it is blanked.
             if (!string.IsNullOrEmpty(txtUrl))
@@ -154,10 +154,10 @@ namespace EventApp
                 System.Uri uri;
                 // Only absolute http or https URLs are unwrapped; anything else is passed on as it
                 // stands.
-                var uparseValid = System.Uri.TryCreate(txtUrl, UriKind.Absolute, out uri)
+                var isWebUrl = System.Uri.TryCreate(txtUrl, UriKind.Absolute, out uri)
                                    && (uri.Scheme == System.Uri.UriSchemeHttp || uri.Scheme == System.Uri.UriSchemeHttps);
 
-                if (uparseValid)
+                if (isWebUrl)
                 {
                     // If the link carries a "url" query parameter, that inner value is used. It
                     // overwrites the field, so later taps use the unwrapped URL. Example: a link

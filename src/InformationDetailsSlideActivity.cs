@@ -69,7 +69,7 @@ namespace EventApp
             txtBackIcon.SetTypeface(FontFactory.GetFontAwesome(this), TypefaceStyle.Normal);
             txtShareIcon.SetTypeface(FontFactory.GetFontAwesome(this), TypefaceStyle.Normal);
             ProgramImgTitle.SetTypeface(FontFactory.GetFontMedium(this), TypefaceStyle.Bold);
-            txtBackIcon.Text = "\uf104";
+            txtBackIcon.Text = FontAwesomeIcons.fa_angle_left.ToString();
             txtShareIcon.Text = "\uf045";
             txtBackIcon.Click += (sender, e) => OnBackPressed();
             txtShareIcon.Click += TxtShareIcon_Click;

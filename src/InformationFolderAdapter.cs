@@ -6,6 +6,7 @@ using Android.Graphics.Drawables;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
+using EventApp.HelperClasses;
 using Refractored.Controls;
 
 namespace EventApp
@@ -94,11 +95,11 @@ namespace EventApp
             var viewHolder = (holder as InformationFolderItemViewHolder);
 
             // check if link exists to show image
-            string title = listItems[position].InformationFolderImage;
+            string folderImageUrl = listItems[position].InformationFolderImage;
             // Without an image link the folder shows an icon-font glyph instead.
-            if (!string.IsNullOrEmpty(title))
+            if (!string.IsNullOrEmpty(folderImageUrl))
             {
-                SetImageViewIconInsideFolders(viewHolder.FolderImage, viewHolder.FolderImageText, title);
+                SetImageViewIconInsideFolders(viewHolder.FolderImage, viewHolder.FolderImageText, folderImageUrl);
             }
             else
             {
@@ -118,13 +119,13 @@ namespace EventApp
             var viewHolder = (holder as InformationFolderItemViewHolder);
             // check number of items inside list
 
-            int items = listItems[position].ListInformationItems.Count;
+            int itemCount = listItems[position].ListInformationItems.Count;
             // All slots are hidden first, so a recycled holder keeps none of the previous folder's
             // previews; with zero items they stay hidden.
             SetVisiblityForImageItems(viewHolder, false, false, false, false);
-            if (items > 0)
+            if (itemCount > 0)
             {
-                if (items == 1)
+                if (itemCount == 1)
                 {
                     string titleImage = listItems[position].ListInformationItems[0];
                     if (!string.IsNullOrEmpty(titleImage))
@@ -139,7 +140,7 @@ namespace EventApp
                     SetVisiblityForImageItems(viewHolder, true, false, false, false);
 
                 }
-                else if (items == 2)
+                else if (itemCount == 2)
                 {
                     string titleImage = listItems[position].ListInformationItems[0];
                     string titleImage2 = listItems[position].ListInformationItems[1];
@@ -161,7 +162,7 @@ namespace EventApp
                     }
                     SetVisiblityForImageItems(viewHolder, true, true, false, false);
                 }
-                else if (items == 3)
+                else if (itemCount == 3)
                 {
                     string titleImage = listItems[position].ListInformationItems[0];
                     string titleImage2 = listItems[position].ListInformationItems[1];
@@ -193,7 +194,7 @@ namespace EventApp
                     SetVisiblityForImageItems(viewHolder, true, true, true, false);
 
                 }
-                else if (items == 4)
+                else if (itemCount == 4)
                 {
                     string titleImage = listItems[position].ListInformationItems[0];
                     string titleImage2 = listItems[position].ListInformationItems[1];
@@ -234,7 +235,7 @@ namespace EventApp
                     SetVisiblityForImageItems(viewHolder, true, true, true, true);
 
                 }
-                else if (items > 4)
+                else if (itemCount > 4)
                 {
                     // Only the first three images are shown; the fourth slot is reserved for the
                     // count.
@@ -268,12 +269,12 @@ namespace EventApp
                         SetImageViewTextInsideFolders(viewHolder.imageTxtThree, viewHolder.imageViewThree);
                     }
                     viewHolder.imagetxtViewFour.SetTypeface(FontFactory.GetFontBold(context), TypefaceStyle.Normal);
-                    var t = "+" + count.ToString();
-                    Typeface types = FontFactory.GetFontBold(context);
+                    var countText = "+" + count.ToString();
+                    Typeface typeface = FontFactory.GetFontBold(context);
                     // The fourth image is hidden so the badge text takes its place.
                     viewHolder.imageViewFour.Visibility = ViewStates.Gone;
                     viewHolder.imagetxtViewFour.Visibility = ViewStates.Visible;
-                    SetTextViewGradient(viewHolder.imagetxtViewFour, t , types);
+                    SetTextViewGradient(viewHolder.imagetxtViewFour, countText , typeface);
                     // All four frames are visible: three previews plus the badge.
                     SetVisiblityForImageItems(viewHolder, true, true, true, true);
 
@@ -307,10 +308,10 @@ namespace EventApp
         /// <summary>
         /// Default text is the info glyph used when an item has no image.
         /// </summary>
-        private void SetImageViewTextInsideFolders(TextView imageTextView, ImageView imageView, string text = "\uF05A")
+        private void SetImageViewTextInsideFolders(TextView imageTextView, ImageView imageView, string text = FontAwesomeCodeHelper.INFORMATION)
         {
-            Typeface types = FontFactory.GetFontAwesome(context);
-            SetTextViewGradient(imageTextView, text, types);
+            Typeface typeface = FontFactory.GetFontAwesome(context);
+            SetTextViewGradient(imageTextView, text, typeface);
             imageTextView.Visibility = ViewStates.Visible;
             imageView.Visibility = ViewStates.Gone;
         }

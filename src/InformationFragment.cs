@@ -37,7 +37,7 @@ namespace EventApp
         private string mContent = "???";
         private const string KEY_CONTENT = "InformationFragment:Content";
         private TextView txtLinkedPrograms, txtDescription, txtListImag, InformationHeaderTitle, pdfIcon;
-        ImageView imgSlider2;
+        ImageView imgCover;
         RelativeLayout infoDetailIcon;
 
         private RelativeLayout webViewRelativeLayout, LytForExternalUrl, pdfRelativeLayout, pdfImageLayout;
@@ -48,7 +48,7 @@ namespace EventApp
         List<LinkedProgramBaseClass> LinkItems = new List<LinkedProgramBaseClass>();
         private List<CustomCategoryMedias> listItemsImages;
         private List<CustomCategoryMedias> listItems360Images = new List<CustomCategoryMedias>();
-        private CustomCategories listItems;
+        private CustomCategories informationItem;
         private List<LinkedPrograms> LinkedProgramsItems = new List<LinkedPrograms>();
         private View ViewMedia, ViewRelatedInformation, addressLine, descriptionLine, linkedParticipantsLine;
         private WebView InformationWebView;
@@ -110,10 +110,10 @@ namespace EventApp
                 // These calls block on .Result, so this view is not returned until secure storage
                 // has answered on the UI thread.
                 AppId = AndroidSecureStorage.GetInstance().GetCurrentAppId().Result;
-                string s = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(AppId, "GlobalEventId")).Result;
+                string eventIdText = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(AppId, "GlobalEventId")).Result;
                 // A missing or non-numeric stored value makes Convert.ToInt32 throw; the outer
                 // catch then shows it and the fragment returns a view with no branch set up.
-                GlobleEventId = System.Convert.ToInt32(s);
+                GlobleEventId = System.Convert.ToInt32(eventIdText);
                 AuthToken = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(AppId, "AuthToken")).Result;
 
                 var customCategories = SQLClient.getInstance().GetInformationListWithExternalUrl(GlobleEventId);
@@ -298,9 +298,9 @@ namespace EventApp
                     listItems360Images.AddRange(listItemsImages.Where(x => x.Type == "360image"));
                     listItemsImages.RemoveAll(x => x.Type == "360image");
 
-                    // listItems is used unchecked below; a missing row throws and the outer catch
+                    // informationItem is used unchecked below; a missing row throws and the outer catch
                     // shows the error and returns the partly built view.
-                    listItems = SQLClient.getInstance().GetItemFromCustomCategories(Convert.ToInt32(mContent));
+                    informationItem = SQLClient.getInstance().GetItemFromCustomCategories(Convert.ToInt32(mContent));
 
                     LinkedProgramsItems = SQLClient.getInstance().GetLinkedPrograms(Convert.ToInt32(mContent), GlobleEventId);
 
@@ -309,7 +309,7 @@ namespace EventApp
                     txtListImag = view.FindViewById<TextView>(Resource.Id.txtListImag);
                     txtLinkedPrograms = view.FindViewById<TextView>(Resource.Id.txtLinkedPrograms);
 
-                    imgSlider2 = view.FindViewById<ImageView>(Resource.Id.imgCover);
+                    imgCover = view.FindViewById<ImageView>(Resource.Id.imgCover);
                     LinkedProgramListView = view.FindViewById<EventApp.HelperClasses.NonScrollableListView>(Resource.Id.lstCats);
                     linearInformationMap = view.FindViewById<ImageButton>(Resource.Id.linearInformationMap);
                     infoAddressWrapper = view.FindViewById<LinearLayout>(Resource.Id.infoAddressWrapper);
@@ -335,8 +335,8 @@ namespace EventApp
                     ViewMedia = view.FindViewById<View>(Resource.Id.viewMedia);
                     ViewRelatedInformation = view.FindViewById<View>(Resource.Id.viewRelInformation);
                     // The icon must be set after infodetailsIconImage and infoDetailImgTxt are
-                    // looked up, since SetImageToProgramItem uses both fields.
-                    SetImageToProgramItem(listItems);
+                    // looked up, since SetImageToInformationItem uses both fields.
+                    SetImageToInformationItem(informationItem);
 
                     // These arrays are sized after the 360 items were removed, so a grid position
                     // maps straight to an index in listItemsImages.
@@ -344,8 +344,8 @@ namespace EventApp
                     var originalUrl = new string[listItemsImages.Count];
                     var IsImage = new bool[listItemsImages.Count];
                     var IsVideo = new bool[listItemsImages.Count];
-                    var ImageCategories = new List<string>();
-                    if (listItems.LinkedParticipantsIds?.Any() == true)
+                    var mediaTitles = new List<string>();
+                    if (informationItem.LinkedParticipantsIds?.Any() == true)
                     {
                         linkedParticipantsLine.Visibility = ViewStates.Visible;
                         linearParticipantLayout.Visibility = ViewStates.Visible;
@@ -363,7 +363,7 @@ namespace EventApp
 
                         // Linked ids are stored as strings, so each participant id is converted to
                         // a string before comparing.
-                        var linkedParticipants = participants.Where(x => listItems.LinkedParticipantsIds.Contains(Convert.ToString(x.ParticipantId))).ToList();
+                        var linkedParticipants = participants.Where(x => informationItem.LinkedParticipantsIds.Contains(Convert.ToString(x.ParticipantId))).ToList();
                         foreach (var p in linkedParticipants)
                         {
                             linkedParticipantList.Add(new LinkedParticipantViewModel
@@ -404,11 +404,11 @@ namespace EventApp
                             originalUrl[i] = listItemsImages[i].Url;
                             IsImage[i] = listItemsImages[i].IsImage;
                             IsVideo[i] = listItemsImages[i].IsVideo;
-                            ImageCategories.Add(listItemsImages[i].Title);
+                            mediaTitles.Add(listItemsImages[i].Title);
                         }
 
                         gridview = view.FindViewById<GridViewNoScroll>(Resource.Id.gridview);
-                        gridview.Adapter = new MediaFilesGridAdapter(Context, ImageCategories, thumbUrl.ToList());
+                        gridview.Adapter = new MediaFilesGridAdapter(Context, mediaTitles, thumbUrl.ToList());
                         gridview.ItemClick += (sender, args) =>
                         {
                             // A media item that is neither image nor video does nothing on tap
@@ -494,10 +494,10 @@ namespace EventApp
                             }
                         }
                         // The adapter receives parallel lists built from the same ordered
-                        // sequence, so index i in each refers to the same session; s is the stored
-                        // event id string.
+                        // sequence, so index i in each refers to the same session; eventIdText is the
+                        // stored event id string.
                         LinkedProgramListView.Adapter = new MediaListAdapter(Context, intesectedPrograms.Select(x => x.Title).ToList(), intesectedPrograms.Select(x => x.MainMediaUrl).ToList(),
-                            intesectedPrograms.Select(x => x.StartDate).ToList(), intesectedPrograms.Select(x => x.EndDate).ToList(), s, intesectedPrograms.Select(x => x.HideEndTimeDuration).ToList(), true);
+                            intesectedPrograms.Select(x => x.StartDate).ToList(), intesectedPrograms.Select(x => x.EndDate).ToList(), eventIdText, intesectedPrograms.Select(x => x.HideEndTimeDuration).ToList(), true);
                         LinkedProgramListView.ItemClick += OnListItemClick;
                     }
                     else
@@ -506,27 +506,27 @@ namespace EventApp
                         txtLinkedPrograms.Visibility = ViewStates.Gone;
                         ViewRelatedInformation.Visibility = ViewStates.Gone;
                     }
-                    InformationHeaderTitle.Text = listItems.Name;
+                    InformationHeaderTitle.Text = informationItem.Name;
 
                     string html = string.Empty;
                     // Windows line breaks become <br> so they survive HTML rendering; a null
                     // Description counts as empty.
-                    html = (listItems.Description ?? string.Empty).Replace("\r\n", "<br>");
+                    html = (informationItem.Description ?? string.Empty).Replace("\r\n", "<br>");
                     Util.SetTextViewHTML(txtDescription, Context, Utils.MarkPhoneAndEmails(html));
                     txtDescription.MovementMethod = Android.Text.Method.LinkMovementMethod.Instance;
                     // The comma is added only when a city follows on its own line, e.g. "Main St
                     // 1," above "Springfield".
-                    if (!string.IsNullOrEmpty(listItems.Address) && !string.IsNullOrEmpty(listItems.City))
+                    if (!string.IsNullOrEmpty(informationItem.Address) && !string.IsNullOrEmpty(informationItem.City))
                     {
-                        txtStreetAddress.Text = listItems.Address + ",";
+                        txtStreetAddress.Text = informationItem.Address + ",";
                     }
                     else
                     {
-                        txtStreetAddress.Text = listItems.Address;
+                        txtStreetAddress.Text = informationItem.Address;
                     }
-                    txtLocation.Text = listItems.City;
+                    txtLocation.Text = informationItem.City;
 
-                    if (string.IsNullOrEmpty(listItems.Address) && string.IsNullOrEmpty(listItems.City))
+                    if (string.IsNullOrEmpty(informationItem.Address) && string.IsNullOrEmpty(informationItem.City))
                     {
                         linInfoAddress.Visibility = ViewStates.Gone;
                         linearInformationMap.Visibility = ViewStates.Gone;
@@ -538,18 +538,18 @@ namespace EventApp
                         infoAddressWrapper.Visibility = ViewStates.Visible;
                         // The map button appears only when both coordinates are non-zero; ToString
                         // on a double is never empty, so the zero checks are what actually decide.
-                        if (!string.IsNullOrEmpty(listItems.Longitude.ToString()) && !string.IsNullOrEmpty(listItems.Latitude.ToString())
-                            && listItems.Longitude.ToString() != "0" && listItems.Latitude.ToString() != "0")
+                        if (!string.IsNullOrEmpty(informationItem.Longitude.ToString()) && !string.IsNullOrEmpty(informationItem.Latitude.ToString())
+                            && informationItem.Longitude.ToString() != "0" && informationItem.Latitude.ToString() != "0")
                         {
                             linearInformationMap.Visibility = ViewStates.Visible;
                             linearInformationMap.Click += (sender, e) =>
                             {
                                 Intent intent = new Intent(Activity, typeof(MapActivity));
                                 Bundle bundle = new Bundle();
-                                bundle.PutDouble("Longitude", listItems.Longitude);
-                                bundle.PutDouble("Latitude", listItems.Latitude);
-                                bundle.PutString("Address", listItems.Address);
-                                bundle.PutString("Title", listItems.Name);
+                                bundle.PutDouble("Longitude", informationItem.Longitude);
+                                bundle.PutDouble("Latitude", informationItem.Latitude);
+                                bundle.PutString("Address", informationItem.Address);
+                                bundle.PutString("Title", informationItem.Name);
                                 intent.PutExtras(bundle);
                                 StartActivity(intent);
                                 Activity.OverridePendingTransition(Resource.Animation.abc_slide_in_bottom, Resource.Animation.abc_slide_out_top);
@@ -561,7 +561,7 @@ namespace EventApp
                         }
                     }
 
-                    if (string.IsNullOrEmpty(listItems.Description))
+                    if (string.IsNullOrEmpty(informationItem.Description))
                     {
                         descriptionLine.Visibility = ViewStates.Gone;
                     }
@@ -570,7 +570,7 @@ namespace EventApp
                         descriptionLine.Visibility = ViewStates.Visible;
                     }
 
-                    if (string.IsNullOrEmpty(listItems.Address) && string.IsNullOrEmpty(listItems.City))
+                    if (string.IsNullOrEmpty(informationItem.Address) && string.IsNullOrEmpty(informationItem.City))
                     {
                         addressLine.Visibility = ViewStates.Gone;
                     }
@@ -639,15 +639,15 @@ namespace EventApp
             base.OnStop();
         }
 
-        private void SetImageToProgramItem(CustomCategories programItem)
+        private void SetImageToInformationItem(CustomCategories informationItem)
         {
             // With an icon URL, the image is shown and the text glyph is hidden; otherwise a Font
             // Awesome glyph is drawn in a circle in the top navigation colours.
-            if (programItem != null && !string.IsNullOrEmpty(programItem.IconUrl))
+            if (informationItem != null && !string.IsNullOrEmpty(informationItem.IconUrl))
             {
                 infodetailsIconImage.Visibility = ViewStates.Visible;
                 infoDetailImgTxt.Visibility = ViewStates.Invisible;
-                MyApp.picassoWithCache.Load(programItem.IconUrl).Placeholder(Resource.Drawable.user_image).Into(infodetailsIconImage);
+                MyApp.picassoWithCache.Load(informationItem.IconUrl).Placeholder(Resource.Drawable.user_image).Into(infodetailsIconImage);
             }
             else
             {
@@ -707,9 +707,8 @@ namespace EventApp
                             // The temporary PDF is named after the last "/" segment of the stored
                             // URL, not of the unwrapped path.
                             fileName = externalUrl.Split("/").Last();
-                            string url = path;
                             Java.IO.File pdfFileName = new Java.IO.File(context.CacheDir, fileName);
-                            var conn = new Java.Net.URL(url).OpenConnection();
+                            var conn = new Java.Net.URL(path).OpenConnection();
                             await conn.ConnectAsync();
                             var stream = conn.InputStream;
                             FileOutputStream os = new FileOutputStream(pdfFileName);

@@ -10,6 +10,7 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using EventApp.Core.HelperClasses.APICalls;
+using EventApp.HelperClasses;
 using Refractored.Controls;
 
 namespace EventApp
@@ -121,7 +122,7 @@ namespace EventApp
             if (viewHolder != null)
             {
                 viewHolder.InformationTitle.Text = listItems[position].InformationTitle;
-                viewHolder.txtInformationImage.Text = "\uF05A";
+                viewHolder.txtInformationImage.Text = FontAwesomeCodeHelper.INFORMATION;
             }
         }
 
@@ -165,9 +166,8 @@ namespace EventApp
                     intent.PutExtra("ActivityType", "MainExternalUrl");
                     intent.PutExtra("InfoTitle", InformationItemSelected.InformationTitle);
                     intent.PutExtra("ExternalUrl", InformationItemSelected.ContentUrl);
-                    var id = InformationItemSelected.Id;
                     // track info view
-                    AnalyticsClient.Instance.TrackInfoView(id, authToken);
+                    AnalyticsClient.Instance.TrackInfoView(InformationItemSelected.Id, authToken);
                     context.StartActivity(intent);
                     }
 
@@ -180,9 +180,8 @@ namespace EventApp
                     intent.PutExtra("IndexId", InformationItemSelected.srNo.ToString());
                     intent.PutExtra("InfoTitle", InformationItemSelected.InformationTitle);
                     intent.PutExtra("ActivityType", "MainNormal");
-                    var id= InformationItemSelected.Id;
                     // track info view
-                    AnalyticsClient.Instance.TrackInfoView(id, authToken);
+                    AnalyticsClient.Instance.TrackInfoView(InformationItemSelected.Id, authToken);
                     context.StartActivity(intent);
                     ((Activity)context).OverridePendingTransition(Resource.Animation.anim_slide_in_right, Resource.Animation.anim_slide_out_left);
 

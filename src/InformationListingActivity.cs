@@ -123,8 +123,8 @@ namespace EventApp
             // Analytics runs off the UI thread, so tracking never delays the screen.
             Task.Run(() =>
             {
-                string participantId = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId")).Result;
-                AnalyticsClient.Instance.TrackViewAppear("Information", Convert.ToInt32(participantId), AuthToken);
+                string eventId = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId")).Result;
+                AnalyticsClient.Instance.TrackViewAppear("Information", Convert.ToInt32(eventId), AuthToken);
             });
         }
 
@@ -171,7 +171,7 @@ namespace EventApp
         /// <summary>
         /// Builds a header such as "Folders (4 showing 9)" from the localized strings.
         /// </summary>
-        private void setSpannableText(int itemsShowed, int totalItems)
+        private void SetShowingFoldersText(int itemsShowed, int totalItems)
         {
             var folderText = GetString(Resource.String.folders);
             var showingText = GetString(Resource.String.showing);
@@ -208,7 +208,7 @@ namespace EventApp
             {
                 txtShowAll.Visibility = ViewStates.Visible;
                 txtShowingFolders.Visibility = ViewStates.Visible;
-                setSpannableText(FOLDER_THRESHOLD, tableFolderItems.Count);
+                SetShowingFoldersText(FOLDER_THRESHOLD, tableFolderItems.Count);
                 // This replaces the folder list with its first entries, so the full count is known
                 // only before this line.
                 tableFolderItems = tableFolderItems.GetRange(0, FOLDER_THRESHOLD);
@@ -348,7 +348,7 @@ namespace EventApp
                     await Task.Run(async () =>
                     {
 
-                        await APIClient.getInstance().GetCustomCategories(AuthToken, GlobleEventId).ContinueWith((t2) =>
+                        await APIClient.getInstance().GetCustomCategories(AuthToken, GlobleEventId).ContinueWith((t) =>
                         {
                             RunOnUiThread(() =>
                             {
@@ -357,13 +357,13 @@ namespace EventApp
                                     // "success" means the server data is stored, so the lists are
                                     // rebuilt from the database. "failed" and "retry" offer a
                                     // retry through HandleService.
-                                    if (t2.Result == "success")
+                                    if (t.Result == "success")
                                     {
                                         pinnedFolders = SQLClient.getInstance().GetAllPinnedFolders();
                                         SetValuesFromDatabase();
                                         UpdateUIAfterApiCall();
                                     }
-                                    else if (t2.Result == "failed" || t2.Result == "retry")
+                                    else if (t.Result == "failed" || t.Result == "retry")
                                     {
                                         CustomAndHudDialog.Shared.Dismiss();
                                         DialogHelper.RetryOrCancel(this, "Retry", "Cancel", "Something went wrong", HandleService);
@@ -499,7 +499,7 @@ namespace EventApp
             List<Utility> _item = SQLClient.getInstance().GetUtility(GlobleEventId);
             if(_item.Count > 0)
             {
-                SqlLastTime = Convert.ToDateTime(_item[0].customCategoryDatetime);
+                SqlLastTime = _item[0].customCategoryDatetime;
 
             }
             // The stored time is compared with UTC now, so it is expected to be stored in UTC.

@@ -101,7 +101,7 @@ namespace EventApp
                 else
                 {
                     txtBackIcon = FindViewById<TextView>(Resource.Id.txtBackIcon);
-                    txtBackIcon.Text = "\uf104";
+                    txtBackIcon.Text = FontAwesomeIcons.fa_angle_left.ToString();
                     txtBackIcon.SetTypeface(FontFactory.GetFontAwesome(this), TypefaceStyle.Normal);
                     txtBackIcon.SetTextColor(Color.ParseColor(Utils.topNavForegroundColor));
                     txtBackIcon.Click += delegate
@@ -298,7 +298,7 @@ namespace EventApp
                     // The request runs off the UI thread. Its continuation goes back to the UI
                     // thread with RunOnUiThread because it touches views.
                     Task.Run(async () =>
-                        await APIClient.getInstance().GetCustomCategories(AuthToken, GlobleEventId).ContinueWith((t2) =>
+                        await APIClient.getInstance().GetCustomCategories(AuthToken, GlobleEventId).ContinueWith((t) =>
                         {
                             RunOnUiThread(() =>
                             {
@@ -306,12 +306,12 @@ namespace EventApp
                                 {
                                     // Reading Result on a faulted task throws. The catch below
                                     // then stops the spinner and falls back to the cached rows.
-                                    if (t2.Result == "success")
+                                    if (t.Result == "success")
                                     {
 
                                         SetValuesFromDatabase();
                                     }
-                                    else if (t2.Result == "failed" || t2.Result == "retry")
+                                    else if (t.Result == "failed" || t.Result == "retry")
                                     {
                                         // "failed" and "retry" give the same dialog. Any other
                                         // result gets a generic message. Both dialogs call
@@ -441,7 +441,7 @@ namespace EventApp
 
                 if (SqlTime.Count > 0)
                 {
-                    SqlDateTime = Convert.ToDateTime(SqlTime[0].customCategoryDatetime);
+                    SqlDateTime = SqlTime[0].customCategoryDatetime;
                 }
                 else
                 {
@@ -559,7 +559,7 @@ namespace EventApp
                     // layout file.
                     view = context.LayoutInflater.Inflate(Resource.Layout.CustomRecyclerEgoPrivilageItemsRow, null);
 
-                    var TimesheetHours = items[position];
+                    var item = items[position];
 
                     double fontScale = context.Resources.Configuration.FontScale;
 
@@ -572,14 +572,14 @@ namespace EventApp
 
                     InformationSpeakerItemHolder.lblInformationTitle = view.FindViewById<TextView>(Resource.Id.txtInformationTitle);
                     InformationSpeakerItemHolder.lblInformationTitle.SetTypeface(FontFactory.GetFontMedium(context), TypefaceStyle.Normal);
-                    InformationSpeakerItemHolder.lblInformationTitle.Text = TimesheetHours.InformationTitle;
+                    InformationSpeakerItemHolder.lblInformationTitle.Text = item.InformationTitle;
 
                     InformationSpeakerItemHolder.imgInformation = view.FindViewById<ImageView>(Resource.Id.imgInformation);
 
                     InformationSpeakerItemHolder.lblInformationIcon = view.FindViewById<TextView>(Resource.Id.txtInformationIcon);
                     InformationSpeakerItemHolder.lblInformationIcon.SetTextColor(Util.GetColorEx(context, Resource.Color.white));
                     InformationSpeakerItemHolder.lblInformationIcon.SetTypeface(FontFactory.GetFontAwesome(context), TypefaceStyle.Normal);
-                    InformationSpeakerItemHolder.lblInformationIcon.Text = "\uf05a";
+                    InformationSpeakerItemHolder.lblInformationIcon.Text = FontAwesomeCodeHelper.INFORMATION;
                     InformationSpeakerItemHolder.lblInformationIcon.SetBackgroundColor(Color.ParseColor(Utils.topNavBackgroundColor));
                     InformationSpeakerItemHolder.lblInformationIcon.SetTextColor(Color.ParseColor(Utils.topNavForegroundColor));
                     var shape = new GradientDrawable();
@@ -608,33 +608,33 @@ namespace EventApp
                     {
                         var calculatedHeight = CalculateInformationHeight(fontScale);
 
-                        var pxHeight = (int)Util.DipToPixels(context, calculatedHeight);
-                        var pxMarginLeft = (int)Util.DipToPixels(context, calculatedHeight + 5);
+                        var pxHeight = Util.DipToPixels(context, calculatedHeight);
+                        var pxMarginLeft = Util.DipToPixels(context, calculatedHeight + 5);
                         // Tablets ignore the computed height and use fixed sizes: 95dp above
                         // TabThresholdScaleFactor and 60dp otherwise.
                         if (Util.IsTablet(context, metricsM))
                         {
                             if (fontScale > Util.TabThresholdScaleFactor)
                             {
-                                pxHeight = (int)Util.DipToPixels(context, 95);
-                                pxMarginLeft = (int)Util.DipToPixels(context, 100);
+                                pxHeight = Util.DipToPixels(context, 95);
+                                pxMarginLeft = Util.DipToPixels(context, 100);
                             }
                             else
                             {
-                                pxHeight = (int)Util.DipToPixels(context, 60);
-                                pxMarginLeft = (int)Util.DipToPixels(context, 65);
+                                pxHeight = Util.DipToPixels(context, 60);
+                                pxMarginLeft = Util.DipToPixels(context, 65);
                             }
                         }
-                        var pxMarginRight = (int)Util.DipToPixels(context, 30);
+                        var pxMarginRight = Util.DipToPixels(context, 30);
 
                         InformationSpeakerItemHolder.LinListItemLayout.LayoutParameters.Height = pxHeight;
                         InformationSpeakerItemHolder.LinListItemLayout.LayoutParameters.Width = pxHeight;
 
-                        RelativeLayout.LayoutParams parMeetingItem = new RelativeLayout.LayoutParams
+                        RelativeLayout.LayoutParams titleLayoutParams = new RelativeLayout.LayoutParams
                         (RelativeLayout.LayoutParams.MatchParent, pxHeight);
-                        parMeetingItem.SetMargins(pxMarginLeft, 0, pxMarginRight, 0);
+                        titleLayoutParams.SetMargins(pxMarginLeft, 0, pxMarginRight, 0);
 
-                        InformationSpeakerItemHolder.LinTitleLayout.LayoutParameters = parMeetingItem;
+                        InformationSpeakerItemHolder.LinTitleLayout.LayoutParameters = titleLayoutParams;
 
                         InformationSpeakerItemHolder.lblInformationTitle.LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, pxHeight);
                     }
@@ -642,7 +642,7 @@ namespace EventApp
                     {
                         // At normal font scale the icon is a fixed 60dp square and the title row
                         // has the same height.
-                        var IconViewHeight = (int)Util.DipToPixels(context, 60);
+                        var IconViewHeight = Util.DipToPixels(context, 60);
                         InformationSpeakerItemHolder.LinListItemLayout.LayoutParameters.Height = IconViewHeight;
                         InformationSpeakerItemHolder.LinListItemLayout.LayoutParameters.Width = IconViewHeight;
                         InformationSpeakerItemHolder.lblInformationTitle.LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, IconViewHeight);
@@ -652,7 +652,7 @@ namespace EventApp
                     // Without an icon URL the placeholder image is shown with the info glyph over
                     // it. With a URL the glyph is hidden, but Invisible keeps its space, and
                     // Picasso loads the image over the placeholder.
-                    if (string.IsNullOrEmpty(TimesheetHours.InformationImage))
+                    if (string.IsNullOrEmpty(item.InformationImage))
                     {
                         InformationSpeakerItemHolder.imgInformation.SetImageResource(Resource.Drawable.Dummy);
                         InformationSpeakerItemHolder.lblInformationIcon.Visibility = ViewStates.Visible;
@@ -660,7 +660,7 @@ namespace EventApp
                     else
                     {
                         InformationSpeakerItemHolder.lblInformationIcon.Visibility = ViewStates.Invisible;
-                        MyApp.picassoWithCache.Load(TimesheetHours.InformationImage).Placeholder(Resource.Drawable.Dummy).Into(InformationSpeakerItemHolder.imgInformation);
+                        MyApp.picassoWithCache.Load(item.InformationImage).Placeholder(Resource.Drawable.Dummy).Into(InformationSpeakerItemHolder.imgInformation);
                     }
 
 

@@ -10,6 +10,7 @@ using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using Bumptech.Glide;
 using EventApp.Core.HelperClasses.APICalls;
+using EventApp.HelperClasses;
 
 namespace EventApp
 {
@@ -77,7 +78,7 @@ namespace EventApp
                 corType.SetStroke(1, Color.ParseColor(Utils.topNavForegroundColor));
                 speakerHolder.txtInformationImage.SetTextColor(Color.ParseColor(Utils.topNavBackgroundColor));
             }
-            speakerHolder.txtInformationImage.Background = (Drawable)corType;
+            speakerHolder.txtInformationImage.Background = corType;
 
 
             // With no image URL the text icon is shown instead. Glide is not called, so the image
@@ -114,7 +115,7 @@ namespace EventApp
                 speakerHolder.InformationTitle.Text =listItems[position].InformationTitle; 
                 // A glyph code from the FontAwesome typeface set in SetTypeFaceForViews. It
                 // renders as an icon only with that font.
-                speakerHolder.txtInformationImage.Text = "\uF05A";
+                speakerHolder.txtInformationImage.Text = FontAwesomeCodeHelper.INFORMATION;
             }
         }
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
@@ -130,18 +131,18 @@ namespace EventApp
                 {
                     if (selectedItem.ContentUrl.StartsWith("http://") || selectedItem.ContentUrl.StartsWith("https://") || !selectedItem.ContentUrl.Contains("://"))
                     {
-                        Intent myInformationIntent3 = new Intent(context, typeof(InformationDetailsSlideActivity));
-                        myInformationIntent3.PutExtra("subId", this.categorysubId);
-                        myInformationIntent3.PutExtra("IndexId", selectedItem.srNo.ToString());
-                        myInformationIntent3.PutExtra("ActivityType", "FolderExternalUrl");
-                        myInformationIntent3.PutExtra("InfoTitle", selectedItem.InformationTitle);
-                        myInformationIntent3.PutExtra("ExternalUrl", selectedItem.ContentUrl);
+                        Intent detailsIntent = new Intent(context, typeof(InformationDetailsSlideActivity));
+                        detailsIntent.PutExtra("subId", this.categorysubId);
+                        detailsIntent.PutExtra("IndexId", selectedItem.srNo.ToString());
+                        detailsIntent.PutExtra("ActivityType", "FolderExternalUrl");
+                        detailsIntent.PutExtra("InfoTitle", selectedItem.InformationTitle);
+                        detailsIntent.PutExtra("ExternalUrl", selectedItem.ContentUrl);
                         int informationId = selectedItem.Id;
                         // The view is logged on a pool thread, so the screen opens without waiting
                         // for the network. The id is copied first so the lambda does not keep the
                         // list item.
                         Task.Run(() => AnalyticsClient.Instance.TrackInfoView(informationId, authToken));
-                        context.StartActivity(myInformationIntent3);
+                        context.StartActivity(detailsIntent);
 
                     }
                     else
@@ -162,17 +163,17 @@ namespace EventApp
                 }
                 else if (selectedItem.ContentType == "Normal")
                 {
-                    Intent myInformationIntent3 = new Intent(context, typeof(InformationDetailsSlideActivity));
-                    myInformationIntent3.PutExtra("subId", this.categorysubId);
-                    myInformationIntent3.PutExtra("IndexId", selectedItem.srNo.ToString());
-                    myInformationIntent3.PutExtra("InfoTitle", selectedItem.InformationTitle);
-                    myInformationIntent3.PutExtra("ActivityType", "FolderNormal");
+                    Intent detailsIntent = new Intent(context, typeof(InformationDetailsSlideActivity));
+                    detailsIntent.PutExtra("subId", this.categorysubId);
+                    detailsIntent.PutExtra("IndexId", selectedItem.srNo.ToString());
+                    detailsIntent.PutExtra("InfoTitle", selectedItem.InformationTitle);
+                    detailsIntent.PutExtra("ActivityType", "FolderNormal");
                     int informationId = selectedItem.Id;
                     Task.Run(() => AnalyticsClient.Instance.TrackInfoView(informationId, authToken));
                     // The slide-up transition is applied only for normal items. It must come right
                     // after StartActivity to take effect, and it needs the context to be an
                     // Activity.
-                    context.StartActivity(myInformationIntent3);
+                    context.StartActivity(detailsIntent);
                     ((Activity)context).OverridePendingTransition(Resource.Animation.slide_up, Resource.Animation.stand_by);
                 }
             };

@@ -66,10 +66,10 @@ namespace EventApp
 
         void SetClicksForViews()
         {
-            this.txtBackIcon.Click += TxtSliderIcon_Click;
+            this.txtBackIcon.Click += TxtBackIcon_Click;
         }
 
-        void TxtSliderIcon_Click(object sender, System.EventArgs e)
+        void TxtBackIcon_Click(object sender, System.EventArgs e)
         {
             OnBackPressed();
         }
@@ -83,8 +83,8 @@ namespace EventApp
             appId = await AndroidSecureStorage.GetInstance().GetCurrentAppId();
             AuthToken = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "AuthToken"));
 
-            string intGlobleEventId = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId"));
-            GlobleEventId = Convert.ToInt32(intGlobleEventId);
+            string eventId = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId"));
+            GlobleEventId = Convert.ToInt32(eventId);
         }
 
         void GetFolderItemsData()
@@ -152,7 +152,7 @@ namespace EventApp
         void setAdapter()
         {
             informationFolderAdapter = new InformationFolderAdapter(this, tableFolderItems);
-            GridLayoutManager layoutManager = new GridLayoutManager(this, 2);
+            GridLayoutManager layoutManager = new GridLayoutManager(this, InformationListingActivity.FOLDER_COUNT);
             informationFolderRecyclerView.SetAdapter(informationFolderAdapter);
             informationFolderRecyclerView.SetLayoutManager(layoutManager);
         }
@@ -175,7 +175,7 @@ namespace EventApp
 
         void SetTextForViews()
         {
-            txtBackIcon.Text = "\uf104";//FA Icon
+            txtBackIcon.Text = FontAwesomeIcons.fa_angle_left.ToString();
         }
     }
 }
