@@ -50,7 +50,7 @@ namespace EventApp
             string eventId = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId"));
             GlobleEventId = Convert.ToInt32(eventId);
 
-            txtBackIcon.Text = "\uf104";
+            txtBackIcon.Text = FontAwesomeIcons.fa_angle_left.ToString();
             txtAddContact.Text = "\uf067";
 
             RelativeTopNav.SetBackgroundColor(Color.ParseColor(Utils.topNavBackgroundColor));
@@ -90,7 +90,7 @@ namespace EventApp
                       intent.PutExtra("notes", _participant.Notes);
                   }
 
-                  // The request code is not checked in the shown code.
+                  // The request code is not checked.
                   StartActivityForResult(intent, 1);
               };
 
@@ -122,18 +122,18 @@ namespace EventApp
             {
                 if (context.Resources.Configuration.FontScale > Util.TabFontScaleFactor)
                 {
-                    Android.Content.Res.Configuration phoneNumberConfig = new Android.Content.Res.Configuration();
-                    phoneNumberConfig.FontScale = Util.TabFontScaleFactor;
-                    return context.CreateConfigurationContext(phoneNumberConfig);
+                    Android.Content.Res.Configuration config = new Android.Content.Res.Configuration();
+                    config.FontScale = Util.TabFontScaleFactor;
+                    return context.CreateConfigurationContext(config);
                 }
             }
             else
             {
                 if (context.Resources.Configuration.FontScale > Util.MobileThresholdScaleFactor)
                 {
-                    Android.Content.Res.Configuration phoneNumberConfig = new Android.Content.Res.Configuration();
-                    phoneNumberConfig.FontScale = Util.MobileThresholdScaleFactor;
-                    return context.CreateConfigurationContext(phoneNumberConfig);
+                    Android.Content.Res.Configuration config = new Android.Content.Res.Configuration();
+                    config.FontScale = Util.MobileThresholdScaleFactor;
+                    return context.CreateConfigurationContext(config);
                 }
             }
 

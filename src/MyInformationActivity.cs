@@ -26,7 +26,7 @@ namespace EventApp
     public class MyInformationActivity : BaseActivity
     {
         TextView lblMainHeaderTitle;
-        private TextView txtBackArrow;
+        private TextView txtSliderIcon;
         private TextView emptyList;
         private ListView MyInfoListView;
         private RelativeLayout RelativeTopNav;
@@ -53,7 +53,7 @@ namespace EventApp
                 AuthToken = AndroidSecureStorage.GetInstance().GetString(  HelperClasses.AndroidSecureStorage.GetFormattedAppString(appId, "AuthToken")).Result;
                 GlobleEventId = AndroidSecureStorage.GetInstance().GetString(HelperClasses.AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId")).Result;
 
-                txtBackArrow = FindViewById<TextView>(Resource.Id.txtHeaderIcon);
+                txtSliderIcon = FindViewById<TextView>(Resource.Id.txtHeaderIcon);
                 lblMainHeaderTitle = FindViewById<TextView>(Resource.Id.txt1);
                 MyInfoListView = FindViewById<ListView>(Resource.Id.listView_Fav);
                 emptyList = FindViewById<TextView>(Resource.Id.emptyList);
@@ -63,16 +63,16 @@ namespace EventApp
 
 
                 lblMainHeaderTitle.SetTypeface(FontFactory.GetFontBold(this), TypefaceStyle.Normal);
-                txtBackArrow.SetTypeface(FontFactory.GetFontAwesome(this), TypefaceStyle.Normal);
-                txtBackArrow.SetTextColor(Color.ParseColor(Utils.topNavForegroundColor));
-                txtBackArrow.Text = "\uF0C9";
+                txtSliderIcon.SetTypeface(FontFactory.GetFontAwesome(this), TypefaceStyle.Normal);
+                txtSliderIcon.SetTextColor(Color.ParseColor(Utils.topNavForegroundColor));
+                txtSliderIcon.Text = "\uF0C9";
                 RelativeTopNav.SetBackgroundColor(Color.ParseColor(Utils.topNavBackgroundColor));
                 lblMainHeaderTitle.SetTextColor(Color.ParseColor(Utils.topNavForegroundColor));
 
                 emptyList = FindViewById<TextView>(Resource.Id.emptyList);
                 emptyList.SetTypeface(FontFactory.GetFontMedium(this), TypefaceStyle.Normal);
 
-                txtBackArrow.Click += (sender, e) =>
+                txtSliderIcon.Click += (sender, e) =>
                 {
                     Toggle();
                 }
@@ -106,7 +106,7 @@ namespace EventApp
                 {
                     // With no stored row, SqlLastTime stays at DateTime.MinValue, so the age check
                     // always passes and a fetch follows.
-                    SqlLastTime = Convert.ToDateTime(dbUt[0].MyInformationDateTime);
+                    SqlLastTime = dbUt[0].MyInformationDateTime;
                 }
                 // Local time here, unlike the UTC timestamp used for the ticket screen.
                 if ((DateTime.Now - SqlLastTime).TotalMinutes > Utils.menuRefreshTime)
@@ -137,7 +137,7 @@ namespace EventApp
             {
                 // Cleared first so a reload does not append duplicate rows.
                 tableItems.Clear();
-                myInformation = SQLClient.getInstance().GetMyInformation(Convert.ToInt32(Utils.GetMyParticipantId()));
+                myInformation = SQLClient.getInstance().GetMyInformation(Utils.GetMyParticipantId());
                 if (myInformation != null && myInformation.Count > 0)
                 {
                     foreach (var item in myInformation)
@@ -165,7 +165,7 @@ namespace EventApp
                             // tableItems backs the adapter, so it is changed on the UI thread only.
                             RunOnUiThread(() =>
                             {
-                                myInformation = SQLClient.getInstance().GetMyInformation(Convert.ToInt32(Utils.GetMyParticipantId()));
+                                myInformation = SQLClient.getInstance().GetMyInformation(Utils.GetMyParticipantId());
                                 if (myInformation != null && myInformation.Count > 0)
                                 {
                                     foreach (var item in myInformation)

@@ -134,9 +134,9 @@ namespace EventApp
         {
 
             DateTime lastDT;
-            var dbSponsor = SQLClient.getInstance().GetUtility(Convert.ToInt32(EventId));
-            if (dbSponsor.Count > 0)
-                lastDT = Convert.ToDateTime(dbSponsor[0].MyTicketDatetime);
+            var dbUtility = SQLClient.getInstance().GetUtility(Convert.ToInt32(EventId));
+            if (dbUtility.Count > 0)
+                lastDT = dbUtility[0].MyTicketDatetime;
             else
                 lastDT = DateTime.Now.AddYears(-5);
 

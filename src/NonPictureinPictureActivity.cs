@@ -72,8 +72,7 @@ namespace EventApp
             // Convert.ToInt32 gives 0 for a null id; a non-numeric string throws.
             Event_id = Convert.ToInt32(EventId);
 
-            string code = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventCode")).Result;
-            privateEventCode = code;
+            privateEventCode = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventCode")).Result;
 
             InitializeViews();
             HandleClickOnViews();
@@ -119,7 +118,7 @@ namespace EventApp
         {
 
             mTxtChromeCast.Text = "\uF108";
-            txtVideoClose.Text = "\uF00D";
+            txtVideoClose.Text = FontAwesomeCodeHelper.CROSSICON;
             pip.Text = "\uF078";
             play_pauseControl.Text = "\uF04C";
 

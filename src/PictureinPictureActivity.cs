@@ -95,8 +95,7 @@ namespace EventApp
             // Convert.ToInt32 returns 0 for a null string, so a missing stored event id looks up
             // event 0 rather than throwing.
             Event_id = Convert.ToInt32(eventIdvalue);
-            var privateCodeIdValue = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventCode")).Result;
-            privateEventCode = privateCodeIdValue;
+            privateEventCode = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventCode")).Result;
 
             mLiveDto = SQLClient.getInstance().GetLiveStreamingInfoForEvent(Event_id);
 
@@ -170,7 +169,7 @@ namespace EventApp
         }
         private void SetFontAwesomeforViews()
         {
-            txtVideoClose.Text = "\uF00D";
+            txtVideoClose.Text = FontAwesomeCodeHelper.CROSSICON;
             play_pauseControl.Text = "\uF04C";
             pip.Text = "\uF078";
             mTxtChromeCast.Text = "\uF108";
@@ -354,9 +353,7 @@ namespace EventApp
         public void OnClick(View v)
         {
 
-            int id = v.Id;
-
-            switch (id)
+            switch (v.Id)
             {
                 case Resource.Id.play_pauseControl:
                     if (vv.IsPlaying)

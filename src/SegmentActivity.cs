@@ -68,10 +68,10 @@ namespace EventApp
             try
             {
                 int appId = await AndroidSecureStorage.GetInstance().GetCurrentAppId();
-                string intGlobleEventId = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId"));
+                string eventId = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "GlobalEventId"));
                 // Convert.ToInt32 returns 0 for a null string. A missing stored event id therefore
                 // becomes 0, and the dialogue cache is then skipped after saving.
-                GlobleEventId = Convert.ToInt32(intGlobleEventId);
+                GlobleEventId = Convert.ToInt32(eventId);
                 var dateInfo = new System.Globalization.CultureInfo("en-US").DateTimeFormat;
                 AndroidSecureStorage.GetInstance().SetString(AndroidSecureStorage.GetFormattedAppString(appId, "LastRefreshMenuTime"), DateTime.Now.ToString("f", dateInfo));
 
@@ -95,7 +95,7 @@ namespace EventApp
                 BtnNext.SetTypeface(FontFactory.GetFontMedium(this), TypefaceStyle.Bold);
 
                 txtArrow.Text = "\uf105";//FA Icon      
-                txtBackArrow.Text = "\uf104";//FA Icon
+                txtBackArrow.Text = FontAwesomeIcons.fa_angle_left.ToString();
 
                 SpannableString spannableString = new SpannableString(this.Resources.GetString(Resource.String.registration_backToManualAuth_text));
                 spannableString.SetSpan(new UnderlineSpan(), 0, spannableString.Length(), 0);
@@ -133,8 +133,7 @@ namespace EventApp
 
                 segmentResponses = new List<SegmentResponse>();
 
-                string savedAuthToken = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "AuthToken"));
-                var authToken = savedAuthToken;
+                string authToken = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "AuthToken"));
 
                 // The continuation runs on the UI thread's scheduler, which makes it safe to build
                 // views inside it.
@@ -155,7 +154,7 @@ namespace EventApp
                                txtQuestion.Text = segment.Name;
                                txtQuestion.Focusable = true;
                                txtQuestion.SetTextColor(Color.ParseColor(Utils.topNavForegroundColor));
-                               txtQuestion.SetPadding((int)Util.DipToPixels(this, 20), (int)Util.DipToPixels(this, 20), (int)Util.DipToPixels(this, 20), 0);
+                               txtQuestion.SetPadding(Util.DipToPixels(this, 20), Util.DipToPixels(this, 20), Util.DipToPixels(this, 20), 0);
                                SegmentQuestionsLayout.AddView(txtQuestion);
 
                                if (segment.Type == ChoiceType.FreeText)
@@ -171,11 +170,11 @@ namespace EventApp
                                    segmentQuestionAnswer.Text = segment.Value;
                                    segmentQuestionAnswer.SetTextColor(Color.ParseColor(Utils.startForegroundColor));
                                    segmentQuestionAnswer.SetHintTextColor(Color.ParseColor(Utils.startForegroundColor));
-                                   segmentQuestionAnswer.SetPadding((int)Util.DipToPixels(this, 20), 0, (int)Util.DipToPixels(this, 20), 0);
+                                   segmentQuestionAnswer.SetPadding(Util.DipToPixels(this, 20), 0, Util.DipToPixels(this, 20), 0);
                                    segmentQuestionAnswer.SetMaxLines(1);
                                    segmentQuestionAnswer.Background = ResourcesCompat.GetDrawable(Resources, Resource.Drawable.edittext_border, null);
                                    segmentQuestionAnswer.SetTextSize(ComplexUnitType.Dip, 18);
-                                   segmentQuestionAnswer.LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.WrapContent, (int)Util.DipToPixels(this, 50));
+                                   segmentQuestionAnswer.LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.WrapContent, Util.DipToPixels(this, 50));
                                    segmentQuestionAnswer.InputType = InputTypes.ClassText | InputTypes.TextFlagCapSentences;
                                   
                                    segmentQuestionAnswer.TextChanged += segmentQuestionAnswer_TextChanged;
@@ -194,12 +193,12 @@ namespace EventApp
 
                                    Spinner spinner = new Spinner(this, SpinnerMode.Dropdown);
                                    spinner.Tag = segment.Id;
-                                   spinner.SetPadding((int)Util.DipToPixels(this, 20), (int)Util.DipToPixels(this, 15), (int)Util.DipToPixels(this, 20), (int)Util.DipToPixels(this, 15));
+                                   spinner.SetPadding(Util.DipToPixels(this, 20), Util.DipToPixels(this, 15), Util.DipToPixels(this, 20), Util.DipToPixels(this, 15));
                                    spinner.Background = new ColorDrawable(Color.Argb(0x1A, 0xff, 0xff, 0xff));
 
-                                   var myData = new ArrayAdapter<string>(this, Resource.Drawable.spinner_item, choiceList);
-                                   myData.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
-                                   spinner.Adapter = myData;
+                                   var choiceAdapter = new ArrayAdapter<string>(this, Resource.Drawable.spinner_item, choiceList);
+                                   choiceAdapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
+                                   spinner.Adapter = choiceAdapter;
 
                                    // A SelectedChoice of 0 means no choice has been stored yet, so
                                    // the placeholder stays selected.

@@ -75,8 +75,7 @@ namespace EventApp
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
-            Dialog dialog = base.OnCreateDialog(savedInstanceState);
-            return dialog;
+            return base.OnCreateDialog(savedInstanceState);
 
         }
 
@@ -137,9 +136,7 @@ namespace EventApp
             {
                 var mylaunchers = LauncherSQLClient.getInstance().GetMyAllApps();
                 var appid = await AndroidSecureStorage.GetInstance().GetCurrentAppId();
-                // The stored app id is converted to int to build the per-app key the token is
-                // saved under.
-                var authToken = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(Convert.ToInt32(appid), "AuthToken"));
+                var authToken = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appid, "AuthToken"));
                 var result = await APIClient.getInstance().ClearParticipantData(authToken);
                 // Local cleanup happens only after the server confirms deletion; on failure or a
                 // null result the dialog stays open so the user can retry.

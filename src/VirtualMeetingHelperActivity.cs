@@ -80,7 +80,6 @@ namespace EventApp
                 DialogFragment dialog = new VirtualMeetingOverlayFragment(GlobleEventId, virtualMeetingfragment, MeetingUrl, virtualMeetingType, MeetingCode, MeetingUrlAdmin, this, privateEventCode);
                 dialog.SetStyle((int)DialogFragmentStyle.Normal, Resource.Style.DialogFragmentStyle);
                 dialog.Show(SupportFragmentManager, "mydialog");
-                var transaction = SupportFragmentManager.BeginTransaction();
 
                 
             }
@@ -98,18 +97,18 @@ namespace EventApp
             if (requestCode == SCANNER_REQUEST)
             {
                 // Starts true, so an empty grant array counts as granted.
-                bool flag = true;
+                bool isGranted = true;
                 foreach (Permission perm in grantResults)
                 {
 
                     // A single denial among several permissions is enough to refuse the scanner.
                     if (perm == Permission.Denied)
                     {
-                        flag = false;
+                        isGranted = false;
                     }
 
                 }
-                if (flag)
+                if (isGranted)
                 {
                     // The helper finishes before navigating so backing out of the scanner does not
                     // return to this empty host.
