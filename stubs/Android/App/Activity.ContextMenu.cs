@@ -1,5 +1,5 @@
-// Stand-in for the Activity, Window and text members the attendee screens call: context-menu
-// registration, the window background of a dialog and the length of a spannable string.
+// Stand-in for an Activity's context-menu registration, the window background of a dialog and the
+// length of a spannable string.
 using System.Collections.Generic;
 using Android.Views;
 

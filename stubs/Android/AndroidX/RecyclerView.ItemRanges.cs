@@ -1,5 +1,5 @@
-// Stand-in for the RecyclerView members the programme lists call: the adapter's attach callback, rows
-// inserted or removed without rebinding the others, the layout manager's saved state and scrolling to a row.
+// Stand-in for RecyclerView rows inserted or removed without rebinding the others, the adapter's attach
+// callback, the layout manager's saved state and scrolling to a row.
 using Android.OS;
 
 namespace AndroidX.RecyclerView.Widget

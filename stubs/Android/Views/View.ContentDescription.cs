@@ -1,5 +1,5 @@
-// Stand-in for the View and Bundle members the information screens set: a view's content description
-// (read out by accessibility services) and double values in a bundle.
+// Stand-in for a view's content description (read out by accessibility services) and double values in
+// a bundle.
 namespace Android.Views
 {
     public partial class View

@@ -1,5 +1,5 @@
-// Stand-in for the Fragment members the information pages use: the visibility hint (a page on screen is
-// visible to the user) and saving its state.
+// Stand-in for a Fragment's visibility hint (a page on screen is visible to the user) and saving its
+// state.
 using Android.OS;
 
 namespace AndroidX.Fragment.App

@@ -15,7 +15,7 @@ namespace AndroidHost
     public static partial class Host
     {
         [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void RegisterVideoCommands()
+        internal static void RegisterGestureCommands()
         {
             // The user presses home: the activity may shrink into picture-in-picture, else it stops.
             Commands["home"] = a =>

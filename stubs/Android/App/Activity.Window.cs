@@ -1,5 +1,5 @@
-// Stand-in for the Activity, Window, Context and OS members the programme screens call: the action bar,
-// transitions, window features, the task id, configuration contexts and the device's API level.
+// Stand-in for the Activity, Window, Context and OS members for the action bar, transitions, window
+// features, the task id, configuration contexts and the device's API level.
 using System;
 using Android.Content.Res;
 using Android.Views;

@@ -1,6 +1,6 @@
-// Stand-in for the View, Canvas and CompoundButton members the programme screens call: finding a view by
-// its tag, drawing a view onto a canvas (the canvas keeps what was drawn), accessibility announcements
-// and the check box tint; the console's "tick LABEL" taps a check box made without an id.
+// Stand-in for finding a view by its tag, drawing a view onto a canvas (the canvas keeps what was drawn),
+// accessibility announcements and the check box tint; the console's "tick LABEL" taps a check box made
+// without an id.
 using System.Collections.Generic;
 using Android.Graphics;
 

@@ -1,5 +1,5 @@
-// Stand-in for the AlertDialog members the programme screens call: a custom title and content view, the
-// buttons as views (a click handler added to one replaces the press-and-dismiss), SetButton forms.
+// Stand-in for AlertDialog's buttons as views (a click handler added to one replaces the press-and-dismiss),
+// the SetButton forms, and a custom title and content view.
 using System;
 using Android.Content;
 using Android.Views;
