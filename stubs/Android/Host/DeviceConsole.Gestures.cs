@@ -81,9 +81,9 @@ namespace AndroidHost
         static string Touch(View v, int dx, int dy)
         {
             const float x = 540, y = 600;
-            var handled = v.DispatchTouch(new MotionEvent(MotionEventActions.Down, x, y));
-            if (dx != 0 || dy != 0) v.DispatchTouch(new MotionEvent(MotionEventActions.Move, x + dx / 2, y + dy / 2));
-            v.DispatchTouch(new MotionEvent(MotionEventActions.Up, x + dx, y + dy));
+            var handled = v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, x, y));
+            if (dx != 0 || dy != 0) v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Move, x + dx / 2, y + dy / 2));
+            v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, x + dx, y + dy));
             return handled ? null : "nothing happens on " + ResourceTable.Name(v.Id);
         }
 

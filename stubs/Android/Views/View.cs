@@ -55,7 +55,7 @@ namespace Android.Views
             return true;
         }
         public bool HasClickHandler => clickListener != null || Click != null;
-        public bool DispatchTouch(MotionEvent e)
+        public bool DispatchTouchEvent(MotionEvent e)
         {
             if (touchListener != null) return touchListener.OnTouch(this, e);
             var args = new TouchEventArgs(true, e);
