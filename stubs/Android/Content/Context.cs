@@ -40,12 +40,11 @@ namespace Android.Content
     }
 
     public partial class ContextWrapper : Context { }
-    public partial class ContextThemeWrapper : ContextWrapper { }
 }
 
 namespace Android.Views
 {
-    public partial class ContextThemeWrapper : Android.Content.ContextThemeWrapper
+    public partial class ContextThemeWrapper : Android.Content.ContextWrapper
     {
         public ContextThemeWrapper() { }
     }
