@@ -1,10 +1,11 @@
-// Stand-in for Android.Content.Res: Resources (strings and colours from the app's values/*.xml),
-// Configuration, AssetManager, and the id table of the app's generated Resource class.
+// Stand-in for Android.Content.Res: Resources (strings and colours from the app's values/*.xml, Java
+// format strings filled in), Configuration, AssetManager, and the id table of the app's generated Resource class.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Android.Graphics;
 using Android.Util;
@@ -28,7 +29,7 @@ namespace Android.Content.Res
         public partial class Theme : Java.Lang.Object { }
 
         public string GetString(int id) => AndroidHost.ResourceTable.Value("string", id) ?? throw new NotFoundException("string " + id);
-        public string GetString(int id, params object[] args) => string.Format(Java.Lang.StringFormat.ToNet(GetString(id)), args);
+        public string GetString(int id, params object[] args) => string.Format(AndroidHost.StringFormat.ToNet(GetString(id)), args);
         public Color GetColor(int id) => Color.ParseColor(AndroidHost.ResourceTable.Value("color", id) ?? throw new NotFoundException("color " + id));
         public Color GetColor(int id, Theme theme) => GetColor(id);
         public float GetDimension(int id) => float.Parse((AndroidHost.ResourceTable.Value("dimen", id) ?? "0").TrimEnd('d', 'p', 's', 'x'), global::System.Globalization.CultureInfo.InvariantCulture) * DisplayMetrics.Density;
@@ -110,6 +111,17 @@ namespace AndroidHost
                 return values.TryGetValue((kind == "dimen" ? "dimension" : kind, name), out var e) ? Resolve(e.Value) : name;
             }
             return text.Replace("\\'", "'").Replace("\\\"", "\"").Replace("\\n", "\n");
+        }
+    }
+
+    internal static class StringFormat
+    {
+        /// <summary>Turns a Java format ("%s", "%1$d") into a .NET one.</summary>
+        public static string ToNet(string javaFormat)
+        {
+            int n = 0;
+            return Regex.Replace(javaFormat.Replace("{", "{{").Replace("}", "}}"), "%(?:(\\d+)\\$)?[-#+ 0,(]*\\d*(?:\\.\\d+)?([sdfx%])", m =>
+                m.Groups[2].Value == "%" ? "%" : "{" + (m.Groups[1].Success ? int.Parse(m.Groups[1].Value) - 1 : n++) + "}");
         }
     }
 }

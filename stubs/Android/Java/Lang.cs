@@ -1,7 +1,6 @@
 // Stand-in for Java.Lang and Java.Util: the base object of bound Java types with its conversions,
 // char sequences, exceptions and Locale.
 using System;
-using System.Text.RegularExpressions;
 
 namespace Java.Lang
 {
@@ -33,17 +32,6 @@ namespace Java.Lang
     }
 
     public partial class Exception : System.Exception { public Exception() { } public Exception(string m) : base(m) { } }
-
-    public static class StringFormat
-    {
-        /// <summary>Turns a Java format ("%s", "%1$d") into a .NET one.</summary>
-        public static string ToNet(string javaFormat)
-        {
-            int n = 0;
-            return Regex.Replace(javaFormat.Replace("{", "{{").Replace("}", "}}"), "%(?:(\\d+)\\$)?[-#+ 0,(]*\\d*(?:\\.\\d+)?([sdfx%])", m =>
-                m.Groups[2].Value == "%" ? "%" : "{" + (m.Groups[1].Success ? int.Parse(m.Groups[1].Value) - 1 : n++) + "}");
-        }
-    }
 }
 
 namespace Java.Util
