@@ -4,15 +4,13 @@ using System;
 
 namespace Java.Lang
 {
-    public partial class Object : IDisposable, IJavaObject
+    public partial class Object : IDisposable
     {
         public virtual void Dispose() { }
         public static implicit operator Object(string s) => s == null ? null : new Boxed(s);
         public static implicit operator Object(int v) => new Boxed(v);
         public static explicit operator int(Object o) => o is Boxed b ? Convert.ToInt32(b.Value) : 0;
     }
-
-    public interface IJavaObject { }
 
     internal sealed class Boxed : Object
     {
