@@ -9,8 +9,7 @@ namespace Android.App
     public partial class Activity
     {
         public int TaskId => 1;
-        public Android.Widget.Toolbar ActionBarView { get; private set; }
-        public void SetActionBar(Android.Widget.Toolbar toolbar) => ActionBarView = toolbar;
+        public void SetActionBar(Android.Widget.Toolbar toolbar) { }
         public void OverridePendingTransition(int enterAnim, int exitAnim) { }
         public bool RequestWindowFeature(WindowFeatures featureId) => true;
     }
