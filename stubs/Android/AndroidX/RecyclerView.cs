@@ -17,11 +17,11 @@ namespace AndroidX.RecyclerView.Widget
         public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         Adapter adapter;
-        public LayoutManager CurrentLayoutManager { get; private set; }
+        LayoutManager layoutManager;
         public readonly List<ItemDecoration> Decorations = new List<ItemDecoration>();
 
-        public void SetLayoutManager(LayoutManager manager) => CurrentLayoutManager = manager;
-        public LayoutManager GetLayoutManager() => CurrentLayoutManager;
+        public void SetLayoutManager(LayoutManager manager) => layoutManager = manager;
+        public LayoutManager GetLayoutManager() => layoutManager;
         public void SetAdapter(Adapter a)
         {
             if (adapter != null) adapter.Attached.Remove(this);
