@@ -20,7 +20,7 @@ namespace AndroidHost
             Commands["choose"] = a =>
             {
                 var spinner = int.TryParse(a.ElementAtOrDefault(1), out var n) ? Visible(TopDialog?.ContentView ?? Current?.ContentView).OfType<Spinner>().ElementAtOrDefault(n) : null;
-                return spinner != null && int.TryParse(a.ElementAtOrDefault(2), out var p) ? Do(() => spinner.Select(p)) : "no spinner " + a.ElementAtOrDefault(1);
+                return spinner != null && int.TryParse(a.ElementAtOrDefault(2), out var p) ? Do(() => spinner.SetSelection(p)) : "no spinner " + a.ElementAtOrDefault(1);
             };
             // Work the app left on other threads goes on meanwhile; what it posts to the UI thread runs after.
             Commands["wait"] = a => Do(() => System.Threading.Thread.Sleep(int.TryParse(a.ElementAtOrDefault(1), out var ms) ? ms : 2000));

@@ -37,7 +37,7 @@ namespace AndroidHost
                 if (lists.Count == 0) return "no list on screen";
                 return int.TryParse(a.ElementAtOrDefault(1), out var n) && lists[0].PerformItemClick(n) ? null : "no item " + a.ElementAtOrDefault(1);
             };
-            Commands["select"] = a => Act(new[] { a[0], a.ElementAtOrDefault(1) }, v => v is Spinner s && int.TryParse(a.ElementAtOrDefault(2), out var n) ? Do(() => s.Select(n)) : "cannot select on " + a.ElementAtOrDefault(1));
+            Commands["select"] = a => Act(new[] { a[0], a.ElementAtOrDefault(1) }, v => v is Spinner s && int.TryParse(a.ElementAtOrDefault(2), out var n) ? Do(() => s.SetSelection(n)) : "cannot select on " + a.ElementAtOrDefault(1));
             Commands["page"] = a => Act(new[] { a[0], a.ElementAtOrDefault(1) }, v => v is AndroidX.ViewPager.Widget.ViewPager p && int.TryParse(a.ElementAtOrDefault(2), out var n) ? Do(() => p.SetCurrentItem(n, true)) : "cannot page " + a.ElementAtOrDefault(1));
             Commands["show"] = a =>
             {

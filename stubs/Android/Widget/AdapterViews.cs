@@ -106,13 +106,12 @@ namespace Android.Widget
         public Spinner(Context context, SpinnerMode mode) : base(context) { }
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
         int selected = -1;
-        public ISpinnerAdapter Adapter { get => adapter as ISpinnerAdapter; set { SetListAdapter(value); if (selected < 0 && Count > 0) Select(0); } }
+        public ISpinnerAdapter Adapter { get => adapter as ISpinnerAdapter; set { SetListAdapter(value); if (selected < 0 && Count > 0) SetSelection(0); } }
         public int SelectedItemPosition => selected;
         public long SelectedItemId => selected < 0 || adapter == null ? long.MinValue : adapter.GetItemId(selected);
-        public void SetSelection(int position) => Select(position);
 
         /// <summary>Selects a row; like Android, the listener hears of it when the selection changes.</summary>
-        public void Select(int position)
+        public void SetSelection(int position)
         {
             if (adapter == null || position < 0 || position >= adapter.Count || position == selected) return;
             selected = position;
