@@ -153,12 +153,13 @@ namespace Android.Views
         public Window(Android.App.Activity activity) { this.activity = activity; }
         public WindowManagerFlags Flags { get; private set; }
         public Color StatusBarColor { get; private set; }
-        public View DecorView => activity.ContentView ?? new FrameLayoutHolder(activity);
+        public View DecorView => activity.ContentView ?? new DecorView(activity);
         public void AddFlags(WindowManagerFlags f) => Flags |= f;
         public void SetStatusBarColor(Color c) => StatusBarColor = c;
         public void SetGravity(GravityFlags g) { }
-        sealed class FrameLayoutHolder : ViewGroup { public FrameLayoutHolder(Context c) : base(c) { } }
     }
+    /// <summary>What Window.DecorView returns while no content view is set.</summary>
+    internal sealed class DecorView : ViewGroup { public DecorView(Context c) : base(c) { } }
     public enum WindowFeatures { NoTitle = 1 }
     public partial class WindowManagerLayoutParams : ViewGroup.LayoutParams
     {
