@@ -10,7 +10,6 @@ using Android.Widget;
 using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
 using EventApp.HelperClasses;
-using Java.Util;
 using Refractored.Controls;
 using AndroidX.SwipeRefreshLayout.Widget;
 using EventApp.Core.HelperClasses.APICalls;

@@ -12,7 +12,6 @@ using static EventApp.CustomAndHud.CustomAndHudDialog;
 using EventApp.CustomAndHud;
 using System;
 using Android.Graphics.Drawables;
-using Java.Util;
 using Android.Net;
 using System.Threading.Tasks;
 using Square.Picasso;

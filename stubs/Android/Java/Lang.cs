@@ -1,5 +1,5 @@
-// Stand-in for Java.Lang and Java.Util: the base object of bound Java types with its conversions,
-// char sequences, exceptions and Locale.
+// Stand-in for Java.Lang: the base object of bound Java types with its conversions, char sequences and
+// exceptions.
 using System;
 
 namespace Java.Lang
@@ -30,15 +30,4 @@ namespace Java.Lang
     }
 
     public partial class Exception : System.Exception { public Exception() { } public Exception(string m) : base(m) { } }
-}
-
-namespace Java.Util
-{
-    public partial class Locale : Java.Lang.Object
-    {
-        public static Locale Default => new Locale(System.Globalization.CultureInfo.CurrentCulture.Name);
-        readonly string name;
-        public Locale(string name) { this.name = name; }
-        public override string ToString() => name.Replace('-', '_');
-    }
 }
