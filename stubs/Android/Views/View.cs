@@ -41,7 +41,6 @@ namespace Android.Views
         public virtual View RootView { get { View v = this; while (v.Parent is View p) v = p; return v; } }
 
         public event EventHandler Click;
-        public event EventHandler<TouchEventArgs> Touch;
         IOnClickListener clickListener;
         IOnTouchListener touchListener;
 
@@ -58,9 +57,7 @@ namespace Android.Views
         public bool DispatchTouchEvent(MotionEvent e)
         {
             if (touchListener != null) return touchListener.OnTouch(this, e);
-            var args = new TouchEventArgs(true, e);
-            Touch?.Invoke(this, args);
-            return Touch != null;
+            return false;
         }
 
         public virtual void SetBackgroundColor(Color color) { BackgroundColor = color; }
@@ -78,15 +75,13 @@ namespace Android.Views
     }
 
     public partial class LongClickEventArgs : EventArgs { }
-    public partial class TouchEventArgs : EventArgs { public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; } public bool Handled { get; set; } public MotionEvent Event { get; } }
     public partial class FocusChangeEventArgs : EventArgs { }
 
     public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
     public partial class MotionEvent : Java.Lang.Object
     {
-        public MotionEvent(MotionEventActions action, float x, float y) { Action = action; ActionMasked = action; RawX = X = x; RawY = Y = y; }
+        public MotionEvent(MotionEventActions action, float x, float y) { Action = action; RawX = X = x; RawY = Y = y; }
         public MotionEventActions Action { get; }
-        public MotionEventActions ActionMasked { get; }
         public float X { get; }
         public float Y { get; }
         public float RawX { get; }
