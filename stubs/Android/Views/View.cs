@@ -74,9 +74,6 @@ namespace Android.Views
         public virtual string Describe() => null;
     }
 
-    public partial class LongClickEventArgs : EventArgs { }
-    public partial class FocusChangeEventArgs : EventArgs { }
-
     public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
     public partial class MotionEvent : Java.Lang.Object
     {
@@ -94,7 +91,7 @@ namespace Android.Views
     {
         public partial class LayoutParams : Java.Lang.Object
         {
-            public const int MatchParent = -1, FillParent = -1, WrapContent = -2;
+            public const int MatchParent = -1, WrapContent = -2;
             public LayoutParams(int width, int height) { Width = width; Height = height; }
             public int Width { get; set; }
             public int Height { get; set; }
@@ -156,14 +153,6 @@ namespace Android.Views
     /// <summary>What Window.DecorView returns while no content view is set.</summary>
     internal sealed class DecorView : ViewGroup { public DecorView(Context c) : base(c) { } }
     public enum WindowFeatures { NoTitle = 1 }
-    public partial class WindowManagerLayoutParams : ViewGroup.LayoutParams
-    {
-        public WindowManagerLayoutParams() : base(-1, -1) { }
-    }
-}
-
-namespace Android.Views.Animations
-{
 }
 
 namespace Android.Util
