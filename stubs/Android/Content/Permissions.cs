@@ -37,7 +37,3 @@ namespace AndroidX.Core.App
         public static bool ShouldShowRequestPermissionRationale(Android.App.Activity activity, string permission) => AndroidHost.Host.Denied.Contains(permission);
     }
 }
-
-namespace AndroidX.Core.Content
-{
-}
