@@ -10,12 +10,7 @@ namespace Android
         public static partial class Permission
         {
             public const string Camera = "android.permission.CAMERA";
-            public const string WriteCalendar = "android.permission.WRITE_CALENDAR";
-            public const string ReadCalendar = "android.permission.READ_CALENDAR";
-            public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
             public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
-            public const string RecordAudio = "android.permission.RECORD_AUDIO";
-            public const string WriteContacts = "android.permission.WRITE_CONTACTS";
         }
     }
 }
