@@ -18,12 +18,10 @@ namespace AndroidX.ViewPager.Widget
             void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels);
             void OnPageSelected(int position);
         }
-        public partial class PageSelectedEventArgs : EventArgs { public PageSelectedEventArgs(int p) { Position = p; } public int Position { get; } }
 
         public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         readonly List<IOnPageChangeListener> listeners = new List<IOnPageChangeListener>();
-        public event EventHandler<PageSelectedEventArgs> PageSelected;
         PagerAdapter adapter;
         int current;
 
@@ -43,7 +41,6 @@ namespace AndroidX.ViewPager.Widget
             ShowPage();
             if (!changed) return;
             foreach (var l in listeners.ToArray()) l.OnPageSelected(item);
-            PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
         }
         public void AddOnPageChangeListener(IOnPageChangeListener l) => listeners.Add(l);
 
