@@ -28,7 +28,7 @@ namespace AndroidX.ViewPager.Widget
         public PagerAdapter Adapter
         {
             get => adapter;
-            set { adapter = value; if (value != null) value.Pager = this; current = 0; ShowPage(); }
+            set { adapter = value; current = 0; ShowPage(); }
         }
         public int CurrentItem { get => current; set => SetCurrentItem(value, false); }
 
@@ -59,7 +59,6 @@ namespace AndroidX.ViewPager.Widget
 
     public abstract partial class PagerAdapter : Java.Lang.Object
     {
-        internal ViewPager Pager;
         public abstract int Count { get; }
         public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => null;
     }
