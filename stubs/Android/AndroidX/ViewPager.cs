@@ -68,7 +68,6 @@ namespace AndroidX.Fragment.App
 {
     public abstract partial class FragmentStatePagerAdapter : AndroidX.ViewPager.Widget.PagerAdapter
     {
-        public const int BehaviorResumeOnlyCurrentFragment = 1;
         readonly FragmentManager manager;
         Fragment shown;
         int shownPosition = -1;
