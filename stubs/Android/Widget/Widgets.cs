@@ -67,16 +67,14 @@ namespace Android.Widget
     {
         public CompoundButton(Context context) : base(context) { }
         bool isChecked;
-        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
         public virtual bool Checked
         {
             get => isChecked;
-            set { if (isChecked == value) return; isChecked = value; CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value)); }
+            set => isChecked = value;
         }
         public void Toggle() => Checked = !Checked;
         public override bool PerformClick() { Toggle(); base.PerformClick(); return true; }
         public override string Describe() => (Checked ? "[x] " : "[ ] ") + base.Describe();
-        public partial class CheckedChangeEventArgs : EventArgs { public CheckedChangeEventArgs(bool c) { IsChecked = c; } public bool IsChecked { get; } }
     }
 
     public partial class CheckBox : CompoundButton
