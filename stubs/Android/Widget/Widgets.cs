@@ -148,8 +148,7 @@ namespace Android.Content.Res
 {
     public partial class ColorStateList : Java.Lang.Object
     {
-        public ColorStateList(int[][] states, int[] colors) { DefaultColor = new Android.Graphics.Color(colors.Length > 0 ? colors[colors.Length - 1] : 0); }
-        public Android.Graphics.Color DefaultColor { get; private set; }
+        public ColorStateList(int[][] states, int[] colors) { }
         public static ColorStateList ValueOf(Android.Graphics.Color c) => new ColorStateList(new int[0][], new int[] { c });
     }
 }
