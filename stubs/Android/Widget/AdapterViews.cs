@@ -14,7 +14,6 @@ namespace Android.Widget
 
     public abstract partial class BaseAdapter : Java.Lang.Object, ISpinnerAdapter
     {
-        internal readonly List<AdapterView> Attached = new List<AdapterView>();
         public abstract int Count { get; }
         public abstract long GetItemId(int position);
         public abstract View GetView(int position, View convertView, ViewGroup parent);
@@ -68,9 +67,7 @@ namespace Android.Widget
 
         protected void SetListAdapter(IListAdapter a)
         {
-            (adapter as BaseAdapter)?.Attached.Remove(this);
             adapter = a;
-            (a as BaseAdapter)?.Attached.Add(this);
             Rebind();
         }
 
