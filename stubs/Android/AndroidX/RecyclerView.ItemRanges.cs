@@ -38,8 +38,6 @@ namespace AndroidX.RecyclerView.Widget
 
     public partial class LinearLayoutManager
     {
-        /// <summary>The row last scrolled to the top.</summary>
-        public int ScrolledToPosition { get; private set; }
-        public void ScrollToPositionWithOffset(int position, int offset) => ScrolledToPosition = position;
+        public void ScrollToPositionWithOffset(int position, int offset) { }
     }
 }
