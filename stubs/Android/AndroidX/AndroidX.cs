@@ -28,7 +28,6 @@ namespace AndroidX.SwipeRefreshLayout.Widget
         public event EventHandler Refresh;
         public bool Refreshing { get; set; }
         public void SetColorSchemeResources(params int[] colors) { }
-        public void SetColorSchemeColors(params int[] colors) { }
 
         /// <summary>The user pulls the list down.</summary>
         public void Pull()
