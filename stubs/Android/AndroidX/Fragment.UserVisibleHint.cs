@@ -10,7 +10,7 @@ namespace AndroidX.Fragment.App
         public virtual bool UserVisibleHint
         {
             get => userVisibleHint;
-            set { userVisibleHint = value; SetUserVisibleHint(value); }
+            set => userVisibleHint = value;
         }
         public virtual void OnSaveInstanceState(Bundle outState) { }
     }

@@ -35,7 +35,6 @@ namespace AndroidX.Fragment.App
         public virtual void OnDestroy() { }
         public virtual void OnDetach() { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
-        public virtual void SetUserVisibleHint(bool isVisibleToUser) { }
         public void StartActivity(Intent intent) => Activity.StartActivity(intent);
         public void RequestPermissions(string[] permissions, int requestCode) => Activity.RequestPermissions(permissions, requestCode);
 
