@@ -105,7 +105,6 @@ namespace AndroidX.Fragment.App
     public partial class FragmentTransaction : Java.Lang.Object
     {
         public const int TransitFragmentFade = 4099;
-        public const int TransitFragmentOpen = 4097;
         readonly FragmentManager manager;
         readonly List<Action> steps = new List<Action>();
         internal FragmentTransaction(FragmentManager manager) { this.manager = manager; }
@@ -127,7 +126,7 @@ namespace AndroidX.Fragment.App
 
     public partial class DialogFragment : Fragment
     {
-        public const int StyleNormal = 0, StyleNoTitle = 1, StyleNoFrame = 2;
+        public const int StyleNoFrame = 2;
         public Dialog Dialog { get; private set; }
         public bool Cancelable { get; set; } = true;
 
