@@ -17,7 +17,6 @@ namespace Android.Webkit
     {
         public enum PluginState { On = 0, OnDemand = 1, Off = 2 }
         PluginState pluginState = PluginState.Off;
-        bool appCacheEnabled;
         public bool JavaScriptEnabled { get; set; }
         public bool DomStorageEnabled { get; set; }
         public bool BuiltInZoomControls { get; set; }
@@ -26,7 +25,7 @@ namespace Android.Webkit
         public bool AllowFileAccess { get; set; }
         public MixedContentHandling MixedContentMode { get; set; } = MixedContentHandling.NeverAllow;
         public bool SupportZoom() => true;
-        public void SetAppCacheEnabled(bool enabled) => appCacheEnabled = enabled;
+        public void SetAppCacheEnabled(bool enabled) { }
         public void SetPluginState(PluginState state) => pluginState = state;
         public PluginState GetPluginState() => pluginState;
     }
