@@ -74,8 +74,7 @@ namespace Android.Content
 
     public partial class ComponentName : Java.Lang.Object
     {
-        public ComponentName(string name) { ClassName = name; }
-        public string ClassName { get; }
+        public ComponentName(string name) { }
     }
 
     public partial class IntentFilter : Java.Lang.Object
