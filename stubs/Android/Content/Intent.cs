@@ -7,7 +7,7 @@ using Android.OS;
 namespace Android.Content
 {
     [Flags]
-    public enum ActivityFlags { NewTask = 0x10000000, ClearTop = 0x4000000, ClearTask = 0x8000, SingleTop = 0x20000000, NoHistory = 0x40000000, ReorderToFront = 0x20000, GrantReadUriPermission = 1 }
+    public enum ActivityFlags { NewTask = 0x10000000, ClearTop = 0x4000000, ClearTask = 0x8000, SingleTop = 0x20000000 }
 
     public partial class Intent : Java.Lang.Object
     {
@@ -15,14 +15,10 @@ namespace Android.Content
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionInsert = "android.intent.action.INSERT";
         public const string ActionChooser = "android.intent.action.CHOOSER";
-        public const string ActionDial = "android.intent.action.DIAL";
-        public const string ActionSendto = "android.intent.action.SENDTO";
         public const string ExtraText = "android.intent.extra.TEXT";
-        public const string ExtraSubject = "android.intent.extra.SUBJECT";
         public const string ExtraIntent = "android.intent.extra.INTENT";
         public const string ExtraTitle = "android.intent.extra.TITLE";
         public const string ExtraInitialIntents = "android.intent.extra.INITIAL_INTENTS";
-        public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
 
         public Type ComponentType { get; private set; }
         public string Action { get; private set; }
