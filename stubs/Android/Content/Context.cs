@@ -13,10 +13,7 @@ namespace Android.Content
         public const string ConnectivityService = "connectivity";
         public const string AlarmService = "alarm";
         public const string InputMethodService = "input_method";
-        public const string WindowService = "window";
         public const string AppOpsService = "appops";
-        public const string LayoutInflaterService = "layout_inflater";
-        public const string NotificationService = "notification";
 
         public virtual Java.IO.File FilesDir => new Java.IO.File(Path.Combine(AndroidHost.Host.DataFolder, "files"));
         public virtual Java.IO.File CacheDir => new Java.IO.File(Path.Combine(AndroidHost.Host.DataFolder, "cache"));
