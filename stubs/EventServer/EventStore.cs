@@ -7,10 +7,9 @@ using Newtonsoft.Json.Linq;
 
 namespace EventServer
 {
-    /// <summary>One account: a participant's token for one event.</summary>
+    /// <summary>One account: the participant and event that a token stands for.</summary>
     sealed class Account
     {
-        public string AuthToken;
         public int ParticipantId;
         public int EventId;
     }
@@ -54,7 +53,7 @@ namespace EventServer
         public Account FindAccount(string token)
         {
             var a = Section("Accounts").FirstOrDefault(x => !string.IsNullOrEmpty(token) && (string)x["AuthToken"] == token);
-            return a == null ? null : new Account { AuthToken = token, ParticipantId = (int)a["ParticipantId"], EventId = (int)a["EventId"] };
+            return a == null ? null : new Account { ParticipantId = (int)a["ParticipantId"], EventId = (int)a["EventId"] };
         }
 
         public JObject Event(int eventId) => Section("Events").FirstOrDefault(e => (int)e["eventId"] == eventId);
