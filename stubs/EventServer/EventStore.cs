@@ -89,7 +89,7 @@ namespace EventServer
                 {
                     if (answers == null || !answers.TryGetValue((int)s["Id"], out var value)) continue;
                     if ((string)s["Type"] == "FreeText") s["Value"] = value.DeepClone();
-                    else s["SelectedChoice"] = value.Type == JTokenType.Null ? 0 : Convert.ToInt32((object)((JValue)value).Value);
+                    else s["SelectedChoice"] = value.Type == JTokenType.Null ? 0 : Convert.ToInt32(((JValue)value).Value);
                 }
                 return result;
             }
