@@ -15,8 +15,8 @@ namespace EventServer
     }
 
     /// <summary>
-    /// The seed sections keyed by the app's table names, and the state participants post. Every member
-    /// locks on the store, since requests arrive on several threads.
+    /// The seed sections keyed by the app's table names, and the state participants post. Members that
+    /// touch posted state lock on the store, since requests arrive on several threads.
     /// </summary>
     sealed class EventStore
     {

@@ -1,4 +1,4 @@
-// Stand-in for AndroidX: FragmentActivity, AppCompatActivity and SwipeRefreshLayout.
+// Stand-in for AndroidX: ComponentActivity, AppCompatActivity and SwipeRefreshLayout.
 using System;
 using Android.Content;
 using Android.Util;

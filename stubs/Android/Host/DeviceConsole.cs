@@ -12,7 +12,7 @@ namespace AndroidHost
 {
     public static partial class Host
     {
-        /// <summary>Commands of the device console; stand-ins for list and pager views add theirs.</summary>
+        /// <summary>Commands of the device console; other stand-ins (tabs, alarms, fields, links, gestures, check boxes) add theirs.</summary>
         public static readonly Dictionary<string, Func<string[], string>> Commands = new Dictionary<string, Func<string[], string>>();
         /// <summary>Extra lines for the screen print (alarms, recorded pages ...), added by other stand-ins.</summary>
         public static readonly List<Func<IEnumerable<string>>> ScreenExtras = new List<Func<IEnumerable<string>>>();

@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Forms: initialisation, the main-thread dispatcher and MessagingCenter (sent
-// messages are recorded for the screen print).
+// messages are recorded in MessagingCenter.Sent).
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,6 @@
-// Stand-in for Android.Views: View, ViewGroup, LayoutInflater, Window; views hold state and raise events
-// when the device console or a test acts on them. Nothing is rendered.
+// Stand-in for Android.Views: View, ViewGroup, MotionEvent, Window, and Android.Util's DisplayMetrics,
+// TypedValue and Log; views hold state and raise events when the device console or a test acts on them.
+// Nothing is rendered.
 using System;
 using System.Collections.Generic;
 using System.Linq;
