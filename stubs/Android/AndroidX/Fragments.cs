@@ -137,8 +137,7 @@ namespace AndroidX.Fragment.App
 
         public void Show(FragmentManager manager, string tag)
         {
-            var t = manager.BeginTransaction();
-            Show(t, tag);
+            Show(manager.BeginTransaction(), tag);
         }
 
         public int Show(FragmentTransaction transaction, string tag)
