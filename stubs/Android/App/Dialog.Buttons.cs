@@ -12,8 +12,8 @@ namespace Android.App
         internal readonly Button[] Buttons = new Button[3];
 
         public void SetView(View view) => SetContentView(view);
-        public void SetButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(-1, text, handler);
-        public void SetButton3(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(-3, text, handler);
+        public void SetButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton((int)DialogButtonType.Positive, text, handler);
+        public void SetButton3(string text, EventHandler<DialogClickEventArgs> handler) => SetButton((int)DialogButtonType.Neutral, text, handler);
 
         /// <summary>The button of a shown dialog: -1 positive, -2 negative, -3 neutral.</summary>
         public Button GetButton(int whichButton)
