@@ -1,7 +1,6 @@
 // Stand-in for AndroidX RecyclerView: binds every row through the app's adapter when the adapter is set
 // or notifies a change; layout managers and item decorations are kept, and what the decorations draw over
 // the list is shown in the screen print.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Android.Content;
 using Android.Util;
 using Android.Views;
-using AndroidX.Fragment.App;
 
 namespace AndroidX.ViewPager.Widget
 {

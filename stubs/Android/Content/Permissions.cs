@@ -1,6 +1,5 @@
 // Stand-in for Android permissions: Manifest.Permission names, ActivityCompat, and the
 // device setting that grants or denies requests (console: grant / deny).
-using Android.App;
 using Android.Content.PM;
 
 namespace Android

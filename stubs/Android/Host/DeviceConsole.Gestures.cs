@@ -1,6 +1,5 @@
 // Stand-in for the device's gestures and settings that video screens react to, as device console
 // commands: home, swipe, touch, rotate, pip, broadcast, video.
-using System;
 using System.Linq;
 using System.Reflection;
 using Android.App;

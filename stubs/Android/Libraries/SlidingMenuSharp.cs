@@ -1,5 +1,4 @@
 // Stand-in for the SlidingMenuSharp library: the sliding side menu of an activity (open or closed).
-using Android.Content;
 
 namespace SlidingMenuSharp
 {
