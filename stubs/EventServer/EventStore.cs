@@ -7,17 +7,16 @@ using Newtonsoft.Json.Linq;
 
 namespace EventServer
 {
-    /// <summary>One account: a participant's token for one event.</summary>
+    /// <summary>One account: the participant and event that a token stands for.</summary>
     sealed class Account
     {
-        public string AuthToken;
         public int ParticipantId;
         public int EventId;
     }
 
     /// <summary>
-    /// The seed sections keyed by the app's table names, and the state participants post. Every member
-    /// locks on the store, since requests arrive on several threads.
+    /// The seed sections keyed by the app's table names, and the state participants post. Members that
+    /// touch posted state lock on the store, since requests arrive on several threads.
     /// </summary>
     sealed class EventStore
     {
@@ -54,7 +53,7 @@ namespace EventServer
         public Account FindAccount(string token)
         {
             var a = Section("Accounts").FirstOrDefault(x => !string.IsNullOrEmpty(token) && (string)x["AuthToken"] == token);
-            return a == null ? null : new Account { AuthToken = token, ParticipantId = (int)a["ParticipantId"], EventId = (int)a["EventId"] };
+            return a == null ? null : new Account { ParticipantId = (int)a["ParticipantId"], EventId = (int)a["EventId"] };
         }
 
         public JObject Event(int eventId) => Section("Events").FirstOrDefault(e => (int)e["eventId"] == eventId);
@@ -90,7 +89,7 @@ namespace EventServer
                 {
                     if (answers == null || !answers.TryGetValue((int)s["Id"], out var value)) continue;
                     if ((string)s["Type"] == "FreeText") s["Value"] = value.DeepClone();
-                    else s["SelectedChoice"] = value.Type == JTokenType.Null ? 0 : Convert.ToInt32((object)((JValue)value).Value);
+                    else s["SelectedChoice"] = value.Type == JTokenType.Null ? 0 : Convert.ToInt32(((JValue)value).Value);
                 }
                 return result;
             }

@@ -1,4 +1,4 @@
-// Stand-in for AndroidX: FragmentActivity, AppCompatActivity and SwipeRefreshLayout.
+// Stand-in for AndroidX: ComponentActivity, AppCompatActivity and SwipeRefreshLayout.
 using System;
 using Android.Content;
 using Android.Util;
@@ -28,7 +28,6 @@ namespace AndroidX.SwipeRefreshLayout.Widget
         public event EventHandler Refresh;
         public bool Refreshing { get; set; }
         public void SetColorSchemeResources(params int[] colors) { }
-        public void SetColorSchemeColors(params int[] colors) { }
 
         /// <summary>The user pulls the list down.</summary>
         public void Pull()

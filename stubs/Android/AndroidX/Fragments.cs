@@ -35,7 +35,6 @@ namespace AndroidX.Fragment.App
         public virtual void OnDestroy() { }
         public virtual void OnDetach() { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
-        public virtual void SetUserVisibleHint(bool isVisibleToUser) { }
         public void StartActivity(Intent intent) => Activity.StartActivity(intent);
         public void RequestPermissions(string[] permissions, int requestCode) => Activity.RequestPermissions(permissions, requestCode);
 
@@ -106,7 +105,6 @@ namespace AndroidX.Fragment.App
     public partial class FragmentTransaction : Java.Lang.Object
     {
         public const int TransitFragmentFade = 4099;
-        public const int TransitFragmentOpen = 4097;
         readonly FragmentManager manager;
         readonly List<Action> steps = new List<Action>();
         internal FragmentTransaction(FragmentManager manager) { this.manager = manager; }
@@ -128,7 +126,7 @@ namespace AndroidX.Fragment.App
 
     public partial class DialogFragment : Fragment
     {
-        public const int StyleNormal = 0, StyleNoTitle = 1, StyleNoFrame = 2;
+        public const int StyleNoFrame = 2;
         public Dialog Dialog { get; private set; }
         public bool Cancelable { get; set; } = true;
 
@@ -139,8 +137,7 @@ namespace AndroidX.Fragment.App
 
         public void Show(FragmentManager manager, string tag)
         {
-            var t = manager.BeginTransaction();
-            Show(t, tag);
+            Show(manager.BeginTransaction(), tag);
         }
 
         public int Show(FragmentTransaction transaction, string tag)

@@ -1,7 +1,6 @@
 // Stand-in for AndroidX RecyclerView: binds every row through the app's adapter when the adapter is set
 // or notifies a change; layout managers and item decorations are kept, and what the decorations draw over
 // the list is shown in the screen print.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
@@ -17,11 +16,11 @@ namespace AndroidX.RecyclerView.Widget
         public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         Adapter adapter;
-        public LayoutManager CurrentLayoutManager { get; private set; }
+        LayoutManager layoutManager;
         public readonly List<ItemDecoration> Decorations = new List<ItemDecoration>();
 
-        public void SetLayoutManager(LayoutManager manager) => CurrentLayoutManager = manager;
-        public LayoutManager GetLayoutManager() => CurrentLayoutManager;
+        public void SetLayoutManager(LayoutManager manager) => layoutManager = manager;
+        public LayoutManager GetLayoutManager() => layoutManager;
         public void SetAdapter(Adapter a)
         {
             if (adapter != null) adapter.Attached.Remove(this);

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Android.Content;
 using Android.Util;
 using Android.Views;
-using AndroidX.Fragment.App;
 
 namespace AndroidX.ViewPager.Widget
 {
@@ -18,19 +17,17 @@ namespace AndroidX.ViewPager.Widget
             void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels);
             void OnPageSelected(int position);
         }
-        public partial class PageSelectedEventArgs : EventArgs { public PageSelectedEventArgs(int p) { Position = p; } public int Position { get; } }
 
         public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         readonly List<IOnPageChangeListener> listeners = new List<IOnPageChangeListener>();
-        public event EventHandler<PageSelectedEventArgs> PageSelected;
         PagerAdapter adapter;
         int current;
 
         public PagerAdapter Adapter
         {
             get => adapter;
-            set { adapter = value; if (value != null) value.Pager = this; current = 0; ShowPage(); }
+            set { adapter = value; current = 0; ShowPage(); }
         }
         public int CurrentItem { get => current; set => SetCurrentItem(value, false); }
 
@@ -43,7 +40,6 @@ namespace AndroidX.ViewPager.Widget
             ShowPage();
             if (!changed) return;
             foreach (var l in listeners.ToArray()) l.OnPageSelected(item);
-            PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
         }
         public void AddOnPageChangeListener(IOnPageChangeListener l) => listeners.Add(l);
 
@@ -62,7 +58,6 @@ namespace AndroidX.ViewPager.Widget
 
     public abstract partial class PagerAdapter : Java.Lang.Object
     {
-        internal ViewPager Pager;
         public abstract int Count { get; }
         public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => null;
     }
@@ -72,7 +67,6 @@ namespace AndroidX.Fragment.App
 {
     public abstract partial class FragmentStatePagerAdapter : AndroidX.ViewPager.Widget.PagerAdapter
     {
-        public const int BehaviorResumeOnlyCurrentFragment = 1;
         readonly FragmentManager manager;
         Fragment shown;
         int shownPosition = -1;

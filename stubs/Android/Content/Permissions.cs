@@ -1,6 +1,5 @@
 // Stand-in for Android permissions: Manifest.Permission names, ActivityCompat, and the
 // device setting that grants or denies requests (console: grant / deny).
-using Android.App;
 using Android.Content.PM;
 
 namespace Android
@@ -10,12 +9,7 @@ namespace Android
         public static partial class Permission
         {
             public const string Camera = "android.permission.CAMERA";
-            public const string WriteCalendar = "android.permission.WRITE_CALENDAR";
-            public const string ReadCalendar = "android.permission.READ_CALENDAR";
-            public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
             public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
-            public const string RecordAudio = "android.permission.RECORD_AUDIO";
-            public const string WriteContacts = "android.permission.WRITE_CONTACTS";
         }
     }
 }
@@ -36,8 +30,4 @@ namespace AndroidX.Core.App
         /// <summary>True once a request for the permission has been denied.</summary>
         public static bool ShouldShowRequestPermissionRationale(Android.App.Activity activity, string permission) => AndroidHost.Host.Denied.Contains(permission);
     }
-}
-
-namespace AndroidX.Core.Content
-{
 }

@@ -12,7 +12,7 @@ namespace AndroidHost
 {
     public static partial class Host
     {
-        /// <summary>Commands of the device console; stand-ins for list and pager views add theirs.</summary>
+        /// <summary>Commands of the device console; other stand-ins (tabs, alarms, fields, links, gestures, check boxes) add theirs.</summary>
         public static readonly Dictionary<string, Func<string[], string>> Commands = new Dictionary<string, Func<string[], string>>();
         /// <summary>Extra lines for the screen print (alarms, recorded pages ...), added by other stand-ins.</summary>
         public static readonly List<Func<IEnumerable<string>>> ScreenExtras = new List<Func<IEnumerable<string>>>();
@@ -37,7 +37,7 @@ namespace AndroidHost
                 if (lists.Count == 0) return "no list on screen";
                 return int.TryParse(a.ElementAtOrDefault(1), out var n) && lists[0].PerformItemClick(n) ? null : "no item " + a.ElementAtOrDefault(1);
             };
-            Commands["select"] = a => Act(new[] { a[0], a.ElementAtOrDefault(1) }, v => v is Spinner s && int.TryParse(a.ElementAtOrDefault(2), out var n) ? Do(() => s.Select(n)) : "cannot select on " + a.ElementAtOrDefault(1));
+            Commands["select"] = a => Act(new[] { a[0], a.ElementAtOrDefault(1) }, v => v is Spinner s && int.TryParse(a.ElementAtOrDefault(2), out var n) ? Do(() => s.SetSelection(n)) : "cannot select on " + a.ElementAtOrDefault(1));
             Commands["page"] = a => Act(new[] { a[0], a.ElementAtOrDefault(1) }, v => v is AndroidX.ViewPager.Widget.ViewPager p && int.TryParse(a.ElementAtOrDefault(2), out var n) ? Do(() => p.SetCurrentItem(n, true)) : "cannot page " + a.ElementAtOrDefault(1));
             Commands["show"] = a =>
             {

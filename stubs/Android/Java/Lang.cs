@@ -1,19 +1,16 @@
-// Stand-in for Java.Lang and Java.Util: the base object of bound Java types with its conversions,
-// char sequences, exceptions and Locale.
+// Stand-in for Java.Lang: the base object of bound Java types with its conversions, char sequences and
+// exceptions.
 using System;
-using System.Text.RegularExpressions;
 
 namespace Java.Lang
 {
-    public partial class Object : IDisposable, IJavaObject
+    public partial class Object : IDisposable
     {
         public virtual void Dispose() { }
         public static implicit operator Object(string s) => s == null ? null : new Boxed(s);
         public static implicit operator Object(int v) => new Boxed(v);
         public static explicit operator int(Object o) => o is Boxed b ? Convert.ToInt32(b.Value) : 0;
     }
-
-    public interface IJavaObject { }
 
     internal sealed class Boxed : Object
     {
@@ -33,26 +30,4 @@ namespace Java.Lang
     }
 
     public partial class Exception : System.Exception { public Exception() { } public Exception(string m) : base(m) { } }
-
-    public static class StringFormat
-    {
-        /// <summary>Turns a Java format ("%s", "%1$d") into a .NET one.</summary>
-        public static string ToNet(string javaFormat)
-        {
-            int n = 0;
-            return Regex.Replace(javaFormat.Replace("{", "{{").Replace("}", "}}"), "%(?:(\\d+)\\$)?[-#+ 0,(]*\\d*(?:\\.\\d+)?([sdfx%])", m =>
-                m.Groups[2].Value == "%" ? "%" : "{" + (m.Groups[1].Success ? int.Parse(m.Groups[1].Value) - 1 : n++) + "}");
-        }
-    }
-}
-
-namespace Java.Util
-{
-    public partial class Locale : Java.Lang.Object
-    {
-        public static Locale Default => new Locale(System.Globalization.CultureInfo.CurrentCulture.Name);
-        readonly string name;
-        public Locale(string name) { this.name = name; }
-        public override string ToString() => name.Replace('-', '_');
-    }
 }

@@ -1,5 +1,6 @@
-// Stand-in for Android.Views: View, ViewGroup, LayoutInflater, Window; views hold state and raise events
-// when the device console or a test acts on them. Nothing is rendered.
+// Stand-in for Android.Views: View, ViewGroup, MotionEvent, Window, and Android.Util's DisplayMetrics,
+// TypedValue and Log; views hold state and raise events when the device console or a test acts on them.
+// Nothing is rendered.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,7 +42,6 @@ namespace Android.Views
         public virtual View RootView { get { View v = this; while (v.Parent is View p) v = p; return v; } }
 
         public event EventHandler Click;
-        public event EventHandler<TouchEventArgs> Touch;
         IOnClickListener clickListener;
         IOnTouchListener touchListener;
 
@@ -55,12 +55,10 @@ namespace Android.Views
             return true;
         }
         public bool HasClickHandler => clickListener != null || Click != null;
-        public bool DispatchTouch(MotionEvent e)
+        public bool DispatchTouchEvent(MotionEvent e)
         {
             if (touchListener != null) return touchListener.OnTouch(this, e);
-            var args = new TouchEventArgs(true, e);
-            Touch?.Invoke(this, args);
-            return Touch != null;
+            return false;
         }
 
         public virtual void SetBackgroundColor(Color color) { BackgroundColor = color; }
@@ -77,16 +75,11 @@ namespace Android.Views
         public virtual string Describe() => null;
     }
 
-    public partial class LongClickEventArgs : EventArgs { }
-    public partial class TouchEventArgs : EventArgs { public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; } public bool Handled { get; set; } public MotionEvent Event { get; } }
-    public partial class FocusChangeEventArgs : EventArgs { }
-
     public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
     public partial class MotionEvent : Java.Lang.Object
     {
-        public MotionEvent(MotionEventActions action, float x, float y) { Action = action; ActionMasked = action; RawX = X = x; RawY = Y = y; }
+        public MotionEvent(MotionEventActions action, float x, float y) { Action = action; RawX = X = x; RawY = Y = y; }
         public MotionEventActions Action { get; }
-        public MotionEventActions ActionMasked { get; }
         public float X { get; }
         public float Y { get; }
         public float RawX { get; }
@@ -99,7 +92,7 @@ namespace Android.Views
     {
         public partial class LayoutParams : Java.Lang.Object
         {
-            public const int MatchParent = -1, FillParent = -1, WrapContent = -2;
+            public const int MatchParent = -1, WrapContent = -2;
             public LayoutParams(int width, int height) { Width = width; Height = height; }
             public int Width { get; set; }
             public int Height { get; set; }
@@ -153,21 +146,14 @@ namespace Android.Views
         public Window(Android.App.Activity activity) { this.activity = activity; }
         public WindowManagerFlags Flags { get; private set; }
         public Color StatusBarColor { get; private set; }
-        public View DecorView => activity.ContentView ?? new FrameLayoutHolder(activity);
+        public View DecorView => activity.ContentView ?? new DecorView(activity);
         public void AddFlags(WindowManagerFlags f) => Flags |= f;
         public void SetStatusBarColor(Color c) => StatusBarColor = c;
         public void SetGravity(GravityFlags g) { }
-        sealed class FrameLayoutHolder : ViewGroup { public FrameLayoutHolder(Context c) : base(c) { } }
     }
+    /// <summary>What Window.DecorView returns while no content view is set.</summary>
+    internal sealed class DecorView : ViewGroup { public DecorView(Context c) : base(c) { } }
     public enum WindowFeatures { NoTitle = 1 }
-    public partial class WindowManagerLayoutParams : ViewGroup.LayoutParams
-    {
-        public WindowManagerLayoutParams() : base(-1, -1) { }
-    }
-}
-
-namespace Android.Views.Animations
-{
 }
 
 namespace Android.Util

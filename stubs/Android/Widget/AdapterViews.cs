@@ -14,7 +14,6 @@ namespace Android.Widget
 
     public abstract partial class BaseAdapter : Java.Lang.Object, ISpinnerAdapter
     {
-        internal readonly List<AdapterView> Attached = new List<AdapterView>();
         public abstract int Count { get; }
         public abstract long GetItemId(int position);
         public abstract View GetView(int position, View convertView, ViewGroup parent);
@@ -68,9 +67,7 @@ namespace Android.Widget
 
         protected void SetListAdapter(IListAdapter a)
         {
-            (adapter as BaseAdapter)?.Attached.Remove(this);
             adapter = a;
-            (a as BaseAdapter)?.Attached.Add(this);
             Rebind();
         }
 
@@ -106,13 +103,12 @@ namespace Android.Widget
         public Spinner(Context context, SpinnerMode mode) : base(context) { }
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
         int selected = -1;
-        public ISpinnerAdapter Adapter { get => adapter as ISpinnerAdapter; set { SetListAdapter(value); if (selected < 0 && Count > 0) Select(0); } }
+        public ISpinnerAdapter Adapter { get => adapter as ISpinnerAdapter; set { SetListAdapter(value); if (selected < 0 && Count > 0) SetSelection(0); } }
         public int SelectedItemPosition => selected;
         public long SelectedItemId => selected < 0 || adapter == null ? long.MinValue : adapter.GetItemId(selected);
-        public void SetSelection(int position) => Select(position);
 
         /// <summary>Selects a row; like Android, the listener hears of it when the selection changes.</summary>
-        public void Select(int position)
+        public void SetSelection(int position)
         {
             if (adapter == null || position < 0 || position >= adapter.Count || position == selected) return;
             selected = position;

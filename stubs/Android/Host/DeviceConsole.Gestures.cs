@@ -1,6 +1,5 @@
 // Stand-in for the device's gestures and settings that video screens react to, as device console
 // commands: home, swipe, touch, rotate, pip, broadcast, video.
-using System;
 using System.Linq;
 using System.Reflection;
 using Android.App;
@@ -15,7 +14,7 @@ namespace AndroidHost
     public static partial class Host
     {
         [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void RegisterVideoCommands()
+        internal static void RegisterGestureCommands()
         {
             // The user presses home: the activity may shrink into picture-in-picture, else it stops.
             Commands["home"] = a =>
@@ -81,9 +80,9 @@ namespace AndroidHost
         static string Touch(View v, int dx, int dy)
         {
             const float x = 540, y = 600;
-            var handled = v.DispatchTouch(new MotionEvent(MotionEventActions.Down, x, y));
-            if (dx != 0 || dy != 0) v.DispatchTouch(new MotionEvent(MotionEventActions.Move, x + dx / 2, y + dy / 2));
-            v.DispatchTouch(new MotionEvent(MotionEventActions.Up, x + dx, y + dy));
+            var handled = v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, x, y));
+            if (dx != 0 || dy != 0) v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Move, x + dx / 2, y + dy / 2));
+            v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, x + dx, y + dy));
             return handled ? null : "nothing happens on " + ResourceTable.Name(v.Id);
         }
 

@@ -1,5 +1,5 @@
-// Stand-in for the RecyclerView members the programme lists call: the adapter's attach callback, rows
-// inserted or removed without rebinding the others, the layout manager's saved state and scrolling to a row.
+// Stand-in for RecyclerView rows inserted or removed without rebinding the others, the adapter's attach
+// callback, the layout manager's saved state and scrolling to a row.
 using Android.OS;
 
 namespace AndroidX.RecyclerView.Widget
@@ -38,8 +38,6 @@ namespace AndroidX.RecyclerView.Widget
 
     public partial class LinearLayoutManager
     {
-        /// <summary>The row last scrolled to the top.</summary>
-        public int ScrolledToPosition { get; private set; }
-        public void ScrollToPositionWithOffset(int position, int offset) => ScrolledToPosition = position;
+        public void ScrollToPositionWithOffset(int position, int offset) { }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the Activity, Window, Context and OS members the programme screens call: the action bar,
-// transitions, window features, the task id, configuration contexts and the device's API level.
+// Stand-in for the Activity, Window, Context and OS members for the action bar, transitions, window
+// features, the task id, configuration contexts and the device's API level.
 using System;
 using Android.Content.Res;
 using Android.Views;
@@ -9,8 +9,7 @@ namespace Android.App
     public partial class Activity
     {
         public int TaskId => 1;
-        public Android.Widget.Toolbar ActionBarView { get; private set; }
-        public void SetActionBar(Android.Widget.Toolbar toolbar) => ActionBarView = toolbar;
+        public void SetActionBar(Android.Widget.Toolbar toolbar) { }
         public void OverridePendingTransition(int enterAnim, int exitAnim) { }
         public bool RequestWindowFeature(WindowFeatures featureId) => true;
     }
