@@ -30,18 +30,18 @@ namespace EventApp
         List<ProgramItemVM> programItems;
         private int GlobalEventId;
         Context context;
-        string findTagsCheck = string.Empty;
+        string selectedTags = string.Empty;
         string authToken = string.Empty;
 
         private ProgramFragmentType programFragmentType;
         RecyclerView recyclerView;
 
-        public ExpandableRecyclerAdapter(Context context, List<ProgramItemVM> items, int GlobalEventId, string findTagsCheck, string authToken, ProgramFragmentType programFragmentType)
+        public ExpandableRecyclerAdapter(Context context, List<ProgramItemVM> items, int GlobalEventId, string selectedTags, string authToken, ProgramFragmentType programFragmentType)
         {
             this.context = context;
             programItems = items;
             this.GlobalEventId = GlobalEventId;
-            this.findTagsCheck = findTagsCheck;
+            this.selectedTags = selectedTags;
             this.programFragmentType = programFragmentType;
             this.authToken = authToken;
         }
@@ -364,7 +364,7 @@ namespace EventApp
                 itemViewHolder.prgParentItemLayout.Click += (sender, e) =>
                 {
                     string findTagsCheckFinalValue = "A";
-                    if (!string.IsNullOrEmpty(findTagsCheck))
+                    if (!string.IsNullOrEmpty(selectedTags))
                     {
                         findTagsCheckFinalValue = "F";
                     }

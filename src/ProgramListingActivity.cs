@@ -173,11 +173,11 @@ namespace EventApp
             }
             // A non-empty saved selection from an earlier visit restores the filtered state and
             // list when the screen opens.
-            var findTagsCheck = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "SelectedTags"));
+            var selectedTags = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "SelectedTags"));
 
-            if (!string.IsNullOrEmpty(findTagsCheck))
+            if (!string.IsNullOrEmpty(selectedTags))
             {
-                string[] tagsArray = findTagsCheck.Split(',');
+                string[] tagsArray = selectedTags.Split(',');
                 int findTagsCount = 0;
                 filterTags.Clear();
                 for (int i = 0; i < listTags.Count; i++)
@@ -209,7 +209,7 @@ namespace EventApp
                 // active.
                 tabLayout.GetTabAt(0).SetText(Resources.GetString(Resource.String.strFiltered));
                 StringBuilder stringBuilder = new StringBuilder("");
-                string tagIdsForFilter = findTagsCheck.Replace("'", "");
+                string tagIdsForFilter = selectedTags.Replace("'", "");
                 string[] tagIds = tagIdsForFilter.Split(',');
                 for (int i = 0; i < tagIds.Length; i++)
                 {
@@ -268,10 +268,10 @@ namespace EventApp
               filterOrAll = "A";
               // An empty saved selection marks that no filter is active, for every later check
               // that reads it.
-              findTagsCheck = "";
+              selectedTags = "";
               // Blocks on the secure storage read with .Result, on the UI thread.
               int appId = AndroidSecureStorage.GetInstance().GetCurrentAppId().Result;
-              AndroidSecureStorage.GetInstance().SetString(AndroidSecureStorage.GetFormattedAppString(appId, "SelectedTags"), findTagsCheck);
+              AndroidSecureStorage.GetInstance().SetString(AndroidSecureStorage.GetFormattedAppString(appId, "SelectedTags"), selectedTags);
           };
             txtFilterIcon.Click += (object sender, EventArgs e) =>
            {
@@ -366,7 +366,7 @@ namespace EventApp
                    txtFilterCount.Visibility = ViewStates.Visible;
                    txtFilterIconRed.Visibility = ViewStates.Visible;
                    int findTagsCount = 0;
-                   findTagsCheck = string.Empty;
+                   selectedTags = string.Empty;
                    for (int i = 0; i < listTags.Count; i++)
                    {
                        filterTags[i] = "0";
@@ -380,7 +380,7 @@ namespace EventApp
                                // Builds the same quoted, comma-joined form that is saved and later
                                // passed to the tag query; ticking tags 12 and 40 gives
                                // "'12','40',", and the trailing comma is dropped below.
-                               findTagsCheck = findTagsCheck + "'" + listTags.ElementAt(i).Id + "',";
+                               selectedTags = selectedTags + "'" + listTags.ElementAt(i).Id + "',";
                                findTagsCount = findTagsCount + 1;
                                filterTags[i] = "1";
                            }
@@ -389,20 +389,20 @@ namespace EventApp
                    txtFilterCount.Text = findTagsCount.ToString();
                    // With nothing ticked the string stays empty, so no trim happens and the branch
                    // further down restores the unfiltered list.
-                   if (findTagsCheck.EndsWith(","))
+                   if (selectedTags.EndsWith(","))
                    {
-                       findTagsCheck = findTagsCheck.Remove((findTagsCheck.Length - 1));
+                       selectedTags = selectedTags.Remove((selectedTags.Length - 1));
                    }
                    // The filtered query only runs when at least one tag was ticked; an empty
                    // selection is handled by the findTagsCount == 0 branch.
-                   if (!string.IsNullOrWhiteSpace(findTagsCheck))
+                   if (!string.IsNullOrWhiteSpace(selectedTags))
                    {
-                       SetFilterViewPrograms(findTagsCheck);
+                       SetFilterViewPrograms(selectedTags);
                        HandleTimeZoneVisibilityforFilteredList();
                    }
 
                    StringBuilder stringBuilder = new StringBuilder("");
-                   string tagIdsForFilter = findTagsCheck.Replace("'", "");
+                   string tagIdsForFilter = selectedTags.Replace("'", "");
                    string[] tagIds = tagIdsForFilter.Split(',');
                    for (int i = 0; i < tagIds.Length; i++)
                    {
@@ -420,7 +420,7 @@ namespace EventApp
                    clearAllFilterText.SetSingleLine(false);
                    clearAllFilterText.SetMaxLines(2);
                    int appId = AndroidSecureStorage.GetInstance().GetCurrentAppId().Result;
-                   AndroidSecureStorage.GetInstance().SetString(AndroidSecureStorage.GetFormattedAppString(appId, "SelectedTags"), findTagsCheck);
+                   AndroidSecureStorage.GetInstance().SetString(AndroidSecureStorage.GetFormattedAppString(appId, "SelectedTags"), selectedTags);
                    // Applying with no tags ticked acts as clearing the filter: the list is fetched
                    // again from the server, rebuilt unfiltered, and the mode goes back to "A".
                    if (findTagsCount == 0)
@@ -461,10 +461,10 @@ namespace EventApp
 
             // Uses the selection read from secure storage above, so a saved filter takes over the
             // fragment that InitFragemnt showed.
-            if (!string.IsNullOrEmpty(findTagsCheck))
+            if (!string.IsNullOrEmpty(selectedTags))
             {
                 var participantInfo = SQLClient.getInstance().GetParticipantInformation();
-                programList = SQLClient.getInstance().GetMyProgramByTagsListWithParticipantGroups(GlobleEventId, findTagsCheck, participantInfo.ParticipantGroups);
+                programList = SQLClient.getInstance().GetMyProgramByTagsListWithParticipantGroups(GlobleEventId, selectedTags, participantInfo.ParticipantGroups);
                 programItemVMs = programsViewModel.SetViewModelForFilterProgramItems(this, programList, eventDetails);
                 selectedFragment = new ProgramAllFragment(this, programItemVMs, GlobleEventId);
                 LoadFragment(selectedFragment);
@@ -480,10 +480,10 @@ namespace EventApp
 
         
 
-        private void SetFilterViewPrograms(String findTagsCheck)
+        private void SetFilterViewPrograms(String selectedTags)
         {
             var participantInfo = SQLClient.getInstance().GetParticipantInformation();
-            programList = SQLClient.getInstance().GetMyProgramByTagsListWithParticipantGroups(GlobleEventId, findTagsCheck, participantInfo.ParticipantGroups);
+            programList = SQLClient.getInstance().GetMyProgramByTagsListWithParticipantGroups(GlobleEventId, selectedTags, participantInfo.ParticipantGroups);
             programItemVMs = programsViewModel.SetViewModelForFilterProgramItems(this, programList, eventDetails);
             selectedFragment = new ProgramAllFragment(this, programItemVMs, GlobleEventId);
             LoadFragment(selectedFragment);
@@ -738,8 +738,8 @@ namespace EventApp
                     rltFilterView.Visibility = ViewStates.Visible;
                     // The saved tag selection is read back with .Result, blocking the UI thread,
                     // to rerun the filter with new data.
-                    string findTagsCheck = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "SelectedTags")).Result;
-                    SetFilterViewPrograms(findTagsCheck);
+                    string selectedTags = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "SelectedTags")).Result;
+                    SetFilterViewPrograms(selectedTags);
                 }
             }
             else
@@ -832,12 +832,12 @@ namespace EventApp
                 else
                 {
                     SetValuesFromDatabase();
-                    string findTagsCheck = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "SelectedTags")).Result;
+                    string selectedTags = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "SelectedTags")).Result;
                     rltFilterView.Visibility = ViewStates.Visible;
                     txtFilterIcon.Visibility = ViewStates.Visible;
                     txtFilterIconRed.Visibility = ViewStates.Visible;
                     txtFilterCount.Visibility = ViewStates.Visible;
-                    SetFilterViewPrograms(findTagsCheck);
+                    SetFilterViewPrograms(selectedTags);
                 }
                 SetTabTypeface(tab, FontFactory.GetFontBold(this));
             }
@@ -919,8 +919,8 @@ namespace EventApp
                 else
                 {
                     SetValuesFromDatabase();
-                    string findTagsCheck = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "SelectedTags")).Result;
-                    SetFilterViewPrograms(findTagsCheck);
+                    string selectedTags = AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "SelectedTags")).Result;
+                    SetFilterViewPrograms(selectedTags);
                 }
             }
             else
@@ -1061,14 +1061,14 @@ namespace EventApp
             {
                 SetValuesFromDatabase();
                 int appId = await AndroidSecureStorage.GetInstance().GetCurrentAppId();
-                var findTagsCheck = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "SelectedTags"));
+                var selectedTags = await AndroidSecureStorage.GetInstance().GetString(AndroidSecureStorage.GetFormattedAppString(appId, "SelectedTags"));
                 if (tabLayout.SelectedTabPosition == 0)
                 {
 
-                    if (!string.IsNullOrEmpty(findTagsCheck))
+                    if (!string.IsNullOrEmpty(selectedTags))
                     {
                         var participantInfo = SQLClient.getInstance().GetParticipantInformation();
-                        programList = SQLClient.getInstance().GetMyProgramByTagsListWithParticipantGroups(GlobleEventId, findTagsCheck, participantInfo.ParticipantGroups);
+                        programList = SQLClient.getInstance().GetMyProgramByTagsListWithParticipantGroups(GlobleEventId, selectedTags, participantInfo.ParticipantGroups);
                         // Reloads the fragment already showing in place instead of replacing it,
                         // so each cast assumes the fragment type that matches the selected tab.
                         programItemVMs = programsViewModel.SetViewModelForFilterProgramItems(this, programList, eventDetails);
